@@ -287,7 +287,7 @@ public class GameManager : MonoBehaviour
 
     public string nowLangName;
     public LangPack myLangPack; //语言包变量
-    public static event Action LANGSWITCH; //语言通知
+    public static event System.Action LANGSWITCH; //语言通知
     /// <summary>
     /// 设定游戏语言文件
     /// </summary>

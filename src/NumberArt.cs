@@ -1,13 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum alignType
-{
-    LEFT,
-    CENTER,
-    RIGHT
-}
-
 /// <summary>
 /// Draws an integer from digit sprites placed on children named "n_0", "n_1" and so on, one per
 /// digit.

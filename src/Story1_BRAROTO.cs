@@ -128,7 +128,7 @@ public class Story1_BRAROTO : StoryBase
                 break;
             case 5:
                 // Waits until the attack animation has actually started before showing the line.
-                if (player.ThisAction != PlayerControl.action.ATTACK_0)
+                if (player.ThisAction != Action.Attack_0)
                 {
                     return;
                 }
