@@ -1,10 +1,50 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>The scene list's levels and stories.</summary>
 public static partial class Host
 {
     static void RegisterLevels()
     {
+        Stage("Level_1_1", typeof(Level01_1_BRAROTO), 1);
+        for (int n = 2; n <= 14; n++)
+        {
+            var cls = Type.GetType("Level" + n.ToString("00") + "_BRAROTO, Assembly-CSharp");
+            if (n == 5) cls = typeof(Level05_1_BRAROTO);
+            if (n == 11) cls = typeof(Level11_BRAROTO);
+            int stage = n;
+            if (n == 5 || n == 11) Stage("Level_" + n + "_1", cls, stage);
+            else Stage("Level_" + n, cls, stage);
+        }
+        Stage("Level_Survive", typeof(Level_Survive), -1);
+    }
+
+    static void Stage(string scene, Type cls, int stageNumber) => Engine.Scenes[scene] = () => BuildStage(cls, stageNumber);
+
+    /// <summary>A stage: its level script on CurrentManager, the hero, the HUD, the canvases, the camera and the ground.</summary>
+    static void BuildStage(Type cls, int stageNumber)
+    {
+        var manager = Engine.Blank("CurrentManager", cls);
+        ((LevelBase)manager.GetComponent(cls))._stageNumber = stageNumber;
+        var hero = Fighter("Hero", typeof(PlayerControl), true);
+        hero.transform.position = new Vector3(-4, -4);
+        var heroUi = Engine.Blank("HEROUI", typeof(Canvas));
+        Engine.Blank("HeroStateUI", heroUi.transform, typeof(HeroStateUI));
+        Engine.Blank("AnyCanvas", typeof(Canvas)).tag = "AnyCanvas";
+        var cam = Camera();
+        cam.GetComponent<CameraMove>().follow = hero.transform;
+        Ground();
+    }
+
+    /// <summary>The floor the fighters stand on: a wide collider on the Ground layer, its top at y = -5.</summary>
+    static GameObject Ground()
+    {
+        var g = Engine.Blank("MainGround");
+        g.tag = "Floor";
+        g.layer = LayerMask.NameToLayer("Ground");
+        g.transform.position = new Vector3(100, -6);
+        g.AddComponent<BoxCollider2D>().size = new Vector2(400, 2);
+        return g;
     }
 }

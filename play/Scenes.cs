@@ -14,7 +14,18 @@ public static partial class Host
         Engine.Scenes["Boot"] = BuildBoot;
         Engine.Scenes["Main"] = BuildMain;
         RegisterLevels();
+        // Art arrays that the code indexes, as the prefabs hold them.
+        Preset<NumberArt>(n => n.numArr = Art<Sprite>(10));
+        Preset<HeroStateUI>(h =>
+        {
+            h.hpBG = Art<Sprite>(6); h.hpBarImg = Art<Sprite>(6); h.hpBarMidImg = Art<Sprite>(6);
+            h.mpBG = Art<Sprite>(6); h.mpBarImg = Art<Sprite>(6); h.mpBarMidImg = Art<Sprite>(6);
+            h.berserkBG = Art<Sprite>(6);
+        });
+        Preset<PowAction>(p => p.powBGArr = Art<Sprite>(4));
     }
+
+    static void Preset<T>(Action<T> set) where T : Component => Engine.Presets[typeof(T)] = c => set((T)c);
 
     /// <summary>The first scene: the persistent managers, the top canvas with its panels, and the start script.</summary>
     static void BuildBoot()
@@ -25,6 +36,7 @@ public static partial class Host
         gm.tag = "GameManager";
         var game = gm.GetComponent<GameManager>();
         game.KTypes = new[] { Resources.Load<KType>("KType_0"), Resources.Load<KType>("KType_1") };
+        EnemyPrefabsInto(gm.GetComponent<EffectManager>());
 
         var top = Engine.Blank("TopCanvas", gm.transform, typeof(Canvas));
         top.tag = "TopCanvas";

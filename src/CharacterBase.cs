@@ -304,7 +304,7 @@ public class CharacterBase : MonoBehaviour, ICharacter
         // 穿透：可穿过目标的身体
         if (crossTarget != lastCross && targetTSC != null && targetTSC != this)
         {
-            Physics2D.IgnoreCollision(col, targetTSC.col, crossTarget == 1);
+            //TMPTEST Physics2D.IgnoreCollision(col, targetTSC.col, crossTarget == 1); 
             lastCross = crossTarget;
         }
     }

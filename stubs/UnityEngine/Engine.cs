@@ -22,6 +22,8 @@ namespace UnityEngine
 
         /// <summary>The scenes the host can build, by name.</summary>
         public static readonly Dictionary<string, System.Action> Scenes = new Dictionary<string, System.Action>();
+        /// <summary>Host hook: inspector values a class's scene and prefab objects hold (applied before blanks fill the rest).</summary>
+        public static readonly Dictionary<Type, Action<Component>> Presets = new Dictionary<Type, Action<Component>>();
         /// <summary>Exceptions thrown by scripts (logged and survived, as Unity does).</summary>
         public static readonly List<string> Errors = new List<string>();
         public static readonly List<string> Log = new List<string>();
@@ -79,6 +81,7 @@ namespace UnityEngine
 
         internal static Component AddComponent(GameObject go, Type type, bool blankFill)
         {
+            blankFill |= building > 0 && go.blank;
             if (type == typeof(Transform) || type == typeof(RectTransform)) return go.transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (go.components.All(x => !rc.m_Type.IsInstanceOfType(x))) AddComponent(go, ConcreteFor(rc.m_Type) ?? rc.m_Type, blankFill);
@@ -93,6 +96,8 @@ namespace UnityEngine
         }
 
         internal static Component AddBlankComponent(GameObject go, Type type) => AddComponent(go, type, true);
+        /// <summary>Host helper: a component as a scene or prefab holds it (its empty serialized fields get blanks).</summary>
+        public static Component AddBlank(GameObject go, Type type) => AddComponent(go, type, true);
 
         /// <summary>The class a blank stands in with when the code asks for an abstract one.</summary>
         internal static Type ConcreteFor(Type t)
@@ -134,6 +139,8 @@ namespace UnityEngine
             if (c.filled) return;
             c.filled = true;
             var type = c.GetType();
+            for (var t = type; t != null && t != typeof(Component); t = t.BaseType)
+                if (Presets.TryGetValue(t, out var preset)) preset(c);
             if (Serial.IsEngineType(type)) return;
             filling.Push(type);
             try
@@ -366,7 +373,7 @@ namespace UnityEngine
             if (!Scenes.TryGetValue(name, out var build)) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it is not in the host's scene list");
             if (!additive)
             {
-                foreach (var r in roots.ToList()) if (!r.persistent) DestroyNow(r);
+                foreach (var r in roots.ToList()) if (!r.persistent && !r.asset) DestroyNow(r);
             }
             int handle = SceneManagement.SceneManager.NewScene(name);
             int previous = SceneManagement.SceneManager.activeHandle;
