@@ -15,14 +15,6 @@ using UnityEngine;
 /// </summary>
 public class CharacterBase : MonoBehaviour, ICharacter
 {
-    /// <summary>
-    /// 旧的状态常量（剧情脚本用）
-    /// </summary>
-    public static class action
-    {
-        public const Action ATTACK_0 = Action.Attack_0;
-    }
-
     #region 状态
     [Header("阵营、类型与当前状态")]
     public Camp ThisCamp;
@@ -304,7 +296,7 @@ public class CharacterBase : MonoBehaviour, ICharacter
         // 穿透：可穿过目标的身体
         if (crossTarget != lastCross && targetTSC != null && targetTSC != this)
         {
-            //TMPTEST Physics2D.IgnoreCollision(col, targetTSC.col, crossTarget == 1); 
+            Physics2D.IgnoreCollision(col, targetTSC.col, crossTarget == 1);
             lastCross = crossTarget;
         }
     }
@@ -703,18 +695,14 @@ public class CharacterBase : MonoBehaviour, ICharacter
         {
             damage = Mathf.Min(damage + Mathf.Max(def - atkInfo.decreaseDef, 0), -1);
             setValue("hp", damage);
-            if (GameManager.Instance.isShowDmg)
-            {
-                showDamage(damage);
-            }
             AudioManager.Instance.PlaySE(MyHurtSound, thisAudio, true);
         }
         if (atkInfo.addScore != 0)
         {
             HeroState.State.addScore(atkInfo.addScore);
         }
-        // 物件（油桶、气罐、炸弹）的损坏由它们自己处理
-        if (hp <= 0 && !isDead && ThisCamp != Camp.Stuff)
+        // 物件（油桶、气罐、炸弹）的损坏由它们自己处理，援护角色不会死
+        if (hp <= 0 && !isDead && ThisCamp != Camp.Stuff && ThisCamp != Camp.Npc)
         {
             onDead();
         }
@@ -810,6 +798,12 @@ public class CharacterBase : MonoBehaviour, ICharacter
         if (atkInfo.freezeTime > 0 && atkCB != null)
         {
             atkCB.startFreezeMe(atkInfo.freezeTime, Vector2.zero, 0);
+        }
+
+        // 伤害数字
+        if (damage < 0 && GameManager.Instance.isShowDmg)
+        {
+            showDamage(damage);
         }
     }
 

@@ -300,6 +300,7 @@ namespace UnityEngine
 
         static void Deactivate(GameObject root)
         {
+            Physics2D.Detach(Subtree(root).SelectMany(g => g.components).OfType<Collider2D>().ToList());
             foreach (var go in Subtree(root).ToList())
                 foreach (var mb in go.components.OfType<MonoBehaviour>().ToList())
                 {
@@ -329,6 +330,7 @@ namespace UnityEngine
             if (obj == null) return;
             if (obj is GameObject go)
             {
+                Physics2D.Detach(Subtree(go).SelectMany(g => g.components).OfType<Collider2D>().ToList());
                 foreach (var g in Subtree(go).Reverse().ToList())
                     foreach (var c in g.components.ToList()) DestroyComponent(c);
                 foreach (var g in Subtree(go).ToList()) { g.destroyed = true; registered.Remove(g); }
@@ -343,6 +345,7 @@ namespace UnityEngine
         static void DestroyComponent(Component c)
         {
             if (c.destroyed) return;
+            if (c is Collider2D col) Physics2D.Detach(new[] { col });
             if (c is MonoBehaviour mb)
             {
                 foreach (var co in mb.coroutines.ToArray()) co.Stop();
@@ -467,12 +470,12 @@ namespace UnityEngine
         }
 
         // ---------------------------------------------------------------- physics callbacks
-        internal static void SendPhysics(GameObject go, string kind, object arg)
+        internal static void SendPhysics(GameObject go, string kind, object arg, bool leaving = false)
         {
-            if (go == null || go.destroyed || !go.activeInHierarchy) return;
+            if (go == null || go.destroyed || (!go.activeInHierarchy && !leaving)) return;
             foreach (var mb in go.components.OfType<MonoBehaviour>().ToList())
             {
-                if (!mb.isActiveAndEnabled) continue;
+                if (!mb.enabled || (!mb.isActiveAndEnabled && !(leaving && mb.enabledCalled))) continue;
                 var m = For(mb.GetType());
                 var method = kind switch
                 {

@@ -150,8 +150,11 @@ namespace UnityEngine
                 if (m_Enabled == value) return;
                 m_Enabled = value;
                 if (this is MonoBehaviour mb) Engine.EnabledChanged(mb);
+                else if (!value) OnStopped();
             }
         }
+        /// <summary>The component was disabled.</summary>
+        protected virtual void OnStopped() { }
         public bool isActiveAndEnabled => m_Enabled && gameObject != null && gameObject.activeInHierarchy && !gameObject.asset;
     }
 }

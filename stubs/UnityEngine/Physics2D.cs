@@ -45,6 +45,7 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
+        protected override void OnStopped() => Physics2D.Detach(new[] { this });
         public bool isTrigger;
         public Vector2 offset;
         public PhysicsMaterial2D sharedMaterial;
@@ -238,7 +239,13 @@ namespace UnityEngine
             float left = a.max.x - b.min.x, right = b.max.x - a.min.x, down = a.max.y - b.min.y, up = b.max.y - a.min.y;
             float m = Math.Min(Math.Min(left, right), Math.Min(down, up));
             var p = rb.transform.position; var v = rb.velocity;
-            if (m == up) { p.y += up; if (v.y < 0) v.y = 0; }
+            if (m == up)
+            {
+                p.y += up; if (v.y < 0) v.y = 0;
+                // Friction of the two surfaces slows the body sliding on the ground.
+                float mu = (float)Math.Sqrt((own.sharedMaterial?.friction ?? 0.4f) * (solid.sharedMaterial?.friction ?? 0.4f));
+                v.x = Mathf.MoveTowards(v.x, 0, mu * Math.Abs(gravity.y) * Math.Max(rb.gravityScale, 1) * Time.fixedDeltaTime);
+            }
             else if (m == down) { p.y -= down; if (v.y > 0) v.y = 0; }
             else if (m == left) { p.x -= left; if (v.x > 0) v.x = 0; }
             else { p.x += right; if (v.x < 0) v.x = 0; }
@@ -274,18 +281,25 @@ namespace UnityEngine
             foreach (var pair in before) if (!now.Contains(pair)) Both(pair, kind + "Exit", collision);
         }
 
-        static void Both((Collider2D a, Collider2D b) p, string message, bool collision)
+        static void Both((Collider2D a, Collider2D b) p, string message, bool collision, bool leaving = false)
         {
-            One(p.a, p.b, message, collision);
-            One(p.b, p.a, message, collision);
+            One(p.a, p.b, message, collision, leaving);
+            One(p.b, p.a, message, collision, leaving);
         }
-        static void One(Collider2D self, Collider2D other, string message, bool collision)
+        static void One(Collider2D self, Collider2D other, string message, bool collision, bool leaving)
         {
             if (self.destroyed || other.destroyed || self.gameObject == null) return;
             object arg = collision ? new Collision2D { collider = other, otherCollider = self } : (object)other;
-            Engine.SendPhysics(self.gameObject, message, arg);
+            Engine.SendPhysics(self.gameObject, message, arg, leaving);
             var rb = self.attachedRigidbody;
-            if (rb != null && rb.gameObject != self.gameObject) Engine.SendPhysics(rb.gameObject, message, arg);
+            if (rb != null && rb.gameObject != self.gameObject) Engine.SendPhysics(rb.gameObject, message, arg, leaving);
+        }
+
+        /// <summary>A collider that stops (disabled, deactivated, destroyed) ends its contacts: both sides get their exit message.</summary>
+        internal static void Detach(ICollection<Collider2D> gone)
+        {
+            foreach (var pair in triggerPairs.Where(p => gone.Contains(p.Item1) || gone.Contains(p.Item2)).ToList()) { triggerPairs.Remove(pair); Both(pair, "TriggerExit", false, true); }
+            foreach (var pair in collisionPairs.Where(p => gone.Contains(p.Item1) || gone.Contains(p.Item2)).ToList()) { collisionPairs.Remove(pair); Both(pair, "CollisionExit", true, true); }
         }
 
         internal static void Reset() { triggerPairs.Clear(); collisionPairs.Clear(); ignored.Clear(); }
