@@ -23,7 +23,19 @@ public static partial class Host
             h.berserkBG = Art<Sprite>(6);
         });
         Preset<PowAction>(p => p.powBGArr = Art<Sprite>(4));
+        SetupTitle(); SetupOptions(); SetupStages(); SetupHero(); SetupEnemies(); SetupSurvival(); SetupPanels(); SetupStories(); SetupSmallParts();
     }
+
+    // Each area of the game adds its scenes and inspector values in its own file.
+    static partial void SetupTitle();
+    static partial void SetupOptions();
+    static partial void SetupStages();
+    static partial void SetupHero();
+    static partial void SetupEnemies();
+    static partial void SetupSurvival();
+    static partial void SetupPanels();
+    static partial void SetupStories();
+    static partial void SetupSmallParts();
 
     static void Preset<T>(Action<T> set) where T : Component => Engine.Presets[typeof(T)] = c => set((T)c);
 
