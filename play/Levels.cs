@@ -17,10 +17,20 @@ public static partial class Host
             if (n == 5 || n == 11) Stage("Level_" + n + "_1", cls, stage);
             else Stage("Level_" + n, cls, stage);
         }
+        // Stage 9 runs down a factory passage: its enemies come in lower than the other stages'
+        // floor, so its floor lies lower and the camera follows the hero down.
+        Stage("Level_9", typeof(Level09_BRAROTO), 9, () =>
+        {
+            Engine.Blank("CameraFocus");
+            GameObject.Find("MainGround").transform.position = new Vector3(100, -15.5f);
+            GameObject.Find("Main Camera").GetComponent<CameraMove>().min = new Vector2(0, -16);
+        });
+        Stage("Level_12", typeof(Level12_BRAROTO), 12, () => Engine.Blank("CameraFocus"));
         Stage("Level_Survive", typeof(Level_Survive), -1);
     }
 
-    static void Stage(string scene, Type cls, int stageNumber) => Engine.Scenes[scene] = () => BuildStage(cls, stageNumber);
+    /// <summary>A stage scene: the shared stage objects, then what this stage alone finds.</summary>
+    static void Stage(string scene, Type cls, int stageNumber, System.Action more = null) => Engine.Scenes[scene] = () => { BuildStage(cls, stageNumber); more?.Invoke(); };
 
     /// <summary>A stage: its level script on CurrentManager, the hero, the HUD, the canvases, the camera and the ground.</summary>
     static void BuildStage(Type cls, int stageNumber)

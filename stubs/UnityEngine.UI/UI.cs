@@ -11,7 +11,11 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public Material material;
+        [SerializeField] Material m_Material;
+        static Material s_DefaultGraphicMaterial;
+        /// <summary>As in Unity, a graphic without a material of its own answers the shared default UI material.</summary>
+        public static Material defaultGraphicMaterial => s_DefaultGraphicMaterial != null ? s_DefaultGraphicMaterial : s_DefaultGraphicMaterial = new Material(Shader.Find("UI/Default"));
+        public virtual Material material { get => m_Material != null ? m_Material : defaultGraphicMaterial; set => m_Material = value; }
         public bool raycastTarget = true;
         public RectTransform rectTransform => (RectTransform)transform;
         public virtual void SetNativeSize() { }
