@@ -522,7 +522,7 @@ public class Introduce : MonoBehaviour
                     GameManager.Instance.alertMsg(lang.upgrade_hpmax);
                     return;
                 }
-                HeroState.State.startSetUI("hp", HeroState.State.maxMp);
+                HeroState.State.startSetUI("hp", HeroState.State.maxHp);
                 // Each refill raises the next refill's price by 100, for example 200 → 300. showMe
                 // reads the new price the next time the panel opens.
                 HeroState.State.buyHpExp += 100;
