@@ -143,19 +143,39 @@ namespace UnityEngine
                 if (Presets.TryGetValue(t, out var preset)) preset(c);
             if (Serial.IsEngineType(type)) return;
             filling.Push(type);
-            try
-            {
-                foreach (var f in Serial.AllFields(type))
-                {
-                    if (Serial.IsEngineType(f.DeclaringType) || !Serial.IsSerialized(f) || f.IsDefined(typeof(HideInInspector), false)) continue;
-                    var v = f.GetValue(c);
-                    if (v is Object o ? o != null : v != null) continue;
-                    var blank = BlankFor(f.FieldType, f.Name, c.gameObject);
-                    if (blank != null) f.SetValue(c, blank);
-                }
-            }
+            try { FillFields(c, c.gameObject); }
             finally { filling.Pop(); }
         }
+
+        /// <summary>The serialized fields of a component or of a [Serializable] value inside it.</summary>
+        static void FillFields(object target, GameObject holder, int depth = 0)
+        {
+            if (depth > 7) return;
+            foreach (var f in Serial.AllFields(target.GetType()))
+            {
+                if (Serial.IsEngineType(f.DeclaringType) || !Serial.IsSerialized(f) || f.IsDefined(typeof(HideInInspector), false)) continue;
+                var v = f.GetValue(target);
+                if (v is Object o ? o == null : v == null)
+                {
+                    v = BlankFor(f.FieldType, f.Name, holder);
+                    if (v != null) f.SetValue(target, v);
+                }
+                if (v is System.Collections.IList list && !(v is Object))
+                {
+                    var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
+                    if (et == null || !IsPlain(et)) continue;
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        if (list[i] == null) list[i] = Activator.CreateInstance(et);
+                        FillFields(list[i], holder, depth + 1);
+                    }
+                }
+                else if (v != null && IsPlain(v.GetType())) FillFields(v, holder, depth + 1);
+            }
+        }
+
+        static bool IsPlain(Type t) => t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !typeof(Events.UnityEventBase).IsAssignableFrom(t)
+            && t.IsDefined(typeof(SerializableAttribute), false) && !Serial.IsEngineType(t) && t.GetConstructor(Type.EmptyTypes) != null;
 
         internal static object BlankFor(Type t, string name, GameObject holder)
         {
