@@ -89,5 +89,6 @@ public static partial class Host
             .Where(s => !string.IsNullOrWhiteSpace(s));
     public static bool Shows(string text) => Texts().Any(t => t.Contains(text));
 
-    public static string LastBGM => AudioManager.Instance.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying && a.loop).Select(a => a.clip.name).FirstOrDefault();
+    /// <summary>The music playing now (null when none).</summary>
+    public static string LastBGM => AudioManager.Instance.bgmSource.isPlaying ? AudioManager.Instance.bgmSource.clip.name : null;
 }
