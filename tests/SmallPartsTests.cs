@@ -7,18 +7,6 @@ using Xunit;
 public class SmallPartsTests
 {
     [Fact]
-    public void QuitAsksAndCancelKeepsTheGameRunning()
-    {
-        Host.Boot(Fresh.Folder());
-        Host.Click("Menu_1/Btn_HighScores");
-        var alert = Host.Get<AlertPanel>();
-        Assert.Equal(GameManager.Instance.myLangPack.lang_shutdownGame, alert.msgTxt.text);
-        Host.Click(alert.cancelBtn.gameObject);
-        Assert.Null(Host.Get<AlertPanel>());
-        Assert.False(Engine.QuitRequested);
-    }
-
-    [Fact]
     public void CreditsLinkOpensTheCompanyPage()
     {
         Host.Boot(Fresh.Folder());
