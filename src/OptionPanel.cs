@@ -189,7 +189,7 @@ public class OptionPanel : PanelBase {
             audioMixer.SetFloat("MainVolume", vol);
             // While muted, the remembered main volume is not overwritten by the -80 that the mute
             // sets.
-            if (!AudioManager.Instance.isMute) AudioManager.Instance.SetLastVolume("Main", mainSlider.value);
+            if (!AudioManager.Instance.isMute) AudioManager.Instance.SetLastVolume("Main", vol);
         });
         bgmSlider.onValueChanged.AddListener(a => {
             float vol = bgmSlider.value <= bgmSlider.minValue ? minVol : bgmSlider.value;
@@ -241,9 +241,10 @@ public class OptionPanel : PanelBase {
     }
     void MuteSet(bool isOn) {
         if(isOn) {
-            // Reads the live mixer level before silencing it, so unmuting can return to it.
-            audioMixer.GetFloat("MainVolume", out mainVol);
-            AudioManager.Instance.SetLastVolume("Main", mainVol);
+            // Reads the live mixer level before silencing it, so unmuting can return to it; when
+            // already muted (a muted start) the mixer holds -80 and the remembered level is kept.
+            if (!AudioManager.Instance.isMute) { audioMixer.GetFloat("MainVolume", out mainVol);
+            AudioManager.Instance.SetLastVolume("Main", mainVol); }
             AudioManager.Instance.isMute = true;
             // Setting isOn again from inside its own listener is harmless, since Unity fires
             // onValueChanged only when the value changes.
