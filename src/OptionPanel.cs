@@ -243,8 +243,10 @@ public class OptionPanel : PanelBase {
         if(isOn) {
             // Reads the live mixer level before silencing it, so unmuting can return to it; when
             // already muted (a muted start) the mixer holds -80 and the remembered level is kept.
-            if (!AudioManager.Instance.isMute) { audioMixer.GetFloat("MainVolume", out mainVol);
-            AudioManager.Instance.SetLastVolume("Main", mainVol); }
+            if (!AudioManager.Instance.isMute) {
+                audioMixer.GetFloat("MainVolume", out mainVol);
+                AudioManager.Instance.SetLastVolume("Main", mainVol);
+            }
             AudioManager.Instance.isMute = true;
             // Setting isOn again from inside its own listener is harmless, since Unity fires
             // onValueChanged only when the value changes.
