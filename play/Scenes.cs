@@ -37,7 +37,12 @@ public static partial class Host
     static partial void SetupStories();
     static partial void SetupSmallParts();
 
-    static void Preset<T>(Action<T> set) where T : Component => Engine.Presets[typeof(T)] = c => set((T)c);
+    /// <summary>Inspector values for every scene and prefab object of the class (added to any given before).</summary>
+    static void Preset<T>(Action<T> set) where T : Component
+    {
+        Engine.Presets.TryGetValue(typeof(T), out var before);
+        Engine.Presets[typeof(T)] = c => { before?.Invoke(c); set((T)c); };
+    }
 
     /// <summary>The first scene: the persistent managers, the top canvas with its panels, and the start script.</summary>
     static void BuildBoot()
