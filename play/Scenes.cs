@@ -57,7 +57,6 @@ public static partial class Host
 
         var top = Engine.Blank("TopCanvas", gm.transform, typeof(Canvas));
         top.tag = "TopCanvas";
-        Engine.Blank("UICamera", gm.transform, typeof(Camera)).tag = "UICamera";
         game.topCanvas = top.transform;
         game.optionPanel = Panel<OptionPanel>(top, "Option");
         game.howToPlayPanel = Panel<HowToPlayPanel>(top, "HowToPlay");
