@@ -77,12 +77,5 @@ public static partial class Host
             m.optionBtn = Btn("optionBtn", m.menuList.transform, out m.optionBtnText);
             m.quitBtn = Btn("quitBtn", m.menuList.transform, out m.quitBtnText);
         });
-
-        // Stage 13's elevator shaft: one background layer of two tiles.
-        Preset<BackGroundRoll>(r => r.backGroundBox = new[] { new BackGroundBox
-        {
-            BG_01 = Engine.Blank("BG_01", r.transform, typeof(SpriteRenderer)).transform,
-            BG_02 = Engine.Blank("BG_02", r.transform, typeof(SpriteRenderer)).transform,
-        } });
     }
 }

@@ -11,11 +11,9 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        [SerializeField] Material m_Material;
-        static Material s_DefaultGraphicMaterial;
-        /// <summary>As in Unity, a graphic without a material of its own answers the shared default UI material.</summary>
-        public static Material defaultGraphicMaterial => s_DefaultGraphicMaterial != null ? s_DefaultGraphicMaterial : s_DefaultGraphicMaterial = new Material(Shader.Find("UI/Default"));
-        public virtual Material material { get => m_Material != null ? m_Material : defaultGraphicMaterial; set => m_Material = value; }
+        Material m_Material;
+        /// <summary>Never null, as in Unity: a graphic without its own material answers with the default UI material.</summary>
+        public Material material { get => m_Material ?? (m_Material = new Material(Shader.Find("UI/Default"))); set => m_Material = value; }
         public bool raycastTarget = true;
         public RectTransform rectTransform => (RectTransform)transform;
         public virtual void SetNativeSize() { }
