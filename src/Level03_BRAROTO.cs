@@ -260,8 +260,8 @@ public class Level03_BRAROTO : LevelBase {
             //为防止连打进入第二关，在此进行分数转移
             HeroState.State.lastScore = HeroState.State.score;
             //解锁CG
-            int _cgIndex = 3;
-            // CG 3 unlocks only when every item counted at Start was destroyed. An unlock already
+            int _cgIndex = 2;
+            // CG 2 unlocks only when every item counted at Start was destroyed. An unlock already
             // made is not touched again.
             if (!HeroState.State.illustrate[_cgIndex])
                 if (_destroyItems >= _totalItems)
