@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>Jobs 5, 8, 13–15: the stage map, a wave stage to its clear, the pause menu, game over.</summary>
@@ -31,12 +29,6 @@ public class StageTests
         Host.Frames(3);
     }
 
-    static void Hover(GameObject go)
-    {
-        foreach (var h in go.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(new PointerEventData { pointerId = -1 });
-        Host.Frames(2);
-    }
-
     static PlayerControl Hero => Host.Find("Hero").GetComponent<PlayerControl>();
     static SelectLevel Map => GameManager.Instance.levelPanel;
 
@@ -51,7 +43,8 @@ public class StageTests
         // A locked tier: clicking does nothing, hovering tells what unlocks it.
         Host.Click(Map.expertBtn.gameObject);
         Assert.Equal(gameMode.Easy, GameManager.Instance.selectGameMode);
-        Hover(Map.expertBtn.gameObject);
+        Host.Hover(Map.expertBtn.gameObject);
+        Host.Frames(1);
         Assert.True(Host.Shows("Clear [Hard] difficulty"));
 
         Host.Click(Map.hardBtn.gameObject);

@@ -155,7 +155,7 @@ public class TitleTests
         BootAndLoad(Folder((1, Save(Veteran()))));
         Open("UI_Main/Menu_2/Btn_Story");
         Assert.True(GameManager.Instance.levelPanel.gameObject.activeSelf);
-        Open("SelectLevel/backBtn");
+        Open("SelectLevel/winPanel/backBtn");
         Assert.False(GameManager.Instance.levelPanel.gameObject.activeSelf);
 
         Host.Click("UI_Main/Menu_2/Btn_Back");
