@@ -112,6 +112,7 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
         public void SendMessage(string methodName) => Engine.Send(this, methodName, null);
+        public void SendMessage(string methodName, object value) => Engine.Send(this, methodName, value);
 
         internal void SetAssetRecursive(bool value)
         {
@@ -137,6 +138,7 @@ namespace UnityEngine
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
         public bool CompareTag(string t) => gameObject.tag == t;
         public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component

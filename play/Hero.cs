@@ -1,0 +1,40 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>The hero's part of the prefabs: what PlayerControl and its HUD need beyond the fighter's body.</summary>
+public static partial class Host
+{
+    static partial void SetupHero()
+    {
+        // The gun's muzzle, ahead of the hero's hurt box: goShootRay casts from one unit behind it,
+        // and a ray that starts on the hero's own hurt box stops there.
+        AddPreset<PlayerControl>(p => Engine.Blank("GunPoint", p.transform).transform.localPosition = new Vector3(1.6f, 0.3f));
+        // The pow gauge: its bead prefab holds a hidden ball (initPowBar only lights the full ones),
+        // and the berserk timer is hidden until a berserk starts it.
+        AddPreset<PowAction>(p =>
+        {
+            p.powBox = Engine.Prefab("PowBox");
+            Engine.Blank("PowBall", p.powBox.transform).SetActive(false);
+            p.berserkBarT = Engine.Blank("BerserkBar", p.transform).transform;
+            p.berserkBarT.gameObject.SetActive(false);
+        });
+        // A damage number: the pooled prefab carries DamageNumber, with its digit sprites and one
+        // image per digit it can show.
+        AddPreset<DamageNumber>(d =>
+        {
+            d.numberList = Art<Sprite>(10);
+            d.numberCanvas = Engine.Blank("NumberCanvas", d.transform).transform;
+            d.numberImgList = Enumerable.Range(0, 4).Select(i => Engine.Blank("Num_" + i, d.numberCanvas, typeof(Image)).GetComponent<Image>()).ToArray();
+        });
+        Engine.AddBlank(Resources.Load<GameObject>("DamageNumber"), typeof(DamageNumber));
+    }
+
+    /// <summary>Adds inspector values of a class to those another area already gave it.</summary>
+    static void AddPreset<T>(Action<T> set) where T : Component
+    {
+        Engine.Presets.TryGetValue(typeof(T), out var before);
+        Engine.Presets[typeof(T)] = c => { before?.Invoke(c); set((T)c); };
+    }
+}
