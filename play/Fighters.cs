@@ -24,10 +24,10 @@ public static partial class Host
             typeof(EffectManager).GetField(field).SetValue(em, Fighter(field, cls, false, null, true));
     }
 
-    /// <summary>A fighter: the hero (tag Player) or an enemy (tag Enemy), in the scene or as a prefab.</summary>
-    public static GameObject Fighter(string name, Type cls, bool hero, Transform parent = null, bool prefab = false)
+    /// <summary>A fighter: the hero (tag Player) or an enemy (tag Enemy), in the scene or as a prefab (or into a given prefab).</summary>
+    public static GameObject Fighter(string name, Type cls, bool hero, Transform parent = null, bool prefab = false, GameObject into = null)
     {
-        var go = prefab ? Engine.Prefab(name) : Engine.Blank(name, parent);
+        var go = into ?? (prefab ? Engine.Prefab(name) : Engine.Blank(name, parent));
         go.tag = hero ? "Player" : "Enemy";
         go.layer = LayerMask.NameToLayer(hero ? "Player" : "Enemies");
         go.AddComponent<Rigidbody2D>().gravityScale = 3;

@@ -29,6 +29,24 @@ public static partial class Host
             d.numberImgList = Enumerable.Range(0, 4).Select(i => Engine.Blank("Num_" + i, d.numberCanvas, typeof(Image)).GetComponent<Image>()).ToArray();
         });
         Engine.AddBlank(Resources.Load<GameObject>("DamageNumber"), typeof(DamageNumber));
+        // The helpers the aid call brings (EffectManager.AddEff loads them by name): fighters on the
+        // hero's side, not tagged Player, whose body passes through the enemies.
+        foreach (var (name, cls) in new[] { ("Aid_Alean", typeof(Aid_Arcuz)), ("Aid_Shell", typeof(Aid_Shell)) })
+        {
+            var aid = Fighter(name, cls, true, into: Resources.Load<GameObject>(name));
+            aid.tag = "Untagged";
+            aid.layer = LayerMask.NameToLayer("OutPlace");
+        }
+        // What the supers and the helpers throw (Doom's light balls, Shell's hand swords): pooled
+        // projectiles that hit through their HitBoxFly with the skill they carry.
+        foreach (var name in new[] { "LightBall", "HandSword" })
+        {
+            var shot = Resources.Load<GameObject>(name);
+            Engine.AddBlank(shot, typeof(CacheBase));
+            Child(shot, "HitBoxFly", "HitBox", new Vector2(0.8f, 0.8f), Vector2.zero).AddComponent<HitBoxFly>().ignoreCamp = new[] { Camp.Player, Camp.Npc };
+        }
+        // The combo banner prefab carries its script (it picks its sprite by its name, then leaves).
+        AddPreset<EffectManager>(e => e.ComboTag = Engine.Prefab("ComboTag", typeof(ComboTag)));
     }
 
     /// <summary>Adds inspector values of a class to those another area already gave it.</summary>

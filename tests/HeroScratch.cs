@@ -136,4 +136,87 @@ public class HeroScratch
         o.WriteLine($"   maxCombo={HeroState.State.maxCombo} hitCombo={HeroState.State.hitCombo} lv={(GameManager.Instance.getLevelData().comboLv)}");
         Errs();
     }
+
+    [Fact]
+    public void More()
+    {
+        Arena(() => { Learn(); HeroState.State.swordLevel = 1; HeroState.State.powSlotLevel = 5; });
+        // doom
+        hero.setValue("pow", 6); Reset();
+        Host.Tap(KeyCode.Space); Host.Frames(20); P("berserk"); Host.Tap(KeyCode.Space); P("doom?"); Host.Frames(20); P("doom+20"); o.WriteLine($"   balls={Host.AllLive().Count(g => g.name.StartsWith("LightBall"))}"); Host.Frames(40); P("doom+60");
+        // shell
+        Reset(); Host.Hold(KeyCode.S); Host.Frames(2); Host.Tap(KeyCode.O); Host.Release(KeyCode.S); Host.Frames(5); P("shell"); o.WriteLine($"   aids={string.Join(",", GameManager.AidBox.Select(a => a.name))}");
+        Host.Frames(90); P("shell+90"); o.WriteLine($"   aids={string.Join(",", GameManager.AidBox.Select(a => a.name))}");
+        // getupsuper: knocked into FallFly then berserk
+        Reset(); enemy.setAnim("Idle"); hero.checkEnemyHit(new AttackInfo { atkObj = enemy.gameObject, atkIC = enemy, animName = "FallFly", atkRepulse = new Vector2(3, 8), damageNumer = -5 }); Host.Frames(3); P("fallfly"); Host.Tap(KeyCode.Space); Host.Frames(3); P("getupsuper?"); Host.Frames(30); P("gus+30");
+        // sword durability
+        Reset(); Host.Tap(KeyCode.E); Host.Frames(20); hero.swordDurableNow = 6; P("sword low");
+        Host.Tap(KeyCode.J); Host.Frames(12); P("slash"); o.WriteLine($"   swordLevel={HeroState.State.swordLevel}");
+        Host.Frames(20); P("after");
+        // gun lock
+        Reset(); Host.Tap(KeyCode.Q); Host.Frames(20); hero.setValue("gunCool", 200); P("locked"); o.WriteLine($"   canShoot={HeroState.State.canShoot}");
+        Host.Tap(KeyCode.J); Host.Frames(3); P("empty shot");
+        Errs();
+    }
+
+    [Fact]
+    public void Fall()
+    {
+        Arena(() => { Learn(); });
+        hero.setValue("pow", 1); Reset();
+        hero.checkEnemyHit(new AttackInfo { atkObj = enemy.gameObject, atkIC = enemy, animName = "FallFly", atkRepulse = new Vector2(3, 8), damageNumer = -5 });
+        P("hit");
+        for (int i = 0; i < 12; i++) { Host.Frames(1); P("f" + i); }
+        Host.Tap(KeyCode.Space); P("space");
+        for (int i = 0; i < 12; i++) { Host.Frames(3); P("f" + i); }
+        Errs();
+    }
+
+    [Theory]
+    [InlineData(1)] [InlineData(2)] [InlineData(3)]
+    public void Monkey(int seed)
+    {
+        Arena(() => { Learn(); HeroState.State.swordLevel = 2; HeroState.State.powSlotLevel = 3; HeroState.State.isActiveNecklace = true; });
+        GameManager.Instance.isShowDmg = true;
+        enemy.noAI = false;
+        var rnd = new System.Random(seed);
+        var keys = new[] { KeyCode.W, KeyCode.S, KeyCode.A, KeyCode.D, KeyCode.J, KeyCode.K, KeyCode.L, KeyCode.I, KeyCode.Q, KeyCode.E, KeyCode.O, KeyCode.Space };
+        var states = new System.Collections.Generic.HashSet<string>();
+        for (int i = 0; i < 3000; i++)
+        {
+            foreach (var k in keys) if (rnd.NextDouble() < 0.08) { if (Input.GetKey(k)) Host.Release(k); else Host.Hold(k); }
+            Host.Frames(1);
+            states.Add(hero.ThisAction.ToString());
+            if (i % 300 == 0 && !enemy) { enemy = UnityEngine.Object.Instantiate(EffectManager.Instance.Enemy_01, new Vector2(hero.transform.position.x + 2, -4), Quaternion.identity).GetComponent<CharacterBase>(); }
+            if (i % 200 == 0) hero.setValue("pow", 1);
+        }
+        P("end");
+        o.WriteLine("states: " + string.Join(",", states));
+        o.WriteLine($"maxCombo={HeroState.State.maxCombo} score={HeroState.State.score} kills={HeroState.State.killEnemyAmount}");
+        Errs();
+    }
+
+    [Fact]
+    public void Thrust()
+    {
+        Arena();
+        float Peak(int hold) { Reset(20); Host.Hold(KeyCode.W); Host.Frames(hold); Host.Release(KeyCode.W); float top = hero.transform.position.y; for (int i = 0; i < 40; i++) { Host.Frames(1); top = Mathf.Max(top, hero.transform.position.y); } return top; }
+        o.WriteLine($"tap {Peak(1)} hold {Peak(8)} long {Peak(20)}");
+        Reset(20); Host.Hold(KeyCode.W); for (int i = 0; i < 25; i++) { Host.Frames(1); P("h" + i); }
+        Errs();
+    }
+
+    [Theory]
+    [InlineData(false)] [InlineData(true)]
+    public void Aids(bool shell)
+    {
+        Arena(() => { Learn(); });
+        Reset(shell ? 11 : 10);
+        hero.setValue("pow", 1);
+        if (shell) Host.Hold(KeyCode.S); Host.Frames(2); Host.Tap(KeyCode.O); Host.Release(KeyCode.S);
+        var aid = GameManager.AidBox.FirstOrDefault()?.GetComponent<CharacterBase>();
+        o.WriteLine($"aid {aid?.name} pow={hero.pow} pos={aid?.transform.position} layer={LayerMask.LayerToName(aid.gameObject.layer)}");
+        for (int i = 0; i < 40 && aid; i++) { Host.Frames(3); if (aid) o.WriteLine($"  {aid.ThisAction} {aid.anim.CurrentState} t={aid.clipTime:F2} pos={aid.transform.position} v={aid.rb.velocity} air={aid.inAir}  enemy {enemy.ThisAction} hp={enemy.hp} combo={HeroState.State.hitCombo}"); }
+        Errs();
+    }
 }
