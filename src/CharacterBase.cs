@@ -147,6 +147,7 @@ public class CharacterBase : MonoBehaviour, ICharacter
     private const float shadowLife = 0.25f;         //残影存在时间
 
     private string nowAnim;         //最后一次要求播放的状态
+    private int nowAnimFrame = -1;  //要求它的那一帧
     private string combo = "";      //连段记录
     private int defaultLayer;
     private int lastCross;
@@ -380,15 +381,21 @@ public class CharacterBase : MonoBehaviour, ICharacter
     }
 
     /// <summary>
-    /// Plays stateName from beginTime (restarting it when it already plays), records the combo
-    /// digit, sets the velocity, then enters the state at once through switchState(switchName,
-    /// or stateName). A combo digit of 0 ends the combo, after the entry, so that entry can still
-    /// read the combo that led to it (the fox's Landed after an air skill).
+    /// Plays stateName from beginTime (restarting it when it already plays, but not twice in one
+    /// frame), records the combo digit, sets the velocity, then enters the state at once through
+    /// switchState(switchName, or stateName). A combo digit of 0 ends the combo, after the entry,
+    /// so that entry can still read the combo that led to it (the fox's Landed after an air skill).
     /// </summary>
     void goAnim(string stateName, string switchName, int comboNum, float beginTime, int layer, bool setVelocity, Vector2 velocity)
     {
+        // 同一帧再要求同一个状态：动画机只开始它一次，入口（会付能量）也只走一次
+        if (stateName == nowAnim && Time.frameCount == nowAnimFrame)
+        {
+            return;
+        }
         anim.Play(stateName, layer, beginTime);
         nowAnim = stateName;
+        nowAnimFrame = Time.frameCount;
         _Act = false;
         if (comboNum != 0)
         {
