@@ -61,9 +61,9 @@ public class Level01_BRAROTO : LevelBase
                 keyLeft = "<color=#ffcc00>" + GameManager.Instance.parseKeyArrow(myKey.Left.ToString()) + "</color>";
                 keyRight = "<color=#ffcc00>" + GameManager.Instance.parseKeyArrow(myKey.Right.ToString()) + "</color>";
                 text = keyJump + ": " + lang.actionTipsArray[4] + "          ";
-                text += keyLeft + ": " + lang.actionTipsArray[2] + "\n";
+                text += keyLeft + ": " + lang.actionTipsArray[1] + "\n";
                 text += keyCrouch + ": " + lang.actionTipsArray[3] + "          ";
-                text += keyRight + ": " + lang.actionTipsArray[1];
+                text += keyRight + ": " + lang.actionTipsArray[2];
                 tutorial.showText(text);
                 break;
             case 1:

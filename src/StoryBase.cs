@@ -29,6 +29,8 @@ public class StoryBase : MonoBehaviour
         cam = Camera.main.GetComponent<CameraMove>();
         plotStep = 0;
         timer = 0;
+        // The cutscene drives the actors itself (player.h, setAnim): the keys don't while it runs.
+        GameManager.Instance.isControlLock = true;
     }
 
     protected void OnEnable()
@@ -39,6 +41,7 @@ public class StoryBase : MonoBehaviour
     protected void OnDisable()
     {
         GameManager.LANGSWITCH -= langChange;
+        GameManager.Instance.isControlLock = false;
     }
 
     void langChange()

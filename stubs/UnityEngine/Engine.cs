@@ -24,6 +24,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, System.Action> Scenes = new Dictionary<string, System.Action>();
         /// <summary>Host hook: inspector values a class's scene and prefab objects hold (applied before blanks fill the rest).</summary>
         public static readonly Dictionary<Type, Action<Component>> Presets = new Dictionary<Type, Action<Component>>();
+        /// <summary>Host hook: serialized fields that the scenes leave empty (None in the inspector); no blank fills them.</summary>
+        public static readonly HashSet<FieldInfo> Unset = new HashSet<FieldInfo>();
         /// <summary>Exceptions thrown by scripts (logged and survived, as Unity does).</summary>
         public static readonly List<string> Errors = new List<string>();
         public static readonly List<string> Log = new List<string>();
@@ -153,7 +155,7 @@ namespace UnityEngine
             if (depth > 7) return;
             foreach (var f in Serial.AllFields(target.GetType()))
             {
-                if (Serial.IsEngineType(f.DeclaringType) || !Serial.IsSerialized(f) || f.IsDefined(typeof(HideInInspector), false)) continue;
+                if (Serial.IsEngineType(f.DeclaringType) || !Serial.IsSerialized(f) || f.IsDefined(typeof(HideInInspector), false) || Unset.Contains(f)) continue;
                 var v = f.GetValue(target);
                 if (v is Object o ? o == null : v == null)
                 {

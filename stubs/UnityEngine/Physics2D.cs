@@ -206,7 +206,7 @@ namespace UnityEngine
 
         internal static void Simulate(float dt)
         {
-            var bodies = Engine.LiveObjects().SelectMany(g => g.components).OfType<Rigidbody2D>().Where(b => !b.destroyed && b.simulated).ToList();
+            var bodies = Engine.LiveObjects().SelectMany(g => g.components).OfType<Rigidbody2D>().Where(b => !b.destroyed && b.simulated && b.gameObject.activeInHierarchy).ToList();
             var colliders = Colliders().ToList();
             var solids = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
             foreach (var rb in bodies)
