@@ -124,10 +124,7 @@ public static partial class Host
         story.Station = Engine.Blank("Station");
         story.worker = Actor<E_Worker>("Worker", -2, story.Station.transform);
         story.worker.gameObject.SetActive(false);
-        var hero = Engine.Blank("Hero");
-        hero.tag = "Player";
-        hero.transform.position = new Vector3(-12, -4);
-        var will = Engine.Blank("Will", hero.transform);
+        var will = Engine.Blank("Will", HeroMark(-12));
         story.player = Model("Model", -12, will.transform);
         will.SetActive(false);
         story.Station.SetActive(false);
@@ -179,7 +176,6 @@ public static partial class Host
         story.camFollow = Engine.Blank("CameraFollow").transform;
         cam.follow = story.camFollow;
         story.screen = Engine.Blank("Screen", typeof(Image)).GetComponent<Image>();
-        story.screen.color = new Color(1, 1, 1, 0);
         story.willA = Model("Will", -4.7f, null);
         story.will = story.willA.transform;
         story.shell = Model("Shell", 5, null);

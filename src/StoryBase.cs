@@ -29,7 +29,7 @@ public class StoryBase : MonoBehaviour
         cam = Camera.main.GetComponent<CameraMove>();
         plotStep = 0;
         timer = 0;
-        // The cutscene drives the actors itself (player.h, setAnim): the keys don't while it runs.
+        // The cutscene moves the actors itself (player.h, setAnim); the keys must not move them meanwhile.
         GameManager.Instance.isControlLock = true;
     }
 

@@ -8,6 +8,7 @@ public class StoryTests
     static void Enter(string scene, gameMode mode = gameMode.Easy)
     {
         Host.Boot(Fresh.Folder());
+        Random.InitState(1);
         GameManager.Instance.selectGameMode = mode;
         GameManager.Instance.GoLevel(scene);
         Assert.True(Host.WaitScene(scene));
@@ -78,6 +79,112 @@ public class StoryTests
         Assert.True(Host.WaitScene("Story_1"));
         Host.Release(Host.Keys.Right);
         Assert.True(HeroState.State.lastScore > 0);
+        Assert.Empty(Engine.Errors);
+    }
+
+    /// <summary>Waits for the next bubble to finish typing.</summary>
+    static Dialoge Bubble()
+    {
+        Assert.True(Host.Until(() => Host.Get<Dialoge>() is Dialoge d && d.canSkip, 900));
+        return Host.Get<Dialoge>();
+    }
+
+    [Fact]
+    public void TheFirstStoriesPlayOnClicksAndKeysAndTheSecondSkipsToStageOne()
+    {
+        Enter("Story_1");
+        var d = Bubble();
+        Assert.Equal("<color=#ffcc00>Blood Fox: </color>\nSo that explosion didn't kill you. I'm surprised! You really are the perfect test subject. What a pity to kill you just like this......", d.msgText.text);
+        Assert.True(d.transform.Find("Face/bloodFox").gameObject.activeSelf);
+        Host.ClickMouse();
+        d = Bubble();
+        Assert.Contains("Are you sure you won't join me", d.msgText.text);
+        Host.Tap(Host.Keys.LightAtk);
+        // A click while the next line is still typing does not pass it by.
+        Assert.True(Host.Until(() => Host.Get<Dialoge>() is Dialoge x && x.msgText.text.Contains("Will: ")));
+        Host.ClickMouse();
+        Assert.Contains("Will: ", Host.Get<Dialoge>().msgText.text);
+        Bubble(); Host.ClickMouse();
+        Bubble(); Host.ClickMouse();
+        Assert.True(Host.Until(() => Host.Get<Aside>() is Aside a && a.msgText.text == "Two years earlier......", 300));
+        Assert.True(Host.WaitScene("Story_2"));
+
+        Assert.Contains("Dr. Alex, we've chased you", Bubble().msgText.text);
+        HoldSkip(() => Host.Scene == "Level_1_1");
+        Assert.True(Host.WaitScene("Level_1_1"));
+        Assert.False(GameManager.Instance.isControlLock);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Theory]
+    [InlineData("Level_5", "Mad Doctor: ", "Level_5_1", false)]
+    [InlineData("Level_11", "Cheryl: ", "Level_11_1", true)]
+    public void TheLaterStoriesSkipToTheirStage(string scene, string speaker, string next, bool hold)
+    {
+        Enter(scene);
+        Assert.Contains(speaker, Bubble().msgText.text);
+        var skip = Host.Get<StoryBase>().GetType().GetField("skip").GetValue(Host.Get<StoryBase>()) as ButtonBase;
+        if (hold) HoldSkip(() => Host.Scene == next);
+        else Host.Click(skip.gameObject);
+        Assert.True(Host.WaitScene(next));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Theory]
+    [InlineData("Level_4", typeof(E_FatBob), "Fat Bob: ", "bgm_normalBoss")]
+    [InlineData("Level_8", typeof(E_Cyborg), "Cyborg: ", "bgm_normalBoss")]
+    [InlineData("Level_10", typeof(BOSS_SteelFortress), "Will: ", "bgm_normalBoss")]
+    [InlineData("Level_14", typeof(E_BossBloodFox), "Blood Fox: ", "bgm_finallyBoss")]
+    public void TheBossEntersInACutsceneThatSkipsToTheFightWithItsHpBar(string scene, System.Type boss, string speaker, string bgm)
+    {
+        Enter(scene);
+        var level = Host.Get<LevelBase>();
+        var cover = (GameObject)level.GetType().GetField("storyCover").GetValue(level);
+        // The waves before the boss: the hero walks on, each wave falls as it comes.
+        Host.Hold(Host.Keys.Right);
+        Assert.True(Host.Until(() =>
+        {
+            foreach (var e in GameManager.EnemyBox.Where(e => Engine.HasStarted(e))) e.hp = 0;
+            return cover.activeSelf;
+        }, 900));
+        Host.Release(Host.Keys.Right);
+        Assert.True(GameManager.Instance.isControlLock);
+        var first = Bubble();
+        Assert.Contains(speaker, first.msgText.text);
+        Host.Tap(Host.Keys.LightAtk);
+        Assert.True(Host.Until(() => first == null && Host.Get<Dialoge>() != null));
+
+        HoldSkip(() => Host.Find("BossHpbar") != null);
+        Host.Frames(2);
+        var fighter = UnityEngine.Object.FindObjectsOfType<CharacterBase>().Single(c => c.GetType() == boss);
+        Assert.Same(Host.Find("BossHpbar"), fighter.hpbarObj);
+        Assert.False(fighter.noAI);
+        Assert.False(cover.activeSelf);
+        Assert.False(GameManager.Instance.isControlLock);
+        Assert.Null(Host.Get<Dialoge>());
+        Assert.Equal(bgm, Host.LastBGM);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TheLastWordsSkipToTheEndingWhichRaisesTheDifficultyAndReturnsToTheTitle()
+    {
+        Enter("Level_15", gameMode.Normal);
+        Assert.True(GameManager.Instance.isControlLock);
+        Assert.Contains("Blood Fox: </color>\nWho'd have thought I'd lose to a brat like you", Bubble().msgText.text);
+        Host.Click(Host.Get<Level15_BRAROTO>().skip.gameObject);
+        Assert.True(Host.WaitScene("Ending"));
+        Assert.Equal("bgm_end", Host.LastBGM);
+        var ending = Host.Get<Ending>();
+        // Letting go of the berserk key early empties the gauge: the ending goes on.
+        Host.Hold(Host.Keys.Berserk); Host.Frames(100); Host.Release(Host.Keys.Berserk); Host.Frames(2);
+        Assert.Equal(0, ending.skip.keepBtn.fillAmount);
+        Assert.True(Host.Until(() => ending.thanks.alpha >= 1, 900));
+        Assert.True(ending.slideImg.localPosition.x < -Screen.width * 0.5f);
+        Assert.False(ending.skip.gameObject.activeSelf);
+        Assert.Equal(GameManager.Instance.myLangPack.lang_thanks, ending.thanksTxt.text);
+        Assert.True(Host.WaitScene("Main", 200));
+        Assert.Equal(gameMode.Hard, GameManager.Instance.selectGameMode);
         Assert.Empty(Engine.Errors);
     }
 }
