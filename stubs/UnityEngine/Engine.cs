@@ -39,7 +39,7 @@ namespace UnityEngine
             foreach (var g in registered) g.destroyed = true;
             roots.Clear(); registered.Clear(); behaviours.Clear(); pendingDestroy.Clear(); timedDestroy.Clear();
             Errors.Clear(); Log.Clear(); QuitRequested = false; building = 0;
-            Presets.Clear(); Scenes.Clear();
+            Presets.Clear(); Scenes.Clear(); Unset.Clear();
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
             SceneManagement.SceneManager.Reset();
             Physics2D.queriesStartInColliders = true;
