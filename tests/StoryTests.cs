@@ -154,7 +154,8 @@ public class StoryTests
         Host.Tap(Host.Keys.LightAtk);
         Assert.True(Host.Until(() => first == null && Host.Get<Dialoge>() != null));
 
-        HoldSkip(() => Host.Find("BossHpbar") != null);
+        Host.Click(((ButtonBase)level.GetType().GetField("skip").GetValue(level)).gameObject);
+        Assert.True(Host.Until(() => Host.Find("BossHpbar") != null, 60));
         Host.Frames(2);
         var fighter = UnityEngine.Object.FindObjectsOfType<CharacterBase>().Single(c => c.GetType() == boss);
         Assert.Same(Host.Find("BossHpbar"), fighter.hpbarObj);
