@@ -37,7 +37,9 @@ public static partial class Host
     static partial void SetupStories();
     static partial void SetupSmallParts();
 
-    static void Preset<T>(Action<T> set) where T : Component => Engine.Presets[typeof(T)] = c => set((T)c);
+    /// <summary>Inspector values of a class; a second call for the same class adds to the first.</summary>
+    static void Preset<T>(Action<T> set) where T : Component =>
+        Engine.Presets[typeof(T)] = Engine.Presets.TryGetValue(typeof(T), out var before) ? c => { before(c); set((T)c); } : c => set((T)c);
 
     /// <summary>The first scene: the persistent managers, the top canvas with its panels, and the start script.</summary>
     static void BuildBoot()

@@ -4,4 +4,6 @@ using UnityEngine;
 public class SteamManager : MonoBehaviour
 {
     public static bool Initialized => true;
+    // As the sample script does: Steam's callbacks are pumped once a frame.
+    protected virtual void Update() => Steamworks.SteamAPI.RunCallbacks();
 }

@@ -11,7 +11,9 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public Material material;
+        Material m_Material;
+        /// <summary>Never null, as in Unity: a graphic without its own material answers with the default UI material.</summary>
+        public Material material { get => m_Material ?? (m_Material = new Material(Shader.Find("UI/Default"))); set => m_Material = value; }
         public bool raycastTarget = true;
         public RectTransform rectTransform => (RectTransform)transform;
         public virtual void SetNativeSize() { }
