@@ -48,6 +48,7 @@ public class SurvivalTests
         Assert.Matches(@"^00:00:\d\d$", report.clearTime.text);
         Assert.Equal(level._killEnemys.ToString(), report.destroyItem.text);
         Assert.Equal(HeroState.State.score.ToString(), report.score.text);
+        Assert.True(JsonUtility.FromJson<saveDatas>(GM.ReadGameFile("Slot_0")).playedTime > 0);
         Assert.True(report.tryBtn.gameObject.activeSelf);
         Assert.False(report.continueBtn.gameObject.activeSelf);
 
@@ -107,6 +108,7 @@ public class SurvivalTests
 
         ClearUpTo(level, 11);
         Assert.True(HeroState.State.achiveMent[25]);
+        Assert.True(Steamworks.SteamUserStats.GetAchievement("achieve_25", out bool steam) && steam);
         Assert.Equal(10, Pool(level));
 
         var wave30 = ClearUpTo(level, 30);
