@@ -9,7 +9,7 @@ public class SurvivalTests
     static GameManager GM => GameManager.Instance;
 
     /// <summary>A profile in Slot_0 with this many stages cleared on Normal, picked from the title.</summary>
-    internal static void PickProfile(int normalClears)
+    static void PickProfile(int normalClears)
     {
         var save = new saveDatas { playerName = "Ann", normalReport = Enumerable.Repeat("A", normalClears).ToList() };
         GM.WriteGameFile("Slot_0", JsonUtility.ToJson(save));
