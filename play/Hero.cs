@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,10 +9,10 @@ public static partial class Host
     {
         // The gun's muzzle, ahead of the hero's hurt box: goShootRay casts from one unit behind it,
         // and a ray that starts on the hero's own hurt box stops there.
-        AddPreset<PlayerControl>(p => Engine.Blank("GunPoint", p.transform).transform.localPosition = new Vector3(1.6f, 0.3f));
+        Preset<PlayerControl>(p => Engine.Blank("GunPoint", p.transform).transform.localPosition = new Vector3(1.6f, 0.3f));
         // The pow gauge: its bead prefab holds a hidden ball (initPowBar only lights the full ones),
         // and the berserk timer is hidden until a berserk starts it.
-        AddPreset<PowAction>(p =>
+        Preset<PowAction>(p =>
         {
             p.powBox = Engine.Prefab("PowBox");
             Engine.Blank("PowBall", p.powBox.transform).SetActive(false);
@@ -22,7 +21,7 @@ public static partial class Host
         });
         // A damage number: the pooled prefab carries DamageNumber, with its digit sprites and one
         // image per digit it can show.
-        AddPreset<DamageNumber>(d =>
+        Preset<DamageNumber>(d =>
         {
             d.numberList = Art<Sprite>(10);
             d.numberCanvas = Engine.Blank("NumberCanvas", d.transform).transform;
@@ -46,13 +45,6 @@ public static partial class Host
             Child(shot, "HitBoxFly", "HitBox", new Vector2(0.8f, 0.8f), Vector2.zero).AddComponent<HitBoxFly>().ignoreCamp = new[] { Camp.Player, Camp.Npc };
         }
         // The combo banner prefab carries its script (it picks its sprite by its name, then leaves).
-        AddPreset<EffectManager>(e => e.ComboTag = Engine.Prefab("ComboTag", typeof(ComboTag)));
-    }
-
-    /// <summary>Adds inspector values of a class to those another area already gave it.</summary>
-    static void AddPreset<T>(Action<T> set) where T : Component
-    {
-        Engine.Presets.TryGetValue(typeof(T), out var before);
-        Engine.Presets[typeof(T)] = c => { before?.Invoke(c); set((T)c); };
+        Preset<EffectManager>(e => e.ComboTag = Engine.Prefab("ComboTag", typeof(ComboTag)));
     }
 }
