@@ -32,6 +32,21 @@ public class SmallPartsTests
         Assert.Null(Host.Get<StageStart>());
     }
 
+    [Fact]
+    public void ElevatorStageRollsItsBackgroundOnceTheLiftStarts()
+    {
+        Host.Boot(Fresh.Folder());
+        GameManager.Instance.selectGameMode = gameMode.Normal;
+        GameManager.Instance.GoLevel("Level_13");
+        Host.WaitScene("Level_13");
+        var roll = Host.Get<BackGroundRoll>();
+        var layer = roll.backGroundBox[0];
+        float start = layer.BG_01.position.x;
+        Host.Seconds(3);
+        Assert.True(layer.moveSpeed > 5, "speed " + layer.moveSpeed);
+        Assert.True(layer.BG_01.position.x < start - 1, start + " -> " + layer.BG_01.position.x);
+    }
+
     [Theory]
     [InlineData(alignType.LEFT, 0f)]
     [InlineData(alignType.CENTER, -100.09f)]
