@@ -40,7 +40,7 @@ namespace UnityEngine
             roots.Clear(); registered.Clear(); behaviours.Clear(); pendingDestroy.Clear(); timedDestroy.Clear();
             Errors.Clear(); Log.Clear(); QuitRequested = false; building = 0;
             Presets.Clear(); Scenes.Clear(); Unset.Clear();
-            Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
+            Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); Random.InitState(1);
             SceneManagement.SceneManager.Reset();
             Physics2D.queriesStartInColliders = true;
             Physics2D.Reset();
