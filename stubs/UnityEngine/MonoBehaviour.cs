@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        [NonSerialized] internal bool awoken, enabledCalled, started, startQueued;
+        [NonSerialized] internal bool awoken, enabledCalled, started;
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         [NonSerialized] internal readonly List<Engine.Invocation> invokes = new List<Engine.Invocation>();
 
