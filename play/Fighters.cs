@@ -8,14 +8,21 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Host
 {
-    /// <summary>Which class each EffectManager enemy prefab carries.</summary>
+    /// <summary>
+    /// Which class each EffectManager enemy prefab carries. From the code: the stage that first
+    /// spawns each prefab, Level11's names beside its spawns (02 "FD男刑警", 03 "精锐特战", 04 "猫人杰克",
+    /// 05 "携带式检查站", 09 "特战机器人", 12 "蜂巢女士兵", 13 "蜂巢女干事", 14 "旋翼无人机", 15_1 "领主犬",
+    /// 16 "蜂巢指挥官", 18 "蜂巢行政干事"), Level07's colours (08 red, 12 blue), the damage tiers of
+    /// the Skill_* tables, and the bosses each level fetches by class (07, 15, 17, 19).
+    /// 16 and 18, later tiers with no class of their own, reuse the strongest brawler and the soldier.
+    /// </summary>
     static readonly (string field, Type cls)[] EnemyPrefabs =
     {
-        ("Enemy_01", typeof(E_Worker)), ("Enemy_02", typeof(E_Worker2)), ("Enemy_03", typeof(E_Rogue)), ("Enemy_04", typeof(E_Soldier)),
-        ("Enemy_05", typeof(E_StrongMan)), ("Enemy_06", typeof(E_RobotSoldier)), ("Enemy_07", typeof(E_FatBob)), ("Enemy_08", typeof(E_GlassRed)),
-        ("Enemy_09", typeof(E_FlyMechani)), ("Enemy_10", typeof(E_Cannon)), ("Enemy_11", typeof(E_StrongMan2)), ("Enemy_12", typeof(E_GlassBlue)),
-        ("Enemy_13", typeof(E_StrongMan3)), ("Enemy_14", typeof(E_Lion)), ("Enemy_15", typeof(E_Cyborg)), ("Enemy_15_1", typeof(E_GlassPurple)),
-        ("Enemy_16", typeof(E_Worker)), ("Enemy_17", typeof(BOSS_SteelFortress)), ("Enemy_18", typeof(E_Soldier)), ("Enemy_19", typeof(E_BossBloodFox)),
+        ("Enemy_01", typeof(E_Worker)), ("Enemy_02", typeof(E_Worker2)), ("Enemy_03", typeof(E_Soldier)), ("Enemy_04", typeof(E_Rogue)),
+        ("Enemy_05", typeof(E_StrongMan)), ("Enemy_06", typeof(E_StrongMan2)), ("Enemy_07", typeof(E_FatBob)), ("Enemy_08", typeof(E_GlassRed)),
+        ("Enemy_09", typeof(E_RobotSoldier)), ("Enemy_10", typeof(E_Cannon)), ("Enemy_11", typeof(E_StrongMan3)), ("Enemy_12", typeof(E_GlassBlue)),
+        ("Enemy_13", typeof(E_GlassPurple)), ("Enemy_14", typeof(E_FlyMechani)), ("Enemy_15", typeof(E_Cyborg)), ("Enemy_15_1", typeof(E_Lion)),
+        ("Enemy_16", typeof(E_StrongMan3)), ("Enemy_17", typeof(BOSS_SteelFortress)), ("Enemy_18", typeof(E_Soldier)), ("Enemy_19", typeof(E_BossBloodFox)),
     };
 
     static void EnemyPrefabsInto(EffectManager em)
