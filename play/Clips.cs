@@ -8,7 +8,7 @@ using UnityEngine;
 /// events would do happens at the moment the clip would do it. An attack state (a state named after
 /// an entry of the fighter's skill table) opens the fighter's HitBox from 30 % to 60 % of the clip.
 /// </summary>
-public class Clips : MonoBehaviour
+public partial class Clips : MonoBehaviour
 {
     public const float Open = 0.3f, Close = 0.6f;
     CharacterBase fighter;
@@ -23,8 +23,9 @@ public class Clips : MonoBehaviour
         fighter = GetComponent<CharacterBase>();
         anim = GetComponent<Animator>();
         hitBox = transform.Find("HitBox").gameObject;
-        var table = fighter.GetType().GetField("mySkList", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.FieldType;
+        var table = fighter?.GetType().GetField("mySkList", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.FieldType;
         attacks = new HashSet<string>(table == null ? new string[0] : table.GetFields().Where(f => f.FieldType == typeof(SkillInfo)).Select(f => f.Name));
+        EnemyClips();
     }
 
     void LateUpdate()
@@ -32,7 +33,8 @@ public class Clips : MonoBehaviour
         var info = anim.GetCurrentAnimatorStateInfo(0);
         float t = info.normalizedTime;
         string now = anim.CurrentState;
-        if (now != state || t < last)
+        bool entered = now != state || t < last;
+        if (entered)
         {
             if (hitBox.activeSelf) hitBox.SetActive(false);
             state = now;
@@ -40,9 +42,10 @@ public class Clips : MonoBehaviour
         }
         if (attacks.Contains(state ?? ""))
         {
-            if (last < Open && t >= Open) hitBox.SetActive(true);
+            if (last < Open && t >= Open) { Reach(state); hitBox.SetActive(true); }
             if (last < Close && t >= Close) hitBox.SetActive(false);
         }
+        Events(entered ? -1 : last, t);
         last = t;
     }
 }

@@ -28,7 +28,14 @@ public static partial class Host
     static void EnemyPrefabsInto(EffectManager em)
     {
         foreach (var (field, cls) in EnemyPrefabs)
-            typeof(EffectManager).GetField(field).SetValue(em, Fighter(field, cls, false, null, true));
+        {
+            var enemy = Fighter(field, cls, false, null, true);
+            if (cls == typeof(E_FatBob) || cls == typeof(E_Cyborg) || cls == typeof(BOSS_SteelFortress) || cls == typeof(E_BossBloodFox))
+                enemy.GetComponent<CharacterBase>().ThisEnemyType = enemyType.BOSS;
+            if (cls == typeof(E_FlyMechani)) enemy.GetComponent<Rigidbody2D>().gravityScale = 0;
+            typeof(EffectManager).GetField(field).SetValue(em, enemy);
+        }
+        ProjectilesInto(em);
     }
 
     /// <summary>A fighter: the hero (tag Player) or an enemy (tag Enemy), in the scene or as a prefab.</summary>
