@@ -108,12 +108,13 @@ public static partial class Host
 
     /// <summary>
     /// An enemy as a level spawns it: the EffectManager prefab of that name (Enemy_01 …), placed
-    /// dx beside the hero. A boss gets the level's "BossHpbar" under AnyCanvas, as its wave does.
+    /// dx beside the hero (dy above). A boss gets the level's "BossHpbar" under AnyCanvas, as its
+    /// wave does.
     /// </summary>
-    public static CharacterBase PlaceEnemy(string prefab, float dx, bool bossBar = false)
+    public static CharacterBase PlaceEnemy(string prefab, float dx, float dy = 0, bool bossBar = false)
     {
         var hero = GameObject.FindWithTag("Player").transform.position;
-        var go = UnityEngine.Object.Instantiate((GameObject)typeof(EffectManager).GetField(prefab).GetValue(EffectManager.Instance), new Vector2(hero.x + dx, hero.y), Quaternion.identity);
+        var go = UnityEngine.Object.Instantiate((GameObject)typeof(EffectManager).GetField(prefab).GetValue(EffectManager.Instance), new Vector2(hero.x + dx, hero.y + dy), Quaternion.identity);
         var enemy = go.GetComponent<CharacterBase>();
         if (bossBar)
         {

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 10–12: every enemy, the bosses, and the projectiles and props fight the hero.</summary>
+public class EnemyTests
+{
+    /// <summary>Stage 2 (Normal), the hero standing inside its first area; randomness seeded.</summary>
+    static PlayerControl Arena(int seed = 1)
+    {
+        Host.Boot(Fresh.Folder());
+        GameManager.Instance.selectGameMode = gameMode.Normal;
+        GameManager.Instance.GoLevel("Level_2");
+        Host.WaitScene("Level_2");
+        var hero = Host.Get<PlayerControl>();
+        hero.transform.position = new Vector3(10, -4);
+        Host.Frames(2);
+        Random.InitState(seed);
+        return hero;
+    }
+
+    /// <summary>One frame of the player: walk up to the enemy and strike (heavy) when it is near, jumping at one in the air.</summary>
+    static void Fight(PlayerControl hero, CharacterBase enemy, int frame)
+    {
+        float d = enemy.transform.position.x - hero.transform.position.x;
+        bool near = Mathf.Abs(d) <= 1.8f, high = enemy.transform.position.y - hero.transform.position.y > 1.2f;
+        Input.SetKey(KeyCode.D, d > 1.6f);
+        Input.SetKey(KeyCode.A, d < -1.6f);
+        Input.SetKey(KeyCode.W, near && high && frame % 20 == 0);
+        Input.SetKey(KeyCode.K, near && frame % 10 == (high ? 5 : 0));
+        Host.Frames(1);
+    }
+
+    /// <summary>Fights until the enemy is gone; the states it entered.</summary>
+    static List<string> FightToTheEnd(PlayerControl hero, CharacterBase enemy, int maxFrames = 2000)
+    {
+        var seen = new List<string>();
+        enemy.OnAnim = seen.Add;
+        for (int i = 0; i < maxFrames && enemy != null; i++) Fight(hero, enemy, i);
+        return seen;
+    }
+
+    [Theory]
+    [InlineData("Enemy_01", typeof(E_Worker))]
+    [InlineData("Enemy_02", typeof(E_Worker2))]
+    [InlineData("Enemy_03", typeof(E_Soldier))]
+    [InlineData("Enemy_04", typeof(E_Rogue))]
+    [InlineData("Enemy_05", typeof(E_StrongMan))]
+    [InlineData("Enemy_06", typeof(E_StrongMan2))]
+    [InlineData("Enemy_08", typeof(E_GlassRed))]
+    [InlineData("Enemy_09", typeof(E_RobotSoldier))]
+    [InlineData("Enemy_10", typeof(E_Cannon))]
+    [InlineData("Enemy_11", typeof(E_StrongMan3))]
+    [InlineData("Enemy_12", typeof(E_GlassBlue))]
+    [InlineData("Enemy_13", typeof(E_GlassPurple))]
+    [InlineData("Enemy_14", typeof(E_FlyMechani))]
+    [InlineData("Enemy_15_1", typeof(E_Lion))]
+    public void EnemyHitsTheHeroIsKnockedDownDiesDropsAndLeaves(string prefab, System.Type cls)
+    {
+        var hero = Arena();
+        var enemy = Host.PlaceEnemy(prefab, 4, cls == typeof(E_FlyMechani) ? 2.5f : 0);
+        enemy.hp = 60;
+        var hs = HeroState.State;
+        int exp = hs.exp, score = hs.score, kills = hs.killEnemyAmount;
+        Assert.IsType(cls, enemy);
+        Assert.Contains(enemy, GameManager.EnemyBox);
+
+        Assert.True(Host.Until(() => hero.hp < 100, 900), "the enemy never hit the hero");
+        Assert.Equal(Mathf.Sign(hero.transform.position.x - enemy.transform.position.x), enemy.facing);
+
+        enemy.attackChance = 0;   // from now on a training dummy, as the tutorial makes its worker
+        var seen = FightToTheEnd(hero, enemy);
+        Assert.True(enemy == null, "still standing after " + string.Join(",", seen));
+        Assert.Contains("FallDown", seen);
+        Assert.Contains(seen.Skip(seen.IndexOf("FallDown")), s => s == "GetUp" || s == "Idle");   // up again (the lion leaps up at once)
+        Assert.Equal("Dead", seen.Last());
+        Assert.DoesNotContain(enemy, GameManager.EnemyBox);
+        Host.Seconds(2);   // the exp lights fly to the hero
+        Assert.Equal(kills + 1, hs.killEnemyAmount);
+        Assert.Equal(exp + 10, hs.exp);
+        Assert.True(hs.score >= score + 100);
+        Assert.Empty(Engine.Errors);
+    }
+}
