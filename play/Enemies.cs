@@ -31,6 +31,15 @@ public static partial class Host
             Shot(Resources.Load<GameObject>(name), typeof(Bullet));
     }
 
+    /// <summary>The fortress's two machine guns sit on its chest: their volleys fan up from 26° downward to level.</summary>
+    static void GunsAbove(BOSS_SteelFortress boss)
+    {
+        boss.shootPos = Engine.Blank("shootPos", boss.transform).transform;
+        boss.shootPos.localPosition = new Vector2(0.8f, 0.8f);
+        boss.shootPos2 = Engine.Blank("shootPos2", boss.transform).transform;
+        boss.shootPos2.localPosition = new Vector2(0.8f, 0.5f);
+    }
+
     /// <summary>A fired object: the script (Bullet or Bomb, both CacheBase) and the child "HitBox" that carries HitBoxFly.</summary>
     static GameObject Shot(string name, Type cls, bool body) => Shot(Engine.Prefab(name), cls, body);
     static GameObject Shot(GameObject go, Type cls, bool body = false)
@@ -134,6 +143,8 @@ public partial class Clips
 {
     /// <summary>Where in its clip each event of a state fires (normalized time).</summary>
     static readonly float[] Throw = { 0.5f }, Burst = { 0.3f, 0.5f, 0.7f }, Start0 = { 0f };
+    /// <summary>The fortress's volley: eleven pairs, the last one level.</summary>
+    static readonly float[] Volley = Enumerable.Range(0, 11).Select(i => 0.05f + i * 0.09f).ToArray();
     readonly Dictionary<string, List<(float at, System.Action call)>> events = new Dictionary<string, List<(float, System.Action)>>();
     Dictionary<string, SkillInfo> reach;
     BoxCollider2D box, body;
@@ -149,7 +160,7 @@ public partial class Clips
 
         // Throwing and firing states call their event instead of opening the fist's box, and a
         // state that does no damage (a wind-up, a turn) opens no box.
-        var fire = new[] { On("Hurl", Throw, null, "HurlBomb", "HurlDagger", "Shoot"), On("StandForward", Burst, "forward", "Shoot"), On("StandToUp", Burst, "up", "Shoot") };
+        var fire = new[] { On("Hurl", Throw, null, "HurlBomb", "HurlDagger", "Shoot"), On("StandForward", fighter is BOSS_SteelFortress ? Volley : Burst, "forward", "Shoot"), On("StandToUp", Burst, "up", "Shoot") };
         attacks.RemoveWhere(s => fire.Contains(s) || !(fighter is PlayerControl) && reach[s].atkDamage == 0);
         On("Move", Start0, null, "showSteam");
         On("Dead", Start0, null, "flashScreen");
@@ -161,7 +172,7 @@ public partial class Clips
         if (fighter is BombBar) Window("Dead");
         if (fighter is Dangger) Window("");   // the controller's default clip: nothing plays another until it falls
         if (fighter is GasTank) { Window("GetUpRoll"); Window("Dash"); Window("Dead"); }
-        if (GetComponents<Bomb>().FirstOrDefault() is Bomb bomb) { On("Dead", Start0, "normal", "showExplode"); Add("Dead", 1, Event(bomb, "destroyMe")); }
+        if (GetComponents<Bomb>().FirstOrDefault() is Bomb bomb) { Window(""); On("Dead", Start0, "normal", "showExplode"); Add("Dead", 1, Event(bomb, "destroyMe")); }
     }
 
     void Window(string state) => Add(state, 0, () => hitBox.SetActive(true));

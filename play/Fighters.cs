@@ -33,6 +33,7 @@ public static partial class Host
             if (cls == typeof(E_FatBob) || cls == typeof(E_Cyborg) || cls == typeof(BOSS_SteelFortress) || cls == typeof(E_BossBloodFox))
                 enemy.GetComponent<CharacterBase>().ThisEnemyType = enemyType.BOSS;
             if (cls == typeof(E_FlyMechani)) enemy.GetComponent<Rigidbody2D>().gravityScale = 0;
+            if (cls == typeof(BOSS_SteelFortress)) GunsAbove((BOSS_SteelFortress)enemy.GetComponent<CharacterBase>());
             typeof(EffectManager).GetField(field).SetValue(em, enemy);
         }
         ProjectilesInto(em);

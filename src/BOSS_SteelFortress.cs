@@ -136,7 +136,7 @@ public class BOSS_SteelFortress : CharacterBase
                     {
                         setAnim("Attack_0");
                     }
-                    else if(myRN <= 0.2)
+                    else if(myRN <= 0.4f)
                     {
                         setAnim("Attack_2");
                     }

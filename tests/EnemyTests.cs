@@ -20,11 +20,14 @@ public class EnemyTests
         return hero;
     }
 
-    /// <summary>One frame of the player: walk up to the enemy and strike (heavy) when it is near, jumping at one in the air.</summary>
+    /// <summary>
+    /// One frame of the player: walk up to the enemy and strike (heavy) when it is near, jumping
+    /// at one in the air, waiting while it guards.
+    /// </summary>
     static void Fight(PlayerControl hero, CharacterBase enemy, int frame)
     {
         float d = enemy.transform.position.x - hero.transform.position.x;
-        bool near = Mathf.Abs(d) <= 1.8f, high = enemy.transform.position.y - hero.transform.position.y > 1.2f;
+        bool near = Mathf.Abs(d) <= 1.8f && enemy.ThisAction != Action.Defence, high = enemy.transform.position.y - hero.transform.position.y > 1.2f;
         Input.SetKey(KeyCode.D, d > 1.6f);
         Input.SetKey(KeyCode.A, d < -1.6f);
         Input.SetKey(KeyCode.W, near && high && frame % 20 == 0);
@@ -80,6 +83,63 @@ public class EnemyTests
         Assert.Equal(kills + 1, hs.killEnemyAmount);
         Assert.Equal(exp + 10, hs.exp);
         Assert.True(hs.score >= score + 100);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Theory]
+    [InlineData("Enemy_07", typeof(E_FatBob))]
+    [InlineData("Enemy_15", typeof(E_Cyborg))]
+    [InlineData("Enemy_17", typeof(BOSS_SteelFortress))]
+    [InlineData("Enemy_19", typeof(E_BossBloodFox))]
+    public void BossFightsWithTheLevelsHpBar(string prefab, System.Type cls)
+    {
+        var hero = Arena();
+        var boss = Host.PlaceEnemy(prefab, 4, 0, true);
+        boss.hp = 60;
+        var bar = GameObject.Find("BossHpbar").GetComponent<BarSet>();
+        Assert.IsType(cls, boss);
+        Assert.Equal(enemyType.BOSS, boss.ThisEnemyType);
+        Assert.True(Host.Until(() => hero.hp < 100, 900), "the boss never hit the hero");
+
+        boss.attackChance = 0;
+        var seen = FightToTheEnd(hero, boss, 3000);
+        Assert.True(boss == null, "still standing after " + string.Join(",", seen));
+        Assert.Equal(0, bar.bar.fillAmount);
+        Assert.Empty(GameManager.EnemyBox);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void SteelFortressFollowsItsSlamWithEitherSwing()
+    {
+        var hero = Arena();
+        var boss = Host.PlaceEnemy("Enemy_17", 3, 0, true);
+        hero.isLockHP = true;   // the hero stands and takes it
+        var after = new HashSet<string>();
+        string last = null;
+        boss.OnAnim = s => { if (last == "Attack_1") after.Add(s); last = s; };
+        Host.Until(() => after.Contains("Attack_2") && after.Contains("Attack_0"), 3000);
+        Assert.Contains("Attack_0", after);
+        Assert.Contains("Attack_2", after);
+    }
+
+    [Theory]
+    [InlineData("Enemy_01", "BombBar")]       // the worker's bottle lands, burns and explodes
+    [InlineData("Enemy_04", "Dangger")]       // the rogue's dagger
+    [InlineData("Enemy_03", "BombGrenade")]   // the soldier's grenade
+    [InlineData("Enemy_10", "Bomb")]          // the cannon's shell
+    [InlineData("Enemy_12", "nail")]          // the nail gun
+    [InlineData("Enemy_09", "Bullet2")]       // the robot's gun
+    [InlineData("Enemy_17", "Bullet")]        // the fortress's machine guns
+    public void ThrownAndFiredThingsHitTheHero(string prefab, string thing)
+    {
+        var hero = Arena();
+        var enemy = Host.PlaceEnemy(prefab, 7);
+        enemy.moveChance = 0;     // it stands where it was placed, out of its fists' reach
+        hero.isLockHP = true;
+        var hitBy = new HashSet<string>();
+        bool hit() { if (!ReferenceEquals(hero.hitMeAtkInfo?.atkObj, null)) hitBy.Add(hero.hitMeAtkInfo.atkObj.name); return hitBy.Contains(thing + "(Clone)"); }
+        Assert.True(Host.Until(hit, 900), "hit by " + string.Join(",", hitBy));
         Assert.Empty(Engine.Errors);
     }
 }
