@@ -142,4 +142,48 @@ public class EnemyTests
         Assert.True(Host.Until(hit, 900), "hit by " + string.Join(",", hitBy));
         Assert.Empty(Engine.Errors);
     }
+
+    static LevelBase Stats => Host.Get<LevelBase>();
+
+    [Theory]
+    [InlineData("OilDrum")]
+    [InlineData("GasTank")]
+    public void PropKickedByTheHeroRollsIntoAnEnemyAndCountsAsDestroyed(string kind)
+    {
+        var hero = Arena();
+        CharacterBase prop = kind == "OilDrum" ? Host.OilDrum(new Vector2(11.5f, -5)) : Host.GasTank(new Vector2(11.5f, -5));
+        var enemy = Host.PlaceEnemy("Enemy_01", 15);
+        enemy.moveChance = enemy.attackChance = 0;   // a standing target
+        Host.Frames(2);
+        Assert.Contains(prop.gameObject, GameManager.ItemBox);
+
+        Host.Tap(Host.Keys.HeavyAtk);   // the heavy blow strikes stuff: it rolls away from the hero
+        Assert.True(Host.Until(() => prop == null, 300), kind + " still " + prop?.ThisAction);
+        Assert.True(enemy.hp < 100);
+        Assert.Equal(1, Stats._destroyItems);
+        Assert.Empty(GameManager.ItemBox);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void DrumBeatenByAnEnemyRollsIntoTheHeroAndIsNotCounted()
+    {
+        var hero = Arena();
+        var drum = Host.OilDrum(new Vector2(18, -5));
+        var worker = Host.PlaceEnemy("Enemy_01", 9.5f);   // the drum stands between it and the hero
+        worker.moveChance = worker.jumpPrecent = 0;
+        Assert.True(Host.Until(() => drum == null, 600), "the worker never beat the drum");
+        Assert.True(hero.hp < 100);
+        Assert.Equal("油桶撞击", hero.hitMeAtkInfo.atkName);
+        Assert.Equal(0, Stats._destroyItems);
+    }
+
+    [Fact]
+    public void BeltCarriesWhoStandsOnIt()
+    {
+        var hero = Arena();
+        Host.Belt(new Vector2(10, -5), 6);
+        Host.Seconds(1);
+        Assert.InRange(hero.transform.position.x, 11.8f, 12.2f);   // 2 units a second to the right
+    }
 }
