@@ -29,6 +29,18 @@ public static partial class Host
         em.nail.GetComponent<Bullet>().isCache = false;
         foreach (var name in new[] { "Bullet", "Bullet2" })
             Shot(Resources.Load<GameObject>(name), typeof(Bullet));
+        // The hits' sparks, the dust, the steam and the explosions play once and go (EffectBase).
+        foreach (var name in new[] { "HitEff_0", "HitEff_1", "HitEff_2", "HitEff_3", "HitEff_4", "CutEff", "GunHurt", "Bomb_0", "Bomb_2", "Bomb_3" })
+            typeof(EffectManager).GetField(name).SetValue(em, Effect(Engine.Prefab(name)));
+        foreach (var name in new[] { "MoveDust", "Steam" })
+            Effect(Resources.Load<GameObject>(name));
+    }
+
+    static GameObject Effect(GameObject go)
+    {
+        go.AddComponent<Animator>();
+        Engine.AddBlank(go, typeof(EffectBase));
+        return go;
     }
 
     /// <summary>The fortress's two machine guns sit on its chest: their volleys fan up from 26° downward to level.</summary>
@@ -222,10 +234,13 @@ public partial class Clips
             if (from < at && to >= at) call();
     }
 
-    /// <summary>The attack's box: its table entry's reach from the body (x from its start, y from the body's centre), or the clip's default box.</summary>
+    /// <summary>
+    /// The attack's box: the clip's own box, or for an attack that reaches farther, its table
+    /// entry's reach from the body (x from its start, y from the body's centre).
+    /// </summary>
     void Reach(string attack)
     {
-        if (reach.TryGetValue(attack, out var sk) && sk.atkRangeX > 0 && body != null)
+        if (reach.TryGetValue(attack, out var sk) && body != null && sk.atkRangeXStart + sk.atkRangeX > boxOffset.x + boxSize.x / 2)
         {
             box.size = new Vector2(sk.atkRangeX, body.size.y * sk.atkRangeYScale);
             box.offset = new Vector2(body.offset.x + sk.atkRangeXStart + sk.atkRangeX / 2, body.offset.y + sk.atkRangeYStart);

@@ -115,10 +115,11 @@ public class EnemyTests
         var hero = Arena();
         var boss = Host.PlaceEnemy("Enemy_17", 3, 0, true);
         hero.isLockHP = true;   // the hero stands and takes it
+        boss.attackChance = 1;
         var after = new HashSet<string>();
         string last = null;
         boss.OnAnim = s => { if (last == "Attack_1") after.Add(s); last = s; };
-        Host.Until(() => after.Contains("Attack_2") && after.Contains("Attack_0"), 3000);
+        Host.Until(() => after.Contains("Attack_2") && after.Contains("Attack_0"), 1500);
         Assert.Contains("Attack_0", after);
         Assert.Contains("Attack_2", after);
     }
