@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,7 +8,7 @@ using Xunit;
 public class EnemyTests
 {
     /// <summary>Stage 2 (Normal), the hero standing inside its first area; randomness seeded.</summary>
-    static PlayerControl Arena(int seed = 1)
+    static PlayerControl Arena()
     {
         Host.Boot(Fresh.Folder());
         GameManager.Instance.selectGameMode = gameMode.Normal;
@@ -16,7 +17,7 @@ public class EnemyTests
         var hero = Host.Get<PlayerControl>();
         hero.transform.position = new Vector3(10, -4);
         Host.Frames(2);
-        Random.InitState(seed);
+        Random.InitState(1);
         return hero;
     }
 
@@ -28,10 +29,10 @@ public class EnemyTests
     {
         float d = enemy.transform.position.x - hero.transform.position.x;
         bool near = Mathf.Abs(d) <= 1.8f && enemy.ThisAction != Action.Defence, high = enemy.transform.position.y - hero.transform.position.y > 1.2f;
-        Input.SetKey(KeyCode.D, d > 1.6f);
-        Input.SetKey(KeyCode.A, d < -1.6f);
-        Input.SetKey(KeyCode.W, near && high && frame % 20 == 0);
-        Input.SetKey(KeyCode.K, near && frame % 10 == (high ? 5 : 0));
+        Input.SetKey(Host.Keys.Right, d > 1.6f);
+        Input.SetKey(Host.Keys.Left, d < -1.6f);
+        Input.SetKey(Host.Keys.Jump, near && high && frame % 20 == 0);
+        Input.SetKey(Host.Keys.HeavyAtk, near && frame % 10 == (high ? 5 : 0));
         Host.Frames(1);
     }
 
@@ -71,6 +72,8 @@ public class EnemyTests
 
         Assert.True(Host.Until(() => hero.hp < 100, 900), "the enemy never hit the hero");
         Assert.Equal(Mathf.Sign(hero.transform.position.x - enemy.transform.position.x), enemy.facing);
+        var table = cls.GetField("mySkList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(enemy);
+        Assert.Contains(hero.hitMeAtkInfo.atkName, table.GetType().GetFields().Select(f => ((SkillInfo)f.GetValue(table)).skillName));
 
         enemy.attackChance = 0;   // from now on a training dummy, as the tutorial makes its worker
         var seen = FightToTheEnd(hero, enemy);
@@ -101,7 +104,7 @@ public class EnemyTests
         Assert.Equal(enemyType.BOSS, boss.ThisEnemyType);
         Assert.True(Host.Until(() => hero.hp < 100, 900), "the boss never hit the hero");
 
-        boss.attackChance = 0;
+        boss.attackChance = 0;   // a training dummy, the bar shows its end
         var seen = FightToTheEnd(hero, boss, 3000);
         Assert.True(boss == null, "still standing after " + string.Join(",", seen));
         Assert.Equal(0, bar.bar.fillAmount);
