@@ -112,7 +112,6 @@ public static partial class Host
     {
         var go = Engine.Blank("Belt");
         go.transform.position = at;
-        go.layer = LayerMask.NameToLayer("Ground");
         var box = go.AddComponent<BoxCollider2D>();
         box.isTrigger = true;
         box.size = new Vector2(width, 1);
@@ -147,9 +146,10 @@ public static partial class Host
 }
 
 /// <summary>
-/// The enemies' and the props' clips: an attack's box as long and as high as its entry of the
-/// skill table reaches (the box the AI picked the attack with), the events that throw and fire
-/// (HurlBomb, HurlDagger, Shoot), steam, flash, and the hit boxes that the props' clips open.
+/// The enemies' and the props' clips: a long attack's box as far as its entry of the skill table
+/// reaches (the box the AI picked the attack with), the events that throw and fire (HurlBomb,
+/// HurlDagger, Shoot), steam, flash, the lion's leap, the drone's fall, and the hit boxes that the
+/// props' clips open.
 /// </summary>
 public partial class Clips
 {
