@@ -113,7 +113,7 @@ public class StageTests
         Host.Hold(KeyCode.D);
         Host.Until(() => GameManager.EnemyBox.Count > 0, 600);
         Host.Seconds(1);
-        Assert.InRange(Hero.transform.position.x, 30f, 31.5f);
+        Assert.InRange(Hero.transform.position.x, 28f, 31.5f);   // (a worker's long pipe may knock him back from the edge)
         Assert.Equal(4, GameManager.EnemyBox.Count);
 
         Assert.Equal(1, PlayToClear());
