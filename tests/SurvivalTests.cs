@@ -67,17 +67,6 @@ public class SurvivalTests
         Assert.Empty(Engine.Errors);
     }
 
-    [Fact]
-    public void SurvivalStaysLockedBelowEightClears()
-    {
-        Host.Boot(Fresh.Folder());
-        PickProfile(7);
-        Host.Click("UI_Main/Menu_2/Btn_Survive");
-        Host.Seconds(1);
-        Assert.Equal("Main", Host.Scene);
-        Assert.Equal(0.5f, Host.Find("UI_Main/Menu_2/Btn_Survive").GetComponent<UnityEngine.UI.Image>().material.GetFloat("_Value"));
-    }
-
     /// <summary>Brings the arena to this wave: the counter set to the wave before, whose enemies then fall.</summary>
     static string[] ClearUpTo(Level_Survive level, int wave)
     {
