@@ -8,8 +8,8 @@ using System.Linq;
 
 namespace Steamworks
 {
-    public enum ELeaderboardDataRequest { k_ELeaderboardDataRequestGlobal = 0, k_ELeaderboardDataRequestGlobalAroundUser = 1, k_ELeaderboardDataRequestFriends = 2, k_ELeaderboardDataRequestUsers = 3 }
-    public enum ELeaderboardUploadScoreMethod { k_ELeaderboardUploadScoreMethodNone = 0, k_ELeaderboardUploadScoreMethodKeepBest = 1, k_ELeaderboardUploadScoreMethodForceUpdate = 2 }
+    public enum ELeaderboardDataRequest { k_ELeaderboardDataRequestGlobal = 0, k_ELeaderboardDataRequestGlobalAroundUser = 1, k_ELeaderboardDataRequestFriends = 2 }
+    public enum ELeaderboardUploadScoreMethod { k_ELeaderboardUploadScoreMethodKeepBest = 1, k_ELeaderboardUploadScoreMethodForceUpdate = 2 }
 
     public struct CSteamID : IEquatable<CSteamID>
     {
@@ -25,14 +25,13 @@ namespace Steamworks
     public struct SteamAPICall_t { public ulong m_SteamAPICall; }
     public struct SteamLeaderboard_t { public ulong m_SteamLeaderboard; }
     public struct SteamLeaderboardEntries_t { public ulong m_SteamLeaderboardEntries; }
-    public struct UGCHandle_t { public ulong m_UGCHandle; }
+    public struct UGCHandle_t { }
 
     public struct LeaderboardEntry_t
     {
         public CSteamID m_steamIDUser;
         public int m_nGlobalRank;
         public int m_nScore;
-        public int m_cDetails;
         public UGCHandle_t m_hUGC;
     }
     public struct LeaderboardFindResult_t { public SteamLeaderboard_t m_hSteamLeaderboard; public byte m_bLeaderboardFound; }
@@ -51,8 +50,6 @@ namespace Steamworks
             waiting = hAPICall.m_SteamAPICall;
             SteamAPI.listeners[waiting] = r => { if (waiting == hAPICall.m_SteamAPICall) { waiting = 0; this.func?.Invoke((T)r, false); } };
         }
-        public bool IsActive() => waiting != 0;
-        public void Cancel() { SteamAPI.listeners.Remove(waiting); waiting = 0; }
     }
 
     public static class SteamAPI
@@ -68,8 +65,6 @@ namespace Steamworks
             return new SteamAPICall_t { m_SteamAPICall = call };
         }
 
-        public static bool Init() => true;
-        public static void Shutdown() { }
         public static void RunCallbacks()
         {
             foreach (var (call, result) in done.ToList())
@@ -119,7 +114,6 @@ namespace Steamworks
         public static string GetFriendPersonaName(CSteamID id) => id == localUser ? PersonaName : names.TryGetValue(id, out var n) ? n : "[unknown]";
         public static int GetMediumFriendAvatar(CSteamID id) => 1;
         public static int GetLargeFriendAvatar(CSteamID id) => 2;
-        public static int GetSmallFriendAvatar(CSteamID id) => 3;
         public static bool RequestUserInformation(CSteamID id, bool bRequireNameOnly) => false;
     }
 

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { TopLeft = 257, Top = 258, TopRight = 260, Left = 513, Center = 514, Right = 516, BottomLeft = 1025, Bottom = 1026, BottomRight = 1028, Midline = 4610 }
+    public enum TextAlignmentOptions { TopLeft = 257, Center = 514 }
 
     public class TMP_FontAsset : UnityEngine.Object { }
     public class TMP_ColorGradient : ScriptableObject { }
@@ -19,9 +19,6 @@ namespace TMPro
         public float fontSize = 36;
         public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
         public TMP_ColorGradient colorGradientPreset;
-        public bool enableVertexGradient;
-        public int maxVisibleCharacters = 99999;
-        public bool richText = true;
         /// <summary>An estimate of the text's extent: half the font size per character, one line high per line.</summary>
         public Bounds textBounds
         {
@@ -33,28 +30,15 @@ namespace TMPro
                 return new Bounds(Vector3.zero, new Vector3(longest * fontSize * 0.5f, lines.Length * fontSize, 0));
             }
         }
-        public void SetText(string s) => text = s;
-        public void ForceMeshUpdate() { }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
-    public class TextMeshPro : TMP_Text { }
 
     public class TMP_InputField : Selectable
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class SelectionEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        public SubmitEvent onSubmit = new SubmitEvent();
-        public SelectionEvent onSelect = new SelectionEvent();
-        public SelectionEvent onDeselect = new SelectionEvent();
-        public int characterLimit;
-        public TMP_Text textComponent;
-        public Graphic placeholder;
         [SerializeField] string m_Text = "";
         public string text { get => m_Text; set { var v = value ?? ""; if (v == m_Text) return; m_Text = v; onValueChanged.Invoke(v); } }
-        public void ActivateInputField() { }
     }
 }

@@ -14,22 +14,16 @@ namespace UnityEngine.UI
         Material m_Material;
         /// <summary>Never null, as in Unity: a graphic without its own material answers with the default UI material.</summary>
         public Material material { get => m_Material ?? (m_Material = new Material(Shader.Find("UI/Default"))); set => m_Material = value; }
-        public bool raycastTarget = true;
         public RectTransform rectTransform => (RectTransform)transform;
         public virtual void SetNativeSize() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => color = new Color(color.r, color.g, color.b, alpha);
     }
 
     public class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
         public Sprite sprite;
         public float fillAmount = 1;
-        public Type type;
-        public bool preserveAspect;
-        public Sprite overrideSprite { get => sprite; set => sprite = value; }
     }
 
     public class RawImage : MaskableGraphic
@@ -40,23 +34,16 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public Font font;
-        public int fontSize = 14;
-        public TextAnchor alignment;
     }
-
-    public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class Selectable : Behaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
         public virtual void Select()
         {
             if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
             foreach (var h in GetComponents<ISelectHandler>()) h.OnSelect(new BaseEventData { selectedObject = gameObject });
         }
-        public bool IsInteractable() => interactable;
     }
 
     public class Button : Selectable
@@ -80,7 +67,6 @@ namespace UnityEngine.UI
             set { m_Group?.toggles.Remove(this); m_Group = value; if (value != null && !value.toggles.Contains(this)) value.toggles.Add(this); }
         }
         public bool isOn { get => m_IsOn; set => Set(value, true); }
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
         void Set(bool value, bool notify)
         {
             if (m_IsOn == value) return;
@@ -95,11 +81,6 @@ namespace UnityEngine.UI
     {
         public bool allowSwitchOff;
         [NonSerialized] internal readonly List<Toggle> toggles = new List<Toggle>();
-        public void RegisterToggle(Toggle t) { if (!toggles.Contains(t)) toggles.Add(t); }
-        public void UnregisterToggle(Toggle t) => toggles.Remove(t);
-        public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
-        public void SetAllTogglesOff() { foreach (var t in toggles.ToList()) t.SetIsOnWithoutNotify(false); }
     }
 
     public class Slider : Selectable
@@ -121,21 +102,5 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public void SetValueWithoutNotify(float v) => m_Value = Mathf.Clamp(v, minValue, maxValue);
-        public float normalizedValue { get => maxValue == minValue ? 0 : (m_Value - minValue) / (maxValue - minValue); set => this.value = minValue + value * (maxValue - minValue); }
-    }
-
-    public class InputField : Selectable
-    {
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        public int characterLimit;
-        public Text textComponent;
-        public Graphic placeholder;
-        [SerializeField] string m_Text = "";
-        public string text { get => m_Text; set { var v = value ?? ""; if (v == m_Text) return; m_Text = v; onValueChanged.Invoke(v); } }
-        public void ActivateInputField() { }
     }
 }

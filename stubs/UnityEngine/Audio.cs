@@ -5,10 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AudioClip : Object
-    {
-        public float length => 1f;
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
@@ -16,42 +13,26 @@ namespace UnityEngine
         public static readonly List<string> Played = new List<string>();
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool loop, mute, playOnAwake;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
+        public bool loop;
         [NonSerialized] bool playing;
         public bool isPlaying => playing && clip != null;
         public float time;
         public void Play() { playing = true; time = 0; if (clip != null) Played.Add(clip.name); }
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
-        public void UnPause() { playing = true; }
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);
         public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) Played.Add(c.name); }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position) { if (c != null) Played.Add(c.name); }
     }
 }
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer { get; internal set; }
-    }
-
     public class AudioMixer : Object
     {
         /// <summary>The project's one mixer asset, which every field that names a mixer holds.</summary>
         internal static readonly AudioMixer shared = new AudioMixer { name = "MainMixer" };
         [NonSerialized] readonly Dictionary<string, float> values = new Dictionary<string, float>();
-        [NonSerialized] readonly Dictionary<string, AudioMixerGroup> groups = new Dictionary<string, AudioMixerGroup>();
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
         public bool GetFloat(string name, out float value) { value = values.TryGetValue(name, out var v) ? v : 0f; return true; }
-        public bool ClearFloat(string name) => values.Remove(name);
-        public AudioMixerGroup[] FindMatchingGroups(string subPath)
-        {
-            if (!groups.TryGetValue(subPath, out var g)) groups[subPath] = g = new AudioMixerGroup { name = subPath, audioMixer = this };
-            return new[] { g };
-        }
         internal void Clear() => values.Clear();
     }
 }

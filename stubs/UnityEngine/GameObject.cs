@@ -21,10 +21,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { Engine.Register(this); }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool unregistered)
         {
             base.name = name;
@@ -37,7 +33,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => !destroyed && m_ActiveSelf && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy);
-        public SceneManagement.Scene scene => new SceneManagement.Scene(sceneHandle);
 
         public void SetActive(bool value)
         {
@@ -47,8 +42,6 @@ namespace UnityEngine
             bool now = activeInHierarchy;
             if (was != now) Engine.ActiveChanged(this, now);
         }
-
-        public bool CompareTag(string t) => tag == t;
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type)
@@ -61,7 +54,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public bool TryGetComponent<T>(out T component) { component = (T)(object)components.FirstOrDefault(c => !c.destroyed && c is T); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -79,12 +71,6 @@ namespace UnityEngine
             if (go.destroyed || (!includeInactive && !go.activeInHierarchy)) return;
             foreach (var c in go.components) if (!c.destroyed && c is T t) list.Add(t);
             foreach (var ch in go.transform.children.ToList()) Collect(ch.gameObject, includeInactive, list);
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var c in t.gameObject.components) if (!c.destroyed && c is T r) return r;
-            return default;
         }
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
         {
@@ -108,10 +94,8 @@ namespace UnityEngine
             return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
         public static GameObject FindWithTag(string tag) => Engine.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
-        public void SendMessage(string methodName) => Engine.Send(this, methodName, null);
         public void SendMessage(string methodName, object value) => Engine.Send(this, methodName, value);
 
         internal void SetAssetRecursive(bool value)
@@ -129,15 +113,9 @@ namespace UnityEngine
         public Transform transform => m_GameObject?.m_Transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
-        public bool CompareTag(string t) => gameObject.tag == t;
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
     }
 

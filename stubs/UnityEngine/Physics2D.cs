@@ -17,7 +17,6 @@ namespace UnityEngine
             for (int i = 0; i < user.Length; i++) names[8 + i] = user[i];
         }
         int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int v) => new LayerMask { m_Mask = v };
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
@@ -30,10 +29,10 @@ namespace UnityEngine
         }
     }
 
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum RigidbodyType2D { Dynamic = 0, Static = 2 }
     public enum ForceMode2D { Force = 0, Impulse = 1 }
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
     public class PhysicsMaterial2D : Object
     {
@@ -58,7 +57,6 @@ namespace UnityEngine
         }
         public virtual Bounds bounds => new Bounds(transform.TransformPoint(offset), Vector3.zero);
         internal bool Live => enabled && !destroyed && gameObject != null && gameObject.activeInHierarchy && !gameObject.asset;
-        public bool OverlapPoint(Vector2 p) => bounds.Contains(p);
     }
 
     public class BoxCollider2D : Collider2D
@@ -74,35 +72,21 @@ namespace UnityEngine
         }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        public override Bounds bounds
-        {
-            get { var s = Renderer.Abs(transform.lossyScale); var d = 2 * radius * Math.Max(s.x, s.y); return new Bounds(transform.TransformPoint(offset), new Vector3(d, d, 0)); }
-        }
-    }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float gravityScale = 1;
         public float mass = 1;
         public float drag;
-        public float angularVelocity;
         public bool simulated = true;
         public RigidbodyType2D bodyType;
         public RigidbodyConstraints2D constraints;
         [NonSerialized] internal Vector2 force;
         [NonSerialized] internal Vector2? moveTo;
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        public bool freezeRotation { get => (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; set => constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
         public void AddForce(Vector2 f, ForceMode2D mode) { if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f; }
         public void MovePosition(Vector2 p) => moveTo = p;
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 
     public struct RaycastHit2D
@@ -111,8 +95,6 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -120,9 +102,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics2D
@@ -130,7 +109,6 @@ namespace UnityEngine
         public static bool queriesStartInColliders { get; set; } = true;
         public static bool queriesHitTriggers { get; set; } = true;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
-        public const int AllLayers = ~0;
         public const int DefaultRaycastLayers = ~(1 << 2);
 
         static IEnumerable<Collider2D> Colliders() =>
@@ -156,7 +134,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => Colliders().FirstOrDefault(c => InMask(c, layerMask) && c.bounds.Contains(point));
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
@@ -199,7 +176,6 @@ namespace UnityEngine
         {
             if (ignore) ignored.Add(Key(a, b)); else ignored.Remove(Key(a, b));
         }
-        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) => ignored.Contains(Key(a, b));
 
         static HashSet<(Collider2D, Collider2D)> triggerPairs = new HashSet<(Collider2D, Collider2D)>();
         static HashSet<(Collider2D, Collider2D)> collisionPairs = new HashSet<(Collider2D, Collider2D)>();

@@ -12,14 +12,12 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static float fixedTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float unscaledDeltaTime { get; private set; }
         public static float deltaTime => inFixed ? fixedDeltaTime : unscaledDeltaTime * timeScale;
-        public static float smoothDeltaTime => deltaTime;
         /// <summary>The unscaled length of one host frame.</summary>
         public static float frameTime => Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : 1f / 60f;
 
@@ -48,14 +46,9 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        None = 0, Space = 32,
+        A = 97, D = 100, E = 101, I = 105, J = 106, K = 107, L = 108, O = 111, P = 112, Q = 113, R = 114, S = 115, W = 119,
         UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
     }
 
     public static class Input
@@ -80,25 +73,19 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => now.Contains(key);
         public static bool GetKeyDown(KeyCode key) => now.Contains(key) && !before.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !now.Contains(key) && before.Contains(key);
-        public static bool GetMouseButton(int b) => mouseNow[b];
         public static bool GetMouseButtonDown(int b) => mouseNow[b] && !mouseBefore[b];
-        public static bool GetMouseButtonUp(int b) => !mouseNow[b] && mouseBefore[b];
-        public static bool anyKey => now.Count > 0;
-        public static bool anyKeyDown { get { foreach (var k in now) if (!before.Contains(k)) return true; return false; } }
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13, WebGLPlayer = 17 }
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+    public enum RuntimePlatform { LinuxPlayer = 13, WebGLPlayer = 17 }
+    public enum FullScreenMode { FullScreenWindow = 1, Windowed = 3 }
+    public enum CursorMode { ForceSoftware = 1 }
 
     public static class Application
     {
         /// <summary>Host hook: the folder that stands for the install folder.</summary>
         public static string dataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
-        public static string persistentDataPath => dataPath;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
         /// <summary>The URLs the game asked to open.</summary>
         public static readonly List<string> OpenedURLs = new List<string>();
         public static void OpenURL(string url) => OpenedURLs.Add(url);
@@ -117,10 +104,8 @@ namespace UnityEngine
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 800;
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.Windowed;
-        public static bool fullScreen => fullScreenMode != FullScreenMode.Windowed;
         public static Resolution currentResolution => new Resolution { width = 1920, height = 1200, refreshRate = 60 };
         public static void SetResolution(int w, int h, FullScreenMode mode, int refresh) { width = w; height = h; fullScreenMode = mode; }
-        public static void SetResolution(int w, int h, bool full) => SetResolution(w, h, full ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed, 60);
     }
 
     public static class Cursor
@@ -137,11 +122,8 @@ namespace UnityEngine
             if (Engine.EchoLog) Console.Error.WriteLine(kind + m);
         }
         public static void Log(object message) => Add("", message);
-        public static void LogWarning(object message) => Add("warning: ", message);
         public static void LogError(object message) => Add("error: ", message);
-        public static void LogException(Exception e) => Engine.Report(e, null, "");
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class Gizmos

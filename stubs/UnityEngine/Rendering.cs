@@ -22,23 +22,15 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Material() { }
         public Material(Shader shader) { this.shader = shader; name = shader?.name; }
-        public Material(Material source) { shader = source.shader; foreach (var p in source.floats) floats[p.Key] = p.Value; foreach (var p in source.colors) colors[p.Key] = p.Value; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public float GetFloat(string n) => floats.TryGetValue(n, out var v) ? v : 0f;
         public void SetFloat(string n, float v) => floats[n] = v;
         public Color GetColor(string n) => colors.TryGetValue(n, out var v) ? v : Color.white;
         public void SetColor(string n, Color v) => colors[n] = v;
-        public bool HasProperty(string n) => floats.ContainsKey(n) || colors.ContainsKey(n);
     }
 
-    public class Sprite : Object
-    {
-        public Rect rect => new Rect(0, 0, 100, 100);
-        public Texture2D texture { get; internal set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
-    }
+    public class Sprite : Object { }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -77,7 +69,6 @@ namespace UnityEngine
         public Material material { get => m_Material ?? (m_Material = new Material(Shader.Find("Sprites/Default"))); set => m_Material = value; }
         public Material sharedMaterial { get => material; set => material = value; }
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         public Bounds bounds => new Bounds(transform.position, Vector3.Scale(Vector3.one, Abs(transform.lossyScale)));
         internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
     }
@@ -86,39 +77,31 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
     }
 
     public class Camera : Behaviour
     {
         public static Camera main { get { foreach (var g in GameObject.FindGameObjectsWithTag("MainCamera")) { var c = g.GetComponent<Camera>(); if (c != null && c.enabled) return c; } return null; } }
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public float aspect => (float)Screen.width / Screen.height;
         public Rect rect = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture;
-        public Color backgroundColor;
         public void Render() { }
         float PixelsPerUnit => Screen.height / (2 * orthographicSize);
         public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3((p.x - transform.position.x) * PixelsPerUnit + Screen.width / 2f, (p.y - transform.position.y) * PixelsPerUnit + Screen.height / 2f, p.z - transform.position.z);
         public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3((p.x - Screen.width / 2f) / PixelsPerUnit + transform.position.x, (p.y - Screen.height / 2f) / PixelsPerUnit + transform.position.y, p.z + transform.position.z);
     }
 
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
     public class Canvas : Behaviour
     {
         public int sortingOrder;
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public bool overrideSorting;
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public static class RectTransformUtility
@@ -129,6 +112,4 @@ namespace UnityEngine
             return true;
         }
     }
-
-    public class Font : Object { }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's SceneManager: scenes are built by name from the host's scene list
 // (Engine.Scenes); a load happens at the start of the next frame, as in Unity.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,13 +12,6 @@ namespace UnityEngine.SceneManagement
         internal readonly int handle;
         internal Scene(int handle) { this.handle = handle; }
         public string name => SceneManager.names.TryGetValue(handle, out var n) ? n : "";
-        public int buildIndex => handle;
-        public bool isLoaded => SceneManager.names.ContainsKey(handle);
-        public bool IsValid() => isLoaded;
-        public int handleValue => handle;
-        public GameObject[] GetRootGameObjects() { var h = handle; return Engine.roots.Where(r => !r.destroyed && !r.asset && r.sceneHandle == h).ToArray(); }
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
         public override int GetHashCode() => handle;
     }
@@ -39,27 +31,15 @@ namespace UnityEngine.SceneManagement
         internal static void Reset() { names.Clear(); queue.Clear(); History.Clear(); activeHandle = 0; next = 0; names[0] = ""; }
         internal static int NewScene(string name) { names[++next] = name; return next; }
 
-        public static int sceneCount => names.Count(n => n.Key != 0);
         public static Scene GetActiveScene() => new Scene(activeHandle);
-        public static Scene GetSceneByName(string name) { foreach (var p in names) if (p.Value == name) return new Scene(p.Key); return new Scene(-1); }
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => queue.Add((sceneName, mode, new AsyncOperation()));
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(names[sceneBuildIndex]);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation { progress = 0.9f };
             queue.Add((sceneName, mode, op));
             return op;
-        }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var s = GetSceneByName(sceneName);
-            foreach (var r in s.GetRootGameObjects()) Engine.DestroyNow(r);
-            names.Remove(s.handle);
-            sceneUnloaded?.Invoke(s);
-            var op = new AsyncOperation(); op.Finish(); return op;
         }
 
         internal static void ProcessLoads()
@@ -77,7 +57,5 @@ namespace UnityEngine.SceneManagement
         }
 
         internal static void RaiseLoaded(int handle, bool additive) => sceneLoaded?.Invoke(new Scene(handle), additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
-
-        public static bool SetActiveScene(Scene scene) { activeHandle = scene.handle; return true; }
     }
 }
