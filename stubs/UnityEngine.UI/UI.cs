@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI: the UI as data with working events. Images and texts keep what
-// was set; Button, Toggle/ToggleGroup, Slider and InputField raise their events when changed.
+// was set; Button, Toggle/ToggleGroup and Slider raise their events when changed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
