@@ -1,5 +1,5 @@
 // Stand-in for Unity's MonoBehaviour: coroutines with the yield instructions the scripts use,
-// Invoke/InvokeRepeating/CancelInvoke. The messages (Awake, Start, Update, ...) are sent by Engine.
+// InvokeRepeating/CancelInvoke. The messages (Awake, Start, Update, ...) are sent by Engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
