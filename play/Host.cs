@@ -32,6 +32,13 @@ public static partial class Host
     public static void Seconds(float s) => Engine.Run(s);
     public static bool Until(Func<bool> condition, int maxFrames = 3000) => Engine.StepUntil(condition, maxFrames);
     public static string Scene => SceneManager.GetActiveScene().name;
+    /// <summary>Goes to a stage on a difficulty, as the stage map does, and waits for it to start.</summary>
+    public static bool Enter(string scene, gameMode mode)
+    {
+        GameManager.Instance.selectGameMode = mode;
+        GameManager.Instance.GoLevel(scene);
+        return WaitScene(scene);
+    }
     /// <summary>Waits for the named scene to be loaded and started.</summary>
     public static bool WaitScene(string name, int maxFrames = 600) => Until(() => Scene == name, maxFrames) && Until(() => true, 2);
 

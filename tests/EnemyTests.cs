@@ -11,9 +11,7 @@ public class EnemyTests
     static PlayerControl Arena()
     {
         Host.Boot(Fresh.Folder());
-        GameManager.Instance.selectGameMode = gameMode.Normal;
-        GameManager.Instance.GoLevel("Level_2");
-        Host.WaitScene("Level_2");
+        Host.Enter("Level_2", gameMode.Normal);
         var hero = Host.Get<PlayerControl>();
         hero.transform.position = new Vector3(10, -4);
         Host.Frames(2);

@@ -23,9 +23,7 @@ public class HeroTests : IDisposable
         UnityEngine.Random.InitState(7);
         profile?.Invoke(HeroState.State);
         HeroState.State.initVal();
-        GameManager.Instance.selectGameMode = gameMode.Easy;
-        GameManager.Instance.GoLevel("Level_2");
-        Assert.True(Host.WaitScene("Level_2"));
+        Assert.True(Host.Enter("Level_2", gameMode.Easy));
         hero = Host.Get<PlayerControl>();
         hero.transform.position = new Vector3(8, -4);
         enemy = UnityEngine.Object.Instantiate(EffectManager.Instance.Enemy_01, new Vector2(enemyX, -4), Quaternion.identity).GetComponent<CharacterBase>();

@@ -25,9 +25,7 @@ public class LeaderboardTests
         Button submit;
         if (gameOver)
         {
-            GM.selectGameMode = gameMode.Normal;
-            GM.GoLevel("Level_2");
-            Assert.True(Host.WaitScene("Level_2"));
+            Assert.True(Host.Enter("Level_2", gameMode.Normal));
             Host.Get<PlayerControl>().hp = 0;
             Assert.True(Host.Until(() => GM.gameOverPanel.gameObject.activeInHierarchy, 600));
             submit = GM.gameOverPanel.submitBtn;

@@ -58,9 +58,7 @@ public class OptionsTests
     public void HowToPlayFromThePauseMenuLoopsTheDemoWithTheSchemeKeys()
     {
         Host.Boot(Fresh.Folder());
-        GameManager.Instance.selectGameMode = gameMode.Normal;
-        GameManager.Instance.GoLevel("Level_2");
-        Host.WaitScene("Level_2");
+        Host.Enter("Level_2", gameMode.Normal);
         Host.Tap(KeyCode.P);
         Host.Click(GameManager.Instance.pauseMenuPanel.controlBtn.gameObject);
         var how = GameManager.Instance.howToPlayPanel;

@@ -64,9 +64,7 @@ public class PanelTests
     public void HpRefillFromThePauseMenuFillsHpCountsAnItemAndRaisesThePrice()
     {
         Profile(s => { s.exp = 1000; s.hpGemLevel = 5; });
-        GameManager.Instance.selectGameMode = gameMode.Easy;
-        GameManager.Instance.GoLevel("Level_2");
-        Host.WaitScene("Level_2");
+        Host.Enter("Level_2", gameMode.Easy);
         Host.Seconds(3);
         var hero = Host.Get<PlayerControl>();
         hero.setValue("hp", -300);                       // a beating: 50 of 350 left

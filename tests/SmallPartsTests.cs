@@ -19,9 +19,7 @@ public class SmallPartsTests
     public void StageHudShowsTheSchemeKeysAndTheBannerThatFadesAway()
     {
         Host.Boot(Fresh.Folder());
-        GameManager.Instance.selectGameMode = gameMode.Normal;
-        GameManager.Instance.GoLevel("Level_2");
-        Host.WaitScene("Level_2");
+        Host.Enter("Level_2", gameMode.Normal);
         Host.Frames(2);
         Assert.Equal("Space", Host.Find("HEROUI/BerserkKey/Text").GetComponent<TMPro.TextMeshProUGUI>().text);
         Assert.Equal("P", Host.Find("HEROUI/PauseKey/Text").GetComponent<TMPro.TextMeshProUGUI>().text);
@@ -36,9 +34,7 @@ public class SmallPartsTests
     public void ElevatorStageRollsItsBackgroundOnceTheLiftStarts()
     {
         Host.Boot(Fresh.Folder());
-        GameManager.Instance.selectGameMode = gameMode.Normal;
-        GameManager.Instance.GoLevel("Level_13");
-        Host.WaitScene("Level_13");
+        Host.Enter("Level_13", gameMode.Normal);
         var roll = Host.Get<BackGroundRoll>();
         var layer = roll.backGroundBox[0];
         float start = layer.BG_01.position.x;
