@@ -17,9 +17,9 @@ public static partial class Host
     /// <summary>Starts a fresh player on the data folder (its saves and preferences) and runs until the title is up.</summary>
     public static void Boot(string dataFolder = null)
     {
-        Engine.Reset();
+        Engine.Reset();     // the last player ends in its own folder
         Application.dataPath = Path.GetFullPath(dataFolder ?? Path.Combine(AppContext.BaseDirectory, "data"));
-        Engine.Reset();
+        Engine.Reset();     // the new one reads this folder's preferences
         RegisterScenes();
         SceneManager.LoadScene("Boot");
         Engine.StepUntil(() => Started<Main_BRAROTO>(), 600);
