@@ -570,6 +570,8 @@ public class Level04_BRAROTO : LevelBase {
     void showStory(int n)
     {
         // Only one story step runs at a time; starting a new step stops the one before.
+        // After a skip none runs, though the opening mask's end callback still calls here.
+        if (isSkiped) return;
         if (storyRoutine != null)
         {
             StopCoroutine(storyRoutine);

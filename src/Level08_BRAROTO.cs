@@ -637,6 +637,10 @@ public class Level08_BRAROTO : LevelBase {
     /// </summary>
     void showStory(int n)
     {
+        if (isSkiped)
+        {
+            return;
+        }
         if (storyRoutine != null)
         {
             StopCoroutine(storyRoutine);

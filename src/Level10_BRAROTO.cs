@@ -437,7 +437,8 @@ public class Level10_BRAROTO : LevelBase {
     /// </summary>
     private void showStory(int n) {
         // Only one story step runs at a time. Each step starts the next through showStory, which
-        // stops the step before it.
+        // stops the step before it. After a skip none runs.
+        if (isSkiped) { return; }
         if (storyRoutine != null) { StopCoroutine(storyRoutine); }
         storyRoutine = StartCoroutine(storyLine(n));
     }

@@ -558,6 +558,7 @@ public class Level14_BRAROTO : LevelBase
     /// </summary>
     void showStory(int n)
     {
+        if (isSkiped) return;
         if (storyRoutine != null) StopCoroutine(storyRoutine);
         storyRoutine = StartCoroutine(storyLine(n));
     }

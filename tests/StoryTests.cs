@@ -130,17 +130,12 @@ public class StoryTests
         Assert.Empty(Engine.Errors);
     }
 
-    [Theory]
-    [InlineData("Level_4", typeof(E_FatBob), "Fat Bob: ", "bgm_normalBoss")]
-    [InlineData("Level_8", typeof(E_Cyborg), "Cyborg: ", "bgm_normalBoss")]
-    [InlineData("Level_10", typeof(BOSS_SteelFortress), "Will: ", "bgm_normalBoss")]
-    [InlineData("Level_14", typeof(E_BossBloodFox), "Blood Fox: ", "bgm_finallyBoss")]
-    public void TheBossEntersInACutsceneThatSkipsToTheFightWithItsHpBar(string scene, System.Type boss, string speaker, string bgm)
+    /// <summary>The waves before the boss: the hero walks on, each wave falls as it comes, until the cutscene's cover shows.</summary>
+    static (LevelBase level, GameObject cover) ToCutscene(string scene)
     {
         Enter(scene);
         var level = Host.Get<LevelBase>();
         var cover = (GameObject)level.GetType().GetField("storyCover").GetValue(level);
-        // The waves before the boss: the hero walks on, each wave falls as it comes.
         Host.Hold(Host.Keys.Right);
         Assert.True(Host.Until(() =>
         {
@@ -148,13 +143,26 @@ public class StoryTests
             return cover.activeSelf;
         }, 900));
         Host.Release(Host.Keys.Right);
+        return (level, cover);
+    }
+
+    static GameObject Skip(LevelBase level) => ((ButtonBase)level.GetType().GetField("skip").GetValue(level)).gameObject;
+
+    [Theory]
+    [InlineData("Level_4", typeof(E_FatBob), "Fat Bob: ", "bgm_normalBoss")]
+    [InlineData("Level_8", typeof(E_Cyborg), "Cyborg: ", "bgm_normalBoss")]
+    [InlineData("Level_10", typeof(BOSS_SteelFortress), "Will: ", "bgm_normalBoss")]
+    [InlineData("Level_14", typeof(E_BossBloodFox), "Blood Fox: ", "bgm_finallyBoss")]
+    public void TheBossEntersInACutsceneThatSkipsToTheFightWithItsHpBar(string scene, System.Type boss, string speaker, string bgm)
+    {
+        var (level, cover) = ToCutscene(scene);
         Assert.True(GameManager.Instance.isControlLock);
         var first = Bubble();
         Assert.Contains(speaker, first.msgText.text);
         Host.Tap(Host.Keys.LightAtk);
         Assert.True(Host.Until(() => first == null && Host.Get<Dialoge>() != null));
 
-        Host.Click(((ButtonBase)level.GetType().GetField("skip").GetValue(level)).gameObject);
+        Host.Click(Skip(level));
         Assert.True(Host.Until(() => Host.Find("BossHpbar") != null, 60));
         Host.Frames(2);
         var fighter = UnityEngine.Object.FindObjectsOfType<CharacterBase>().Single(c => c.GetType() == boss);
@@ -164,6 +172,19 @@ public class StoryTests
         Assert.False(GameManager.Instance.isControlLock);
         Assert.Null(Host.Get<Dialoge>());
         Assert.Equal(bgm, Host.LastBGM);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ACutsceneSkippedDuringItsOpeningFadeDoesNotStartAgain()
+    {
+        ToCutscene("Level_4");
+        // The opening mask is still fading out when the skip comes; its end callback fires after it.
+        Host.Seconds(0.6f);
+        Host.Click(Skip(Host.Get<LevelBase>()));
+        Host.Seconds(3);
+        Assert.False(Assert.Single(GameManager.EnemyBox.OfType<E_FatBob>()).noAI);
+        Assert.Null(Host.Get<Dialoge>());
         Assert.Empty(Engine.Errors);
     }
 
