@@ -87,6 +87,7 @@ public class GameOver : MonoBehaviour
     private void quitGame()
     {
         GameManager.Instance.GoLevel("Main", true, LoadMode.Smart, false);
+        GameManager.Instance.lastSceneName = SceneManager.GetActiveScene().name;
     }
     //重玩
     public void rePlay()

@@ -355,11 +355,11 @@ public class HowToPlayPanel : PanelBase
 				break;
 
 			case 21:
-				_animTip = name + ": <color=white><b>" + key.LightAtk + "." + key.LightAtk + "." + key.HeavyAtk + "." + key.LightAtk + "." + key.HeavyAtk + "." + key.LightAtk + "." + key.HeavyAtk + "<b></color>";
+				_animTip = name + ": <color=white><b>" + key.LightAtk + "." + key.LightAtk + "." + key.HeavyAtk + "." + key.LightAtk + "." + key.HeavyAtk + "." + key.LightAtk + "." + key.HeavyAtk + "</b></color>";
 				break;
 
 			case 22:
-				_animTip = name + ": <color=white><b>" + key.Defence + "+" + key.LightAtk + "<b>\n"+lang.specialTip+"</color>";
+				_animTip = name + ": <color=white><b>" + key.Defence + "+" + key.LightAtk + "</b>\n"+lang.specialTip+"</color>";
 				break;
 
 		}

@@ -224,9 +224,9 @@ public class OptionPanel : PanelBase {
     }
     void cancleMute(){
         if(muteToggle.isOn) {
-            // The slider's current value is stored as the main volume before unmuting, so
-            // MuteSet(false) restores it.
-            AudioManager.Instance.SetLastVolume("Main", mainSlider.value);
+            // The slider's current value, clamped to silence at its bottom as the listener does, is
+            // stored as the main volume before unmuting, so MuteSet(false) restores it.
+            AudioManager.Instance.SetLastVolume("Main", mainSlider.value <= mainSlider.minValue ? minVol : mainSlider.value);
             MuteSet(false);
         }
     }

@@ -49,6 +49,9 @@ public class OptionsTests
         Host.Boot(data);
         OpenOptions();
         Drag(Options.mainSlider, Options.mainSlider.minValue);
+        Host.Click(Options.muteToggle.gameObject);
+        Host.Click(Options.mainSlider.gameObject);              // pressed at its bottom while muted: unmuted to silence
+        Assert.Equal((false, -80f), (AudioManager.Instance.isMute, Mixer("MainVolume")));
         Close(Options);
         Host.Boot(data);
         Assert.Equal(-80f, Mixer("MainVolume"));
@@ -69,6 +72,8 @@ public class OptionsTests
         Host.Click(how.actGroup.Find("act_9").gameObject);     // a chosen action holds: the loop stops
         Host.Seconds(2);
         Assert.Equal(("Attack_heavy", "Heavy Attack: <b><color=white>K</color></b>"), (model.CurrentState, how.tips.text));
+        Host.Click(how.actGroup.Find("act_21").gameObject);
+        Assert.Equal("Combo: <color=white><b>J.J.K.J.K.J.K</b></color>", how.tips.text);
         Close(how);
         Assert.Equal((false, true, 0f), (how.gameObject.activeSelf, GameManager.Instance.isPauseMenu, Time.timeScale));
     }

@@ -238,6 +238,7 @@ public class StageTests
         Assert.True(Host.Until(() => over.gameObject.activeSelf, 300));
         Host.Click(over.exitBtn.gameObject);
         Assert.True(Host.WaitScene("Main"));
+        Assert.Equal("Level_2", GameManager.Instance.lastSceneName);   // the title reopens the story map
         Assert.Empty(Engine.Errors);
     }
 }
