@@ -10,9 +10,9 @@ public static partial class Host
         Stage("Level_1_1", typeof(Level01_1_BRAROTO), 1);
         for (int n = 2; n <= 14; n++)
         {
+            if (n == 9 || n == 12) continue;    // below, with what they alone find
             var cls = Type.GetType("Level" + n.ToString("00") + "_BRAROTO, Assembly-CSharp");
             if (n == 5) cls = typeof(Level05_1_BRAROTO);
-            if (n == 11) cls = typeof(Level11_BRAROTO);
             int stage = n;
             if (n == 5 || n == 11) Stage("Level_" + n + "_1", cls, stage);
             else Stage("Level_" + n, cls, stage);
@@ -32,7 +32,7 @@ public static partial class Host
     /// <summary>A stage scene: the shared stage objects, then what this stage alone finds.</summary>
     static void Stage(string scene, Type cls, int stageNumber, System.Action more = null) => Engine.Scenes[scene] = () => { BuildStage(cls, stageNumber); more?.Invoke(); };
 
-    /// <summary>A stage: its level script on CurrentManager, the hero, the HUD, the canvases, the camera and the ground.</summary>
+    /// <summary>A stage: its level script on CurrentManager, the hero, the HUD, the canvases, the camera, the ground and, along a story stage's way, its props.</summary>
     static void BuildStage(Type cls, int stageNumber)
     {
         var manager = Engine.Blank("CurrentManager", cls);
@@ -45,6 +45,10 @@ public static partial class Host
         var cam = Camera();
         cam.GetComponent<CameraMove>().follow = hero.transform;
         Ground();
+        if (stageNumber < 0) return;
+        OilDrum(new Vector2(0, -5));
+        OilDrum(new Vector2(3, -5));
+        GasTank(new Vector2(20, -5));
     }
 
     /// <summary>The floor the fighters stand on: a wide collider on the Ground layer, its top at y = -5.</summary>

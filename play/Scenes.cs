@@ -53,6 +53,7 @@ public static partial class Host
         gm.tag = "GameManager";
         var game = gm.GetComponent<GameManager>();
         game.KTypes = new[] { Resources.Load<KType>("KType_0"), Resources.Load<KType>("KType_1") };
+        game.isShowDmg = true;
         EnemyPrefabsInto(gm.GetComponent<EffectManager>());
 
         var top = Engine.Blank("TopCanvas", gm.transform, typeof(Canvas));

@@ -153,17 +153,18 @@ public class EnemyTests
     public void PropKickedByTheHeroRollsIntoAnEnemyAndCountsAsDestroyed(string kind)
     {
         var hero = Arena();
-        CharacterBase prop = kind == "OilDrum" ? Host.OilDrum(new Vector2(11.5f, -5)) : Host.GasTank(new Vector2(11.5f, -5));
+        // The stage's own prop with nothing beyond it (the second drum, the gas tank), the hero just before it.
+        var prop = GameManager.ItemBox.Last(g => g.name == kind).GetComponent<CharacterBase>();
+        hero.transform.position = prop.transform.position + new Vector3(-1.5f, 1);
         var enemy = Host.PlaceEnemy("Enemy_01", 15);
         enemy.moveChance = enemy.attackChance = 0;   // a standing target
         Host.Frames(2);
-        Assert.Contains(prop.gameObject, GameManager.ItemBox);
 
         Host.Tap(Host.Keys.HeavyAtk);   // the heavy blow strikes stuff: it rolls away from the hero
         Assert.True(Host.Until(() => prop == null, 300), kind + " still " + prop?.ThisAction);
         Assert.True(enemy.hp < 100);
         Assert.Equal(1, Stats._destroyItems);
-        Assert.Empty(GameManager.ItemBox);
+        Assert.Equal(2, GameManager.ItemBox.Count);
         Assert.Empty(Engine.Errors);
     }
 
@@ -171,7 +172,8 @@ public class EnemyTests
     public void DrumBeatenByAnEnemyRollsIntoTheHeroAndIsNotCounted()
     {
         var hero = Arena();
-        var drum = Host.OilDrum(new Vector2(18, -5));
+        var drum = GameManager.ItemBox.First(g => g.name == "OilDrum");
+        hero.transform.position = drum.transform.position + new Vector3(-8, 1);
         var worker = Host.PlaceEnemy("Enemy_01", 9.5f);   // the drum stands between it and the hero
         worker.moveChance = worker.jumpPrecent = 0;
         Assert.True(Host.Until(() => drum == null, 600), "the worker never beat the drum");

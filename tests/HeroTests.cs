@@ -240,7 +240,6 @@ public class HeroTests : IDisposable
     public void HitsFreezeKnockBackAndFeedTheHud()
     {
         Fight(h => h.swordLevel = 1);
-        GameManager.Instance.isShowDmg = true;
         var ui = Host.Get<HeroStateUI>();
         Assert.Equal(new[] { "0", "0" }, new[] { ui.myScoreText.text, ui.myExpText.text });
         Assert.True(Shown(ui.weaponPanel.fist, "Selected") && Shown(ui.weaponPanel.sword, "unSelected") && Shown(ui.weaponPanel.neckLace, "inActivated"));

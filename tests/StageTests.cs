@@ -92,7 +92,7 @@ public class StageTests
         return byKeys;
     }
 
-    static void Strike(CharacterBase e) => e.checkEnemyHit(new AttackInfo { atkObj = Hero.gameObject, atkIC = Hero, damageNumer = -10000 });
+    static void Strike(CharacterBase e) => e.checkEnemyHit(new AttackInfo { atkObj = Hero.gameObject, atkIC = Hero, damageNumer = -9999 });
 
     /// <summary>A profile with the given easy grades enters the next stage from the map (Berserk key on the typed title).</summary>
     static void EnterNextEasyStage(params string[] grades)
@@ -138,18 +138,22 @@ public class StageTests
         Assert.Empty(Engine.Errors);
     }
 
-    /// <summary>Stage 3's picture is the third of the collection (its condition: every object destroyed).</summary>
-    [Fact]
-    public void ClearingStageThreeUnlocksTheThirdPicture()
+    /// <summary>Stage 3's picture is the third of the collection (its condition: every object destroyed); the report counts the props broken (the percentage as the culture writes it).</summary>
+    [Theory]
+    [InlineData(3, "3(100", true)]
+    [InlineData(2, "2(67", false)]
+    public void ClearingStageThreeWithEveryPropBrokenUnlocksTheThirdPicture(int broken, string line, bool unlocked)
     {
         EnterNextEasyStage("B", "A");
+        GameManager.ItemBox.Take(broken).Select(g => g.GetComponent<CharacterBase>()).ToList().ForEach(Strike);
         for (int f = 0; f < 1500 && Host.Find("StageClear(Clone)") == null; f++)
         {
             GameManager.EnemyBox.Where(e => e != null && !e.isDead && Engine.HasStarted(e)).ToList().ForEach(Strike);
             Host.Hold(KeyCode.D);
             Host.Frames(1);
         }
-        Assert.Equal(new[] { false, false, true, false }, HeroState.State.illustrate.Take(4));
+        Assert.StartsWith(line, Host.Find("StageClear(Clone)").GetComponent<StageClear>()._destroyItem);
+        Assert.Equal(new[] { false, false, unlocked, false }, HeroState.State.illustrate.Take(4));
     }
 
     [Fact]
@@ -193,7 +197,7 @@ public class StageTests
     static void StrikeHeroDown()
     {
         Assert.True(Host.Until(() => Hero.ThisAction == Action.Idle && !Hero.isLockHP, 400));
-        Hero.checkEnemyHit(new AttackInfo { atkObj = Hero.gameObject, damageNumer = -10000, animName = "FallFly", atkRepulse = new Vector2(2, 6) });
+        Hero.checkEnemyHit(new AttackInfo { atkObj = Hero.gameObject, damageNumer = -9999, animName = "FallFly", atkRepulse = new Vector2(2, 6) });
     }
 
     [Fact]
