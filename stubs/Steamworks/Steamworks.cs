@@ -9,7 +9,7 @@ using System.Linq;
 namespace Steamworks
 {
     public enum ELeaderboardDataRequest { k_ELeaderboardDataRequestGlobal = 0, k_ELeaderboardDataRequestGlobalAroundUser = 1, k_ELeaderboardDataRequestFriends = 2 }
-    public enum ELeaderboardUploadScoreMethod { k_ELeaderboardUploadScoreMethodKeepBest = 1, k_ELeaderboardUploadScoreMethodForceUpdate = 2 }
+    public enum ELeaderboardUploadScoreMethod { k_ELeaderboardUploadScoreMethodKeepBest = 1 }
 
     public struct CSteamID : IEquatable<CSteamID>
     {
@@ -36,7 +36,7 @@ namespace Steamworks
     }
     public struct LeaderboardFindResult_t { public SteamLeaderboard_t m_hSteamLeaderboard; public byte m_bLeaderboardFound; }
     public struct LeaderboardScoresDownloaded_t { public SteamLeaderboard_t m_hSteamLeaderboard; public SteamLeaderboardEntries_t m_hSteamLeaderboardEntries; public int m_cEntryCount; }
-    public struct LeaderboardScoreUploaded_t { public byte m_bSuccess; public SteamLeaderboard_t m_hSteamLeaderboard; public int m_nScore; public byte m_bScoreChanged; public int m_nGlobalRankNew; public int m_nGlobalRankPrevious; }
+    public struct LeaderboardScoreUploaded_t { public byte m_bSuccess; public SteamLeaderboard_t m_hSteamLeaderboard; public int m_nScore; public byte m_bScoreChanged; public int m_nGlobalRankNew; }
 
     public sealed class CallResult<T>
     {
@@ -139,15 +139,13 @@ namespace Steamworks
         static readonly HashSet<string> achieved = new HashSet<string>();
         static readonly List<(string name, Dictionary<CSteamID, int> scores)> boards = new List<(string, Dictionary<CSteamID, int>)>();
         static readonly List<LeaderboardEntry_t[]> downloads = new List<LeaderboardEntry_t[]>();
-        /// <summary>How many times the stats were stored (for the host).</summary>
-        public static int StoreCount;
 
-        internal static void Reset() { achieved.Clear(); boards.Clear(); downloads.Clear(); StoreCount = 0; }
+        internal static void Reset() { achieved.Clear(); boards.Clear(); downloads.Clear(); }
 
         public static bool GetAchievement(string pchName, out bool pbAchieved) { pbAchieved = achieved.Contains(pchName); return true; }
         public static bool SetAchievement(string pchName) => achieved.Add(pchName) || true;
         public static bool ClearAchievement(string pchName) { achieved.Remove(pchName); return true; }
-        public static bool StoreStats() { StoreCount++; return true; }
+        public static bool StoreStats() => true;
 
         static Dictionary<CSteamID, int> Board(SteamLeaderboard_t h) => boards[(int)h.m_SteamLeaderboard - 1].scores;
         static List<KeyValuePair<CSteamID, int>> Sorted(Dictionary<CSteamID, int> b) => b.OrderByDescending(p => p.Value).ThenBy(p => p.Key.m_SteamID).ToList();
@@ -170,14 +168,13 @@ namespace Steamworks
             var b = Board(board);
             var me = SteamFriends.localUser;
             bool had = b.TryGetValue(me, out var old);
-            int prevRank = had ? Sorted(b).FindIndex(p => p.Key == me) + 1 : 0;
-            bool changed = !had || method == ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate || nScore > old;
+            bool changed = !had || nScore > old;
             if (changed) b[me] = nScore;
             int rank = Sorted(b).FindIndex(p => p.Key == me) + 1;
             return SteamAPI.Complete(new LeaderboardScoreUploaded_t
             {
                 m_bSuccess = 1, m_hSteamLeaderboard = board, m_nScore = nScore, m_bScoreChanged = (byte)(changed ? 1 : 0),
-                m_nGlobalRankNew = rank, m_nGlobalRankPrevious = prevRank,
+                m_nGlobalRankNew = rank,
             });
         }
 

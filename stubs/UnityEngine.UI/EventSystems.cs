@@ -53,11 +53,4 @@ namespace UnityEngine.EventSystems
         public virtual void OnPointerUp(PointerEventData d) => Execute(EventTriggerType.PointerUp, d);
         public virtual void OnPointerClick(PointerEventData d) => Execute(EventTriggerType.PointerClick, d);
     }
-
-    public class EventSystem : Behaviour
-    {
-        public static EventSystem current { get; set; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject go) => currentSelectedGameObject = go;
-    }
 }

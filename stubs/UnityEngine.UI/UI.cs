@@ -41,7 +41,6 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public virtual void Select()
         {
-            if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
             foreach (var h in GetComponents<ISelectHandler>()) h.OnSelect(new BaseEventData { selectedObject = gameObject });
         }
     }
@@ -88,7 +87,6 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue = 0, maxValue = 1;
-        public bool wholeNumbers;
         [SerializeField] float m_Value;
         public float value
         {
@@ -96,7 +94,6 @@ namespace UnityEngine.UI
             set
             {
                 var v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
                 if (v == m_Value) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);

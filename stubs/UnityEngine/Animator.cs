@@ -1,5 +1,5 @@
-// Stand-in for Unity's Animator. No clips are played: Play/CrossFade set the state by name (seen from
-// the next animator update, as in Unity), normalizedTime grows with time over a plain clip length,
+// Stand-in for Unity's Animator. No clips are played: Play sets the state by name (seen from the
+// next animator update, as in Unity), normalizedTime grows with time over a plain clip length,
 // speed, the update mode, parameters and the controller swap work. What a clip's events would call is
 // called by whoever plays the host's part.
 using System;
@@ -21,8 +21,6 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>Host hook: the length in seconds of the clip of a state (by state name); others last DefaultClipLength.</summary>
-        public static readonly Dictionary<string, float> ClipLengths = new Dictionary<string, float>();
         public static float DefaultClipLength = 0.5f;
 
         public float speed = 1;
@@ -32,7 +30,7 @@ namespace UnityEngine
         [NonSerialized] float seconds, pendingStart;
         [NonSerialized] readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
-        static float Length(string s) => ClipLengths.TryGetValue(s ?? "", out var l) ? l : DefaultClipLength;
+        static float Length(string s) => DefaultClipLength;
 
         /// <summary>The state the Animator is in (for the host).</summary>
         public string CurrentState => state;

@@ -19,8 +19,7 @@ namespace UnityEngine
         public float time;
         public void Play() { playing = true; time = 0; if (clip != null) Played.Add(clip.name); }
         public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);
-        public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) Played.Add(c.name); }
+        public void PlayOneShot(AudioClip c) { if (c != null) Played.Add(c.name); }
     }
 }
 

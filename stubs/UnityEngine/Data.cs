@@ -18,11 +18,6 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type t) => (ScriptableObject)Activator.CreateInstance(t, true);
     }
 
-    public class TextAsset : Object
-    {
-        public string text { get; internal set; }
-    }
-
     public static class Resources
     {
         /// <summary>The folder of the data assets (the game's Resources, copied beside the program).</summary>
@@ -39,8 +34,7 @@ namespace UnityEngine
             if (File.Exists(file))
             {
                 var json = File.ReadAllText(file);
-                if (type == typeof(TextAsset)) result = new TextAsset { text = json };
-                else if (typeof(ScriptableObject).IsAssignableFrom(type))
+                if (typeof(ScriptableObject).IsAssignableFrom(type))
                 {
                     var so = ScriptableObject.CreateInstance(type);
                     JsonUtility.FromJsonOverwrite(json, so);
@@ -219,9 +213,7 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public event System.Action<AsyncOperation> completed;
-        internal void Finish() { isDone = true; progress = 1; completed?.Invoke(this); }
+        internal void Finish() { isDone = true; progress = 1; }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }

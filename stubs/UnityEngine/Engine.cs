@@ -28,7 +28,6 @@ namespace UnityEngine
         public static readonly HashSet<FieldInfo> Unset = new HashSet<FieldInfo>();
         /// <summary>Exceptions thrown by scripts (logged and survived, as Unity does).</summary>
         public static readonly List<string> Errors = new List<string>();
-        public static readonly List<string> Log = new List<string>();
         public static bool EchoLog;
         public static bool QuitRequested;
 
@@ -38,7 +37,7 @@ namespace UnityEngine
             foreach (var r in roots.ToList()) { try { DestroyNow(r); } catch (Exception) { } }
             foreach (var g in registered) g.destroyed = true;
             roots.Clear(); registered.Clear(); behaviours.Clear(); pendingDestroy.Clear(); timedDestroy.Clear();
-            Errors.Clear(); Log.Clear(); QuitRequested = false; building = 0;
+            Errors.Clear(); QuitRequested = false; building = 0;
             Presets.Clear(); Scenes.Clear(); Unset.Clear();
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); Random.InitState(1);
             SceneManagement.SceneManager.Reset();

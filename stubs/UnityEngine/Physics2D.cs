@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics, enough for the fights: bodies move by velocity and gravity each
 // fixed step and rest on static colliders; colliders are axis-aligned boxes on named layers; overlap
-// and ray queries with layer masks; trigger and collision enter/stay/exit messages.
+// and ray queries with layer masks; trigger and collision enter/stay/exit messages. A material's
+// friction slows a body on the ground; its bounciness is kept but not applied.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,8 +30,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RigidbodyType2D { Dynamic = 0, Static = 2 }
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
     [Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
@@ -76,16 +75,12 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1;
-        public float mass = 1;
         public float drag;
-        public bool simulated = true;
-        public RigidbodyType2D bodyType;
         public RigidbodyConstraints2D constraints;
         [NonSerialized] internal Vector2 force;
         [NonSerialized] internal Vector2? moveTo;
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
-        public void AddForce(Vector2 f, ForceMode2D mode) { if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f; }
+        public void AddForce(Vector2 f) => force += f;
         public void MovePosition(Vector2 p) => moveTo = p;
     }
 
@@ -101,20 +96,18 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
     }
 
     public static class Physics2D
     {
         public static bool queriesStartInColliders { get; set; } = true;
-        public static bool queriesHitTriggers { get; set; } = true;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         public const int DefaultRaycastLayers = ~(1 << 2);
 
         static IEnumerable<Collider2D> Colliders() =>
             Engine.LiveObjects().SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.Live).ToList();
 
-        static bool InMask(Collider2D c, int mask) => (mask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger);
+        static bool InMask(Collider2D c, int mask) => (mask & (1 << c.gameObject.layer)) != 0;
         static bool Overlap(Bounds a, Bounds b) => a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y;
 
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
@@ -182,28 +175,23 @@ namespace UnityEngine
 
         internal static void Simulate(float dt)
         {
-            var bodies = Engine.LiveObjects().SelectMany(g => g.components).OfType<Rigidbody2D>().Where(b => !b.destroyed && b.simulated && b.gameObject.activeInHierarchy).ToList();
+            var bodies = Engine.LiveObjects().SelectMany(g => g.components).OfType<Rigidbody2D>().Where(b => !b.destroyed && b.gameObject.activeInHierarchy).ToList();
             var colliders = Colliders().ToList();
             var solids = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
             foreach (var rb in bodies)
             {
-                if (rb.bodyType == RigidbodyType2D.Static) continue;
                 if (rb.moveTo.HasValue) { rb.position = rb.moveTo.Value; rb.moveTo = null; continue; }
                 var v = rb.velocity;
-                if (rb.bodyType == RigidbodyType2D.Dynamic)
-                {
-                    v += gravity * rb.gravityScale * dt + rb.force / rb.mass * dt;
-                    if (rb.drag > 0) v *= 1f / (1f + rb.drag * dt);
-                }
+                v += gravity * rb.gravityScale * dt + rb.force * dt;
+                if (rb.drag > 0) v *= 1f / (1f + rb.drag * dt);
                 rb.force = Vector2.zero;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
                 rb.velocity = v;
                 var p = rb.transform.position;
                 rb.transform.position = new Vector3(p.x + v.x * dt, p.y + v.y * dt, p.z);
-                if (rb.bodyType == RigidbodyType2D.Dynamic)
-                    foreach (var own in rb.gameObject.components.OfType<Collider2D>().Where(c => c.Live && !c.isTrigger))
-                        foreach (var s in solids) if (!ignored.Contains(Key(own, s))) Resolve(rb, own, s);
+                foreach (var own in rb.gameObject.components.OfType<Collider2D>().Where(c => c.Live && !c.isTrigger))
+                    foreach (var s in solids) if (!ignored.Contains(Key(own, s))) Resolve(rb, own, s);
             }
             Contacts(colliders);
         }
@@ -265,7 +253,7 @@ namespace UnityEngine
         static void One(Collider2D self, Collider2D other, string message, bool collision, bool leaving)
         {
             if (self.destroyed || other.destroyed || self.gameObject == null) return;
-            object arg = collision ? new Collision2D { collider = other, otherCollider = self } : (object)other;
+            object arg = collision ? new Collision2D { collider = other } : (object)other;
             Engine.SendPhysics(self.gameObject, message, arg, leaving);
             var rb = self.attachedRigidbody;
             if (rb != null && rb.gameObject != self.gameObject) Engine.SendPhysics(rb.gameObject, message, arg, leaving);

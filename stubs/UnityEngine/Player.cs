@@ -10,9 +10,7 @@ namespace UnityEngine
         internal static bool inFixed;
         static float fixedAccumulator;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float fixedTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -23,14 +21,13 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = unscaledTime = realtimeSinceStartup = fixedTime = fixedAccumulator = 0;
+            time = realtimeSinceStartup = fixedAccumulator = 0;
             frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; unscaledDeltaTime = 0; inFixed = false;
         }
         internal static void BeginFrame()
         {
             frameCount++;
             unscaledDeltaTime = frameTime;
-            unscaledTime += unscaledDeltaTime;
             realtimeSinceStartup += unscaledDeltaTime;
             time += unscaledDeltaTime * timeScale;
             fixedAccumulator += unscaledDeltaTime * timeScale;
@@ -39,7 +36,6 @@ namespace UnityEngine
         {
             if (fixedAccumulator + 1e-6f < fixedDeltaTime) return false;
             fixedAccumulator -= fixedDeltaTime;
-            fixedTime += fixedDeltaTime;
             return true;
         }
     }
@@ -118,7 +114,6 @@ namespace UnityEngine
     {
         static void Add(string kind, object m)
         {
-            Engine.Log.Add(kind + m);
             if (Engine.EchoLog) Console.Error.WriteLine(kind + m);
         }
         public static void Log(object message) => Add("", message);

@@ -26,7 +26,6 @@ namespace UnityEngine.SceneManagement
         public static readonly List<string> History = new List<string>();
 
         public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
 
         internal static void Reset() { names.Clear(); queue.Clear(); History.Clear(); activeHandle = 0; next = 0; names[0] = ""; }
         internal static int NewScene(string name) { names[++next] = name; return next; }
@@ -46,12 +45,11 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var item in queue.ToList())
             {
-                if (!item.op.allowSceneActivation) continue;
                 queue.Remove(item);
                 var old = GetActiveScene();
                 History.Add(item.name);
                 Engine.BuildScene(item.name, item.mode == LoadSceneMode.Additive);
-                if (item.mode == LoadSceneMode.Single && old.handle != activeHandle) { names.Remove(old.handle); sceneUnloaded?.Invoke(old); }
+                if (item.mode == LoadSceneMode.Single && old.handle != activeHandle) names.Remove(old.handle);
                 item.op.Finish();
             }
         }
