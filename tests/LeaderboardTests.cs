@@ -20,7 +20,7 @@ public class LeaderboardTests
         Random.InitState(1);
         Host.Boot(Fresh.Folder());
         SteamUserStats.SetScore("scoreRank", SteamFriends.AddUser("Rival", false), 1000000);
-        if (best > 0) SteamUserStats.SetScore("scoreRank", SteamUser.GetSteamID(), best);
+        if (best > 0) SteamUserStats.SetScore("scoreRank", SteamApps.GetAppOwner(), best);
 
         Button submit;
         if (gameOver)
@@ -49,7 +49,7 @@ public class LeaderboardTests
     {
         Host.Boot(Fresh.Folder());
         for (int i = 1; i <= 6; i++) SteamUserStats.SetScore("scoreRank", SteamFriends.AddUser("P" + i, i % 2 == 0), 1000 * i);
-        SteamUserStats.SetScore("scoreRank", SteamUser.GetSteamID(), 3500);
+        SteamUserStats.SetScore("scoreRank", SteamApps.GetAppOwner(), 3500);
         var panel = GM.leaderBoardPanel;
         LBitem[] Items() => panel.itemList.GetComponentsInChildren<LBitem>();
         string[] Rows() => Items().Select(r => Plain(r.rankTxt.text) + " " + Plain(r.nameTxt.text) + " " + Plain(r.scoreTxt.text) + (r.flag.activeSelf ? " *" : "")).ToArray();

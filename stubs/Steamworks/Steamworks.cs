@@ -82,11 +82,6 @@ namespace Steamworks
         }
     }
 
-    public static class SteamUser
-    {
-        public static CSteamID GetSteamID() => SteamFriends.localUser;
-    }
-
     public static class SteamApps
     {
         public static CSteamID GetAppOwner() => SteamFriends.localUser;
