@@ -12,6 +12,27 @@ public static class EncryptStr
     private static readonly byte[] IV = { 0x12, 0x34, 0x56, 0x78, 0x90, 0xAB, 0xCD, 0xEF };
 
     /// <summary>
+    /// DES变换
+    /// CBC mode, PKCS7 padding and the fixed IV, in either direction.
+    /// </summary>
+    /// <param name="input">明文或密文</param>
+    /// <param name="key">密钥，8个字符</param>
+    /// <param name="encrypt">true 加密，false 解密</param>
+    private static byte[] TransformDES(byte[] input, string key, bool encrypt)
+    {
+        byte[] rgbKey = Encoding.UTF8.GetBytes(key);
+        using (DES des = DES.Create())
+        {
+            des.Mode = CipherMode.CBC;
+            des.Padding = PaddingMode.PKCS7;
+            using (ICryptoTransform transform = encrypt ? des.CreateEncryptor(rgbKey, IV) : des.CreateDecryptor(rgbKey, IV))
+            {
+                return transform.TransformFinalBlock(input, 0, input.Length);
+            }
+        }
+    }
+
+    /// <summary>
     /// DES加密字符串
     /// </summary>
     /// <param name="encryptString">明文</param>
@@ -19,18 +40,8 @@ public static class EncryptStr
     /// <returns>Base64 密文</returns>
     public static string EncryptDES(string encryptString, string encryptKey)
     {
-        byte[] rgbKey = Encoding.UTF8.GetBytes(encryptKey);
         byte[] input = Encoding.UTF8.GetBytes(encryptString);
-        using (DES des = DES.Create())
-        {
-            des.Mode = CipherMode.CBC;
-            des.Padding = PaddingMode.PKCS7;
-            using (ICryptoTransform enc = des.CreateEncryptor(rgbKey, IV))
-            {
-                byte[] output = enc.TransformFinalBlock(input, 0, input.Length);
-                return Convert.ToBase64String(output);
-            }
-        }
+        return Convert.ToBase64String(TransformDES(input, encryptKey, true));
     }
 
     /// <summary>
@@ -44,18 +55,8 @@ public static class EncryptStr
     {
         try
         {
-            byte[] rgbKey = Encoding.UTF8.GetBytes(decryptKey);
             byte[] input = Convert.FromBase64String(decryptString);
-            using (DES des = DES.Create())
-            {
-                des.Mode = CipherMode.CBC;
-                des.Padding = PaddingMode.PKCS7;
-                using (ICryptoTransform dec = des.CreateDecryptor(rgbKey, IV))
-                {
-                    byte[] output = dec.TransformFinalBlock(input, 0, input.Length);
-                    return Encoding.UTF8.GetString(output);
-                }
-            }
+            return Encoding.UTF8.GetString(TransformDES(input, decryptKey, false));
         }
         catch (FormatException)
         {
