@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 攻击信息。One hit of one target, built by HitBox / HitBoxFly from the attacker's SkillInfo and
+/// 攻击信息
+/// One hit of one target, built by HitBox / HitBoxFly from the attacker's SkillInfo and
 /// handed to the target's checkEnemyHit, then to the attacker's isHitTarget. atkIC is null for
 /// projectiles (HitBoxFly).
 /// </summary>

@@ -4,7 +4,8 @@ using UnityEngine;
 using UnityEngine.Audio;
 
 /// <summary>
-/// 声音管理。Sits on the persistent GameManager object. Plays the background music, one looping
+/// 声音管理
+/// Sits on the persistent GameManager object. Plays the background music, one looping
 /// ambience (rain, beeping) and the sound effects, each on its own AudioSource routed to the
 /// mixer. Clips are found by name: the AudioClip field of that name, else the Resources clip of
 /// that name. "NON" names no sound.

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 身体脚链检测器。On the fighter's child "Body", a trigger box at the feet. canChase is true
+/// 身体脚链检测器
+/// On the fighter's child "Body", a trigger box at the feet. canChase is true
 /// while a downed opponent (FallDown) lies inside the box, which lets the hero stomp it
 /// (ChaseAttack).
 /// </summary>

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 缓存物件基类。Base of the objects that PoolManager hands out and takes back (bullets, bombs,
+/// 缓存物件基类
+/// Base of the objects that PoolManager hands out and takes back (bullets, bombs,
 /// damage numbers, effects). A projectile carries the skill it hits with in thisSK; its child
 /// HitBoxFly reads it, and null means the projectile does no damage.
 /// </summary>

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 镜头跟随。On the main camera: eases toward follow and keeps the view inside the move area
+/// 镜头跟随
+/// On the main camera: eases toward follow and keeps the view inside the move area
 /// min..max (world edges of what may be seen). The level sets min.x/max.x to the current wave's
 /// area (LevelBase.setMoveArea); the hero is kept inside the same edges. When the area is
 /// narrower (or lower) than the view, the view is centred on it.

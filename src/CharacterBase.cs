@@ -4,7 +4,8 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// 角色基类。Base of the hero, every enemy, the helpers and the breakable / thrown objects.
+/// 角色基类
+/// Base of the hero, every enemy, the helpers and the breakable / thrown objects.
 /// It holds what they share: the components, the state machine entry (setAnim → switchState),
 /// clipTime/_Act, the ground check, the hit pipeline (checkEnemyHit: guard and perfect defence,
 /// damage, effects, hurt reactions, knockback, hit-stop), death and drops, the AI skill tables
@@ -239,7 +240,8 @@ public class CharacterBase : MonoBehaviour, ICharacter
     }
 
     /// <summary>
-    /// 后置初始化：子类Start的最后一行。Takes the facing from the scale the subclass left, and
+    /// 后置初始化：子类Start的最后一行
+    /// Takes the facing from the scale the subclass left, and
     /// puts the Animator into the state named by ThisAction when nothing was played yet.
     /// </summary>
     public void afterStart()
@@ -413,7 +415,8 @@ public class CharacterBase : MonoBehaviour, ICharacter
     }
 
     /// <summary>
-    /// 状态入口。The subclasses call this first and then set ThisAction themselves.
+    /// 状态入口
+    /// The subclasses call this first and then set ThisAction themselves.
     /// </summary>
     protected virtual void switchState(string stateName)
     {
@@ -595,7 +598,8 @@ public class CharacterBase : MonoBehaviour, ICharacter
     }
 
     /// <summary>
-    /// 换上新的技能信息。mySK may point at a shared table entry, so it is replaced, never cleared.
+    /// 换上新的技能信息
+    /// mySK may point at a shared table entry, so it is replaced, never cleared.
     /// </summary>
     public void reSetSkillInfo()
     {

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 特效基类。A one-shot effect (hit sparks, dust, steam, rings…): it plays its clip once, drifts
+/// 特效基类
+/// A one-shot effect (hit sparks, dust, steam, rings…): it plays its clip once, drifts
 /// by moveMent per second meanwhile, and when the clip is over it goes back to the pool
 /// (inCache) or is destroyed. Effects that a script Instantiates itself set inCache = false.
 /// </summary>

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 预制体管理。Sits on the persistent GameManager object and holds the prefabs the scripts
+/// 预制体管理
+/// Sits on the persistent GameManager object and holds the prefabs the scripts
 /// Instantiate by field (enemies, UI pieces, effects, thrown objects). AddEff spawns an effect
 /// by name through PoolManager: the field of that name, or else the Resources prefab of that
 /// name (GatherAir, GunFire, SwordLight_0x, Aid_Alean, …).

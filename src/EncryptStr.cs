@@ -3,7 +3,8 @@ using System.Security.Cryptography;
 using System.Text;
 
 /// <summary>
-/// 存档加密。DES in CBC mode over the UTF-8 bytes of the text, written as Base64. The key is the
+/// 存档加密
+/// DES in CBC mode over the UTF-8 bytes of the text, written as Base64. The key is the
 /// 8-character string the caller gives (GameManager.cKey2); the IV is fixed.
 /// </summary>
 public static class EncryptStr

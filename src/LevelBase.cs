@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 关卡基类。Base of every level script; it sits on the scene object named "CurrentManager"
+/// 关卡基类
+/// Base of every level script; it sits on the scene object named "CurrentManager"
 /// (GameManager.getLevelData finds it there). It holds the scene references, the wave and move
 /// area state, the stage statistics that the fighters count up, and the helpers the levels share:
 /// move area, stage banner, grade, stage achievements, time scale.
@@ -92,7 +93,8 @@ public class LevelBase : MonoBehaviour
     }
 
     /// <summary>
-    /// 生存模式结算。Only the survival level has a report on death; PlayerControl calls this when
+    /// 生存模式结算
+    /// Only the survival level has a report on death; PlayerControl calls this when
     /// _stageNumber is -1.
     /// </summary>
     public virtual void SurviveReport()

@@ -4,7 +4,8 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
-/// 主菜单基类。Base of the title menus (UI_Main/Menu_1, UI_Main/Menu_2). While enabled, every
+/// 主菜单基类
+/// Base of the title menus (UI_Main/Menu_1, UI_Main/Menu_2). While enabled, every
 /// child Button is listed in buttonList, in child order, and its click goes to DoClick, where the
 /// subclasses switch on the button's name.
 /// </summary>

@@ -3,7 +3,8 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// 缓存池。Hands out effect and projectile objects by name and takes them back: each name has a
+/// 缓存池
+/// Hands out effect and projectile objects by name and takes them back: each name has a
 /// queue of inactive objects, and a new one is made from the prefab only when the queue is
 /// empty. The prefab of a name is EffectManager's GameObject field of that name, else the
 /// Resources prefab of that name. Objects live in the current scene, so a scene change destroys

@@ -5,7 +5,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// 场景切换遮罩。A full-screen Image made by GameManager under the persistent TopCanvas, used
+/// 场景切换遮罩
+/// A full-screen Image made by GameManager under the persistent TopCanvas, used
 /// once and then destroyed. ShowBackGround covers the screen, loads a scene and uncovers the new
 /// one; StartMask covers the screen, runs a callback behind it and uncovers again. Both fade with
 /// unscaled time, so they run while the game is paused.

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 技能信息。One attack of a fighter, as written in the Skill_X tables. The fighter points mySK
+/// 技能信息
+/// One attack of a fighter, as written in the Skill_X tables. The fighter points mySK
 /// at an entry when its hit box opens (hitBoxOnEnable), and HitBox / HitBoxFly copy it into an
 /// AttackInfo at contact time. The entries are shared by reference, so a fighter swaps mySK for
 /// a fresh SkillInfo instead of clearing it (reSetSkillInfo).

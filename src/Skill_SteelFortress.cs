@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 钢铁堡垒技能表。Read in field order by analyzeSkill: entries 0 and 1 (Attack_0, Attack_1)
+/// 钢铁堡垒技能表
+/// Read in field order by analyzeSkill: entries 0 and 1 (Attack_0, Attack_1)
 /// are also the ones the boss uses on an oil drum in front of it, so they strike stuff.
 /// StandForward is the gun volley (its Shoot events fire Bullet); Bullet has chance 0 and only
 /// carries the hit data of the fired bullets. loadSkill overwrites every atkDamage by difficulty.

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 剧情基类。Base of the cutscene scripts (Story_1 .. Story_4). It gathers what every cutscene
+/// 剧情基类
+/// Base of the cutscene scripts (Story_1 .. Story_4). It gathers what every cutscene
 /// needs in Awake, keeps the language pack current, and offers the plotStep helpers: click()
 /// for the dialogue waits and waitToStep() for the timed waits.
 /// </summary>

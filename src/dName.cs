@@ -1,7 +1,8 @@
 namespace BRAROTO
 {
     /// <summary>
-    /// 动作状态名。Animator state names shared by the fighters; each value is its own name, so
+    /// 动作状态名
+    /// Animator state names shared by the fighters; each value is its own name, so
     /// they can stand in switch labels where the scripts would otherwise write the literal.
     /// </summary>
     public static class dName
