@@ -58,7 +58,8 @@ public class AudioManager : MonoBehaviour
     public AudioClip Aid_Shell_1;
 
     /// <summary>
-    /// 静音. While muted the main bus is at -80 and lastMainVolume keeps the level to return to.
+    /// 静音
+    /// While muted the main bus is at -80 and lastMainVolume keeps the level to return to.
     /// </summary>
     [HideInInspector]
     public bool isMute;

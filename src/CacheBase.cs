@@ -34,7 +34,8 @@ public class CacheBase : MonoBehaviour
     }
 
     /// <summary>
-    /// 命中目标后. Called by the child HitBoxFly after the targets took the hit. A plain pooled
+    /// 命中目标后
+    /// Called by the child HitBoxFly after the targets took the hit. A plain pooled
     /// projectile credits the hit to its hero and goes back to the pool; Bullet and Bomb replace
     /// this with their own ending.
     /// </summary>

@@ -46,7 +46,8 @@ public static class EncryptStr
     }
 
     /// <summary>
-    /// DES解密字符串. Text that is not Base64 or not encrypted with this key gives "", which
+    /// DES解密字符串
+    /// Text that is not Base64 or not encrypted with this key gives "", which
     /// GameManager.ReadGameFile treats as a missing or broken save.
     /// </summary>
     /// <param name="decryptString">Base64 密文</param>

@@ -104,7 +104,8 @@ public class LevelBase : MonoBehaviour
 
     #region 活动范围
     /// <summary>
-    /// 设置角色活动范围. Applies area[wave] (left x, width) to the camera bounds, which also keep
+    /// 设置角色活动范围
+    /// Applies area[wave] (left x, width) to the camera bounds, which also keep
     /// the hero inside, and to the "CameraBlock" object that bosses read (position.x = left,
     /// localScale.x = width).
     /// </summary>
@@ -139,7 +140,8 @@ public class LevelBase : MonoBehaviour
 
     #region 评价
     /// <summary>
-    /// 关卡评价. parTime is the target clear time in seconds for the difficulty. Points:
+    /// 关卡评价
+    /// parTime is the target clear time in seconds for the difficulty. Points:
     /// clear time within par 2, within 1.5 x par 1; hp left at least half 1; a combo medal 1;
     /// a perfect defence or at least half the objects destroyed 1; each death takes 2 away.
     /// 0 points is C, 5 or more is SSS. Also fills the clear time suffix of the report.
@@ -179,7 +181,8 @@ public class LevelBase : MonoBehaviour
 
     #region 成就
     /// <summary>
-    /// 整关统计成就. Reads the grade lists once this clear has been written: all stages cleared on
+    /// 整关统计成就
+    /// Reads the grade lists once this clear has been written: all stages cleared on
     /// a difficulty unlocks 3..6 (Easy..Expert), all of them S or better unlocks 7..10, every
     /// difficulty cleared unlocks 11. The caller saves afterwards.
     /// </summary>
@@ -226,7 +229,8 @@ public class LevelBase : MonoBehaviour
     }
 
     /// <summary>
-    /// 短暂定格/慢放. Freezes the game at scale now and lifts the freeze after dur real seconds.
+    /// 短暂定格/慢放
+    /// Freezes the game at scale now and lifts the freeze after dur real seconds.
     /// The wait runs on GameManager, so a scene change during it still ends the freeze.
     /// </summary>
     public void setTimeScale(float scale, float dur)

@@ -48,7 +48,8 @@ public class MainMenuBase : MonoBehaviour
     }
 
     /// <summary>
-    /// 显示菜单. Activates the menu first (its OnEnable reads tmpTxt), then fades it in after
+    /// 显示菜单
+    /// Activates the menu first (its OnEnable reads tmpTxt), then fades it in after
     /// delay seconds of real time (the title may be paused by the panel that called it); the
     /// buttons take clicks once it is in. type names the entry animation: the menus have one, the
     /// fade, which the callers ask for as 1.

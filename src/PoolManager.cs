@@ -76,7 +76,8 @@ public class PoolManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 回收进缓存池. An object already inactive is already in its pool.
+    /// 回收进缓存池
+    /// An object already inactive is already in its pool.
     /// </summary>
     public void ReturnPool(GameObject obj, string id)
     {

@@ -33,7 +33,8 @@ public class ScreenMask : MonoBehaviour
 
     #region 切换场景
     /// <summary>
-    /// 切换场景. Fades to black, loads the scene by name, and fades out over the new scene. The
+    /// 切换场景
+    /// Fades to black, loads the scene by name, and fades out over the new scene. The
     /// pause asked for lasts until the new scene is loaded and ends before its Start runs, so the
     /// scene's own Start may pause again.
     /// </summary>
@@ -88,7 +89,8 @@ public class ScreenMask : MonoBehaviour
 
     #region 遮罩过场
     /// <summary>
-    /// 遮罩过场. Fades to hexColor, runs act behind the mask, holds waitTime real seconds, fades
+    /// 遮罩过场
+    /// Fades to hexColor, runs act behind the mask, holds waitTime real seconds, fades
     /// out, sets the pause to endPause and runs endAct. startPause pauses the game while it runs.
     /// speed may be changed right after this call; it is read on every frame of the fades.
     /// </summary>
