@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 缓存物件基类。Base of the objects that PoolManager hands out and takes back (bullets, bombs,
+/// 缓存物件基类
+/// Base of the objects that PoolManager hands out and takes back (bullets, bombs,
 /// damage numbers, effects). A projectile carries the skill it hits with in thisSK; its child
 /// HitBoxFly reads it, and null means the projectile does no damage.
 /// </summary>
@@ -33,7 +34,8 @@ public class CacheBase : MonoBehaviour
     }
 
     /// <summary>
-    /// 命中目标后. Called by the child HitBoxFly after the targets took the hit. A plain pooled
+    /// 命中目标后
+    /// Called by the child HitBoxFly after the targets took the hit. A plain pooled
     /// projectile credits the hit to its hero and goes back to the pool; Bullet and Bomb replace
     /// this with their own ending.
     /// </summary>

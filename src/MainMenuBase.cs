@@ -4,7 +4,8 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
-/// 主菜单基类。Base of the title menus (UI_Main/Menu_1, UI_Main/Menu_2). While enabled, every
+/// 主菜单基类
+/// Base of the title menus (UI_Main/Menu_1, UI_Main/Menu_2). While enabled, every
 /// child Button is listed in buttonList, in child order, and its click goes to DoClick, where the
 /// subclasses switch on the button's name.
 /// </summary>
@@ -47,7 +48,8 @@ public class MainMenuBase : MonoBehaviour
     }
 
     /// <summary>
-    /// 显示菜单. Activates the menu first (its OnEnable reads tmpTxt), then fades it in after
+    /// 显示菜单
+    /// Activates the menu first (its OnEnable reads tmpTxt), then fades it in after
     /// delay seconds of real time (the title may be paused by the panel that called it); the
     /// buttons take clicks once it is in. type names the entry animation: the menus have one, the
     /// fade, which the callers ask for as 1.

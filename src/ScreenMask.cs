@@ -5,7 +5,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// 场景切换遮罩。A full-screen Image made by GameManager under the persistent TopCanvas, used
+/// 场景切换遮罩
+/// A full-screen Image made by GameManager under the persistent TopCanvas, used
 /// once and then destroyed. ShowBackGround covers the screen, loads a scene and uncovers the new
 /// one; StartMask covers the screen, runs a callback behind it and uncovers again. Both fade with
 /// unscaled time, so they run while the game is paused.
@@ -32,7 +33,8 @@ public class ScreenMask : MonoBehaviour
 
     #region 切换场景
     /// <summary>
-    /// 切换场景. Fades to black, loads the scene by name, and fades out over the new scene. The
+    /// 切换场景
+    /// Fades to black, loads the scene by name, and fades out over the new scene. The
     /// pause asked for lasts until the new scene is loaded and ends before its Start runs, so the
     /// scene's own Start may pause again.
     /// </summary>
@@ -87,7 +89,8 @@ public class ScreenMask : MonoBehaviour
 
     #region 遮罩过场
     /// <summary>
-    /// 遮罩过场. Fades to hexColor, runs act behind the mask, holds waitTime real seconds, fades
+    /// 遮罩过场
+    /// Fades to hexColor, runs act behind the mask, holds waitTime real seconds, fades
     /// out, sets the pause to endPause and runs endAct. startPause pauses the game while it runs.
     /// speed may be changed right after this call; it is read on every frame of the fades.
     /// </summary>
