@@ -30,8 +30,6 @@ namespace UnityEngine
         [NonSerialized] float seconds, pendingStart;
         [NonSerialized] readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
-        static float Length(string s) => DefaultClipLength;
-
         /// <summary>The state the Animator is in (for the host).</summary>
         public string CurrentState => state;
 
@@ -48,12 +46,12 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            new AnimatorStateInfo { state = state, normalizedTime = seconds / Length(state), length = Length(state) };
+            new AnimatorStateInfo { state = state, normalizedTime = seconds / DefaultClipLength, length = DefaultClipLength };
 
         public void SetFloat(string name, float value) => floats[name] = value;
 
         /// <summary>Back to the start of the state, as an Animator whose object is activated again.</summary>
-        internal void Rewind() { if (pending == null) { seconds = 0; } else seconds = pendingStart * Length(pending); }
+        internal void Rewind() { if (pending == null) { seconds = 0; } else seconds = pendingStart * DefaultClipLength; }
 
         /// <summary>One animator update: take the requested state, then let time run.</summary>
         internal void Tick()
@@ -61,7 +59,7 @@ namespace UnityEngine
             if (pending != null)
             {
                 state = pending;
-                seconds = pendingStart * Length(state);
+                seconds = pendingStart * DefaultClipLength;
                 pending = null;
                 return;
             }
