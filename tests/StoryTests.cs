@@ -178,10 +178,10 @@ public class StoryTests
     [Fact]
     public void ACutsceneSkippedDuringItsOpeningFadeDoesNotStartAgain()
     {
-        ToCutscene("Level_4");
+        var (level, _) = ToCutscene("Level_4");
         // The opening mask is still fading out when the skip comes; its end callback fires after it.
         Host.Seconds(0.6f);
-        Host.Click(Skip(Host.Get<LevelBase>()));
+        Host.Click(Skip(level));
         Host.Seconds(3);
         Assert.False(Assert.Single(GameManager.EnemyBox.OfType<E_FatBob>()).noAI);
         Assert.Null(Host.Get<Dialoge>());
