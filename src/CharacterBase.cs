@@ -1270,6 +1270,20 @@ public class CharacterBase : MonoBehaviour, ICharacter
     }
 
     /// <summary>
+    /// 跳跃的横向移动：在跳起（JumpUp、JumpFall）期间朝面向以 moveSpeed 前进，着地或离开跳跃（空中受击、死亡）即止。
+    /// The enemies start it by name just before they enter JumpUp, so it waits one step first.
+    /// </summary>
+    IEnumerator JumpMove()
+    {
+        yield return new WaitForFixedUpdate();
+        while (ThisAction == Action.JumpUp || ThisAction == Action.JumpFall)
+        {
+            rb.velocity = new Vector2(facing * moveSpeed, rb.velocity.y);
+            yield return new WaitForFixedUpdate();
+        }
+    }
+
+    /// <summary>
     /// 金身（爆气）：time 秒内霸体并闪金光
     /// </summary>
     public void startGoldenBody(float time)

@@ -183,6 +183,18 @@ public class EnemyTests
     }
 
     [Fact]
+    public void WorkerJumpsOverAPropAndGoesOnTowardTheHero()
+    {
+        var hero = Arena();
+        var tank = GameManager.ItemBox.First(g => g.name == "GasTank").transform.position;
+        hero.transform.position = tank + new Vector3(8, 1);
+        var worker = Host.PlaceEnemy("Enemy_01", -10.5f);   // the tank stands between it and the hero
+        worker.jumpPrecent = 1;
+        Assert.True(Host.Until(() => worker.transform.position.x > tank.x + 1 && !worker.inAir, 600), "the worker stayed at " + worker.transform.position.x);
+        Assert.True(Host.Until(() => hero.transform.position.x - worker.transform.position.x < 2, 600));
+    }
+
+    [Fact]
     public void BeltCarriesWhoStandsOnIt()
     {
         var hero = Arena();

@@ -16,13 +16,13 @@ public class StoryTests
 
     static string Tip => Host.Find("AnyCanvas").GetComponentInChildren<Tutorial>().Txt.text;
 
-    /// <summary>The hero walks up to the enemy and punches until it is gone.</summary>
+    /// <summary>The hero walks up to the enemy, turns to it, and punches until it is gone.</summary>
     static void Beat(PlayerControl hero, CharacterBase enemy)
     {
         for (int i = 0; enemy != null && i < 600; i++)
         {
             float dx = enemy.transform.position.x - hero.transform.position.x;
-            if (Mathf.Abs(dx) > 1.3f) { var k = dx > 0 ? Host.Keys.Right : Host.Keys.Left; Host.Hold(k); Host.Frames(1); Host.Release(k); }
+            if (Mathf.Abs(dx) > 1.3f || dx * hero.facing < 0) { var k = dx > 0 ? Host.Keys.Right : Host.Keys.Left; Host.Hold(k); Host.Frames(1); Host.Release(k); }
             else { Host.Tap(Host.Keys.LightAtk); Host.Frames(3); }
         }
         Assert.True(enemy == null);
