@@ -129,7 +129,7 @@ public class BOSS_SteelFortress : CharacterBase
                 break;
             //原地攻击
             case Action.Attack_1:
-                if (clipTime >= 0.8f)
+                if (clipTime >= 0.8f && clipTime < 1f)
                 {
                     float myRN = Random.value;
                     if(myRN <= 0.2f)
