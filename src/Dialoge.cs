@@ -67,8 +67,7 @@ public class Dialoge : MonoBehaviour
     public void showText(string txt, string talkerName = "", string faceName = "",string align = "left")
     {
         RectTransform txtRT = msgText.rectTransform;
-        // faceName must name a child of Face; "" becomes a blank name, and both paths use the
-        // result, so a missing child fails.
+        // faceName must name a child of Face when it is not ""; a missing child fails.
         Transform _faceT = faceBox.Find(faceName);
         text.font = lang.lang_Font;
         text.fontSize = lang.DL_fontSize;
@@ -81,7 +80,7 @@ public class Dialoge : MonoBehaviour
         //判断是否有头照显示
         if (faceName == "")
         {
-            _faceT.gameObject.SetActive(false);
+            hideFaces();
             // With no portrait the text gets the full 585 width; with one it narrows to 467 and
             // shifts away from the portrait side.
             txtRT.sizeDelta = new Vector2(585,txtRT.sizeDelta.y);
@@ -89,6 +88,7 @@ public class Dialoge : MonoBehaviour
         }
         else
         {
+            hideFaces();
             _faceT.gameObject.SetActive(true);
             if (align == "left")
             {
@@ -163,6 +163,11 @@ public class Dialoge : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
             enableSkip(); //允许跳过
         }          
+    }
+    private void hideFaces()
+    {
+        foreach (Transform child in faceBox)
+            child.gameObject.SetActive(false);
     }
     //允许跳过
     private void enableSkip()
