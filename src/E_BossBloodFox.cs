@@ -159,6 +159,7 @@ public class E_BossBloodFox : CharacterBase
                     {
                         setOrder(targetT, 1);
                         setAnim(releaseSkill, true);
+                        break;
                     }
                     if (Time.time - nowMoveTime < moveTime)
                     {
