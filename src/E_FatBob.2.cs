@@ -239,7 +239,7 @@ public class E_FatBob : CharacterBase
                 // only from the fall and air states.
                 if (this.noAI == true) { break; }//无AI就回
 
-                if (this.hp <= 0) { this.setAnim("Dead", true); }
+                if (this.hp <= 0) { this.onDead(); this.setAnim("Dead", true); break; }
 
                 this.checkInAir();//检测是否在天上（没脚着地，并且起跳的话改为JumpUp）
 
