@@ -189,6 +189,7 @@ public class E_Cyborg : CharacterBase
                             float moveXTarget = createMoveX(targetT, roundX.x, roundX.y, false);
                             targetPos = new Vector2(moveXTarget, transform.position.y);
                             lookAtTarget(targetT);
+                            nowMoveTime = Time.time;
                         }
                         else
                         {
