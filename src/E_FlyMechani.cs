@@ -89,7 +89,9 @@ public class E_FlyMechani : CharacterBase
                 if (noAI) return;
                 if (hp <= 0)
                 {
+                    onDead();
                     setAnim(dName.Dead, true);
+                    break;
                 }
                 // Facing away from the target starts the SetPose turn; SetPose flips localScale.x
                 // when its clip ends.
