@@ -94,7 +94,7 @@ public class E_GlassPurple : CharacterBase
                 // With noAI set, the state keeps its animation and makes no decisions.
                 if (noAI) { return; }
                 // 死亡
-                if (this.hp <= 0) { setAnim("Dead", true); }
+                if (this.hp <= 0) { this.onDead(); setAnim("Dead", true); return; }
                 // AI ================================
                 // 水空检测
                 checkInAir();
