@@ -101,7 +101,9 @@ public class E_Lion : CharacterBase
                     if (noAI) return;
                     if (hp <= 0)
                     {
+                        onDead();
                         setAnim("Dead", true);
+                        return;
                     }
 
 
