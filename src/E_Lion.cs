@@ -78,7 +78,9 @@ public class E_GlassRed : CharacterBase
                 //死亡
                 if (hp <= 0)
                 {
+                    onDead();
                     setAnim("Dead", true);
+                    return;
                 }
                 //空中检测
                 checkInAir();
