@@ -82,6 +82,7 @@ public class E_RobotSoldier : CharacterBase
 			if (hp <= 0)
 			{
 				setAnim("Dead", true);
+				break;
 			}
 			// The target is behind the facing direction, so the turn animation plays; the flip
 			// itself happens when SetPose finishes.
