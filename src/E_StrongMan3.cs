@@ -135,7 +135,7 @@ public class E_StrongMan3 : CharacterBase
                     }
                     // When moveTime runs out the boss picks a new point, and does so every time if
                     // the player is more than 3 units away.
-                    if ((Time.time - nowMoveTime) >= moveTime)
+                    else if ((Time.time - nowMoveTime) >= moveTime)
                     {
                         if (Random.value <= moveChance || Mathf.Abs(transform.position.x - targetT.transform.position.x) > 3f)
                         {
