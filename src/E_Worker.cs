@@ -110,7 +110,9 @@ public class E_Worker : CharacterBase
 
                 if (hp <= 0)
                 {
+                    onDead();
                     setAnim("Dead", true);
+                    break;
                 }
 
                 checkInAir();
