@@ -117,9 +117,11 @@ public class E_Worker2 : CharacterBase
                 //如果hp小于等于0转入死亡状态
                 if (hp <= 0)
                 {
-                    // Only the animation is set here; onDead runs from the hit and fall states, so
-                    // a dead worker in Idle goes straight to the Dead animation.
+                    // A dead worker in Idle runs the death logic and goes straight to the Dead
+                    // animation.
+                    onDead();
                     setAnim("Dead", true);
+                    break;
                 }
 
                 //实时检测是否在空中
