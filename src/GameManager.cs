@@ -1319,6 +1319,10 @@ public class GameManager : MonoBehaviour
             yield return null;
         }
         if (RI) {
+            Destroy(RI.texture);
+            if (RI.material != RI.defaultMaterial) {
+                Destroy(RI.material);
+            }
             Destroy(RI.gameObject);
         }
     }

@@ -11,9 +11,10 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        Material m_Material;
+        Material m_Material, m_DefaultMaterial;
+        public Material defaultMaterial => m_DefaultMaterial ?? (m_DefaultMaterial = new Material(Shader.Find("UI/Default")));
         /// <summary>Never null, as in Unity: a graphic without its own material answers with the default UI material.</summary>
-        public Material material { get => m_Material ?? (m_Material = new Material(Shader.Find("UI/Default"))); set => m_Material = value; }
+        public Material material { get => m_Material ?? defaultMaterial; set => m_Material = value; }
         public RectTransform rectTransform => (RectTransform)transform;
         public virtual void SetNativeSize() { }
     }
