@@ -83,10 +83,15 @@ public class LeaderBoardManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The failure flag is not checked here, so inited becomes true whenever this callback fires.
+    /// A failed or empty lookup requests the board again; inited becomes true only once it is found.
     /// </summary>
     void OnFindResult(LeaderboardFindResult_t findBack, bool failure)
     {
+        if (failure || findBack.m_bLeaderboardFound == 0)
+        {
+            findResult.Set(SteamUserStats.FindLeaderboard(boardName), OnFindResult);
+            return;
+        }
         _rankBoard = findBack.m_hSteamLeaderboard;
         inited = true;
     }
