@@ -54,6 +54,7 @@ public class Level10_BRAROTO : LevelBase {
             storyCover.SetActive(false);
             cameraMove.follow = player.transform; // 讲摄像机跟随主角
             player.setAnim("Idle", true);
+            player.hurtBox.gameObject.layer = LayerMask.NameToLayer("HurtBox");
             // The player is placed at x = 30, inside the boss area of 4.5 to 41.
             player.transform.position = new Vector2(30f, -4f);
 
@@ -630,8 +631,7 @@ public class Level10_BRAROTO : LevelBase {
                 };
                 break;
             case 14:
-                // The hurt layer is restored before skipping, because skipStory does not restore
-                // it.
+                // The hurt layer is restored before skipping.
                 player.hurtBox.gameObject.layer = LayerMask.NameToLayer("HurtBox");
                 if (dialoge != null) { Destroy(dialoge.gameObject); }
                 skipStory();

@@ -176,6 +176,17 @@ public class StoryTests
     }
 
     [Fact]
+    public void AFortressCutsceneSkippedWhileTheHeroIsSparedLeavesHimOpenToHits()
+    {
+        var (level, _) = ToCutscene("Level_10");
+        var hurtBox = Host.Get<PlayerControl>().hurtBox.gameObject;
+        while (hurtBox.layer != LayerMask.NameToLayer("OutPlace")) { Bubble(); Host.Tap(Host.Keys.LightAtk); }
+        Host.Click(Skip(level));
+        Assert.True(Host.Until(() => Host.Find("BossHpbar") != null, 60));
+        Assert.Equal(LayerMask.NameToLayer("HurtBox"), hurtBox.layer);
+    }
+
+    [Fact]
     public void ACutsceneSkippedDuringItsOpeningFadeDoesNotStartAgain()
     {
         var (level, _) = ToCutscene("Level_4");
