@@ -2447,11 +2447,11 @@ public class PlayerControl : CharacterBase
         base.onDead();
         // 心跳聲
         AudioManager.Instance.PlaySE2(AudioManager.Instance.s_heart);
-        // This line and the next use lvData without a null check, unlike the other lvData uses in
-        // this file, which test it first.
-        lvData._dieTime ++; //死亡次數_計數存檔
+        // This line and the next use lvData only when it exists, like the other lvData uses in
+        // this file.
+        if(lvData) { lvData._dieTime ++; } //死亡次數_計數存檔
         // 緩修改一次
-        lvData.setTimeScale(0f, 1f);
+        if(lvData) { lvData.setTimeScale(0f, 1f); }
         // 修改鏡頭畫面
         GameManager.Instance.shotScreenFade("#FF0000", 0.02f, 1.006f, true);
         // Moves hurt box and body to OutPlace so enemies and villagers stop colliding with the
@@ -2515,7 +2515,7 @@ public class PlayerControl : CharacterBase
                 // 碰撞體關閉 <=>
                 hurtBox.gameObject.layer = LayerMask.NameToLayer("OutPlace");
                 // GameOver
-                if(lvData._stageNumber != -1)    //非訓練場景
+                if(!lvData || lvData._stageNumber != -1)    //非訓練場景
                 {
                     GameManager.Instance.gameOverPanel.gameObject.SetActive(true);
                 }else    //訓練場景
