@@ -797,12 +797,15 @@ public class GasTank : CharacterBase
                 break;
 
             case Action.GetUpRoll:
-                // Once the clip is past 0.2 the attack collider is turned on and the fuse stops.
-                // The fuse only ticks during the first 0.2 of the clip.
+                // Once the clip is past 0.2 the attack collider is turned on and the fuse starts.
+                // The fuse only ticks after the first 0.2 of the clip.
                 if (clipTime > .2f && stName("GetUpRoll"))
                 {
                     // 动画播放200毫秒后才允许爆炸
                     hitCol.enabled = true;
+                }
+                else
+                {
                     break;
                 }
 

@@ -169,6 +169,18 @@ public class EnemyTests
     }
 
     [Fact]
+    public void GasTankKickedOntoOpenFloorBlowsUpWhenItsFuseBurnsOut()
+    {
+        var hero = Arena();
+        var tank = GameManager.ItemBox.Single(g => g.name == "GasTank");
+        hero.transform.position = tank.transform.position + new Vector3(-1.5f, 1);
+        Host.Frames(2);
+        Host.Tap(Host.Keys.HeavyAtk);
+        Assert.True(Host.Until(() => tank == null, 300), "the tank rolled on to " + tank?.transform.position.x);
+        Assert.Equal(1, Stats._destroyItems);
+    }
+
+    [Fact]
     public void DrumBeatenByAnEnemyRollsIntoTheHeroAndIsNotCounted()
     {
         var hero = Arena();
