@@ -169,7 +169,9 @@ public class BOSS_SteelFortress : CharacterBase
                 if (hp <= 0)
                 {
                     //进入死亡状态
+                    onDead();
                     setAnim("Dead", true);
+                    break;
                 }
 
                 //重置自身朝向

@@ -109,7 +109,9 @@ public class E_BossBloodFox : CharacterBase
 
                     if (hp <= 0)
                     {
+                        onDead();
                         setAnim("Dead", true);
+                        break;
                     }
 
                     checkInAir();

@@ -147,7 +147,9 @@ public class E_Cannon : CharacterBase
                 if (noAI) return;
                 if (hp <= 0)
                 {
+                    onDead();
                     setAnim("Dead", true);
+                    break;
                 }
 
                 // Target is behind the robot, so it plays SetPose, which flips localScale once the

@@ -112,7 +112,9 @@ public class E_Cyborg : CharacterBase
                     return;
                 if (hp <= 0)
                 {
+                    onDead();
                     setAnim("Dead", true);
+                    break;
                 }
                 checkInAir();
                 dynamicOrder(targetT);

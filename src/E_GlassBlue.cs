@@ -79,7 +79,9 @@ public class E_GlassBlue : CharacterBase
 					return;
 				if (hp <= 0)
 				{
+					onDead();
 					setAnim("Dead", true);
+					break;
 				}
 				checkInAir();
 				dynamicOrder(targetT);

@@ -81,6 +81,7 @@ public class E_RobotSoldier : CharacterBase
 			}
 			if (hp <= 0)
 			{
+				onDead();
 				setAnim("Dead", true);
 				break;
 			}

@@ -107,7 +107,9 @@ public class E_Rogue:CharacterBase
                 if (noAI) return;
                 if (hp <= 0)
                 {
+                    onDead();
                     setAnim("Dead",true);
+                    break;
                 }
                 checkInAir();
                 dynamicOrder(targetT);

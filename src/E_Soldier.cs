@@ -101,7 +101,7 @@ public class E_Soldier : CharacterBase
 
                 if (noAI) return;
 
-                if (hp <= 0) setAnim("Dead", true);
+                if (hp <= 0) { onDead(); setAnim("Dead", true); break; }
 
                 checkInAir();
 

@@ -68,7 +68,9 @@ public class E_StrongMan : CharacterBase {
             case Action.Idle:
                 if (noAI) return;
                 if (hp <= 0) {
+                    onDead();
                     setAnim("Dead", true);
+                    break;
                 }
                 checkInAir();
 

@@ -63,7 +63,7 @@ public class E_StrongMan2 : CharacterBase
         case Action.Idle:
             if (noAI) return;
             // When hp is at or below 0 while idle, the enemy switches to the Dead animation.
-            if (hp <= 0) setAnim("Dead", true);//生命值检测       
+            if (hp <= 0) { onDead(); setAnim("Dead", true); break; }//生命值检测       
             checkInAir();
             dynamicOrder(targetT);
             releaseSkill = goSkill(attackChance);

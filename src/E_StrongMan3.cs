@@ -88,7 +88,9 @@ public class E_StrongMan3 : CharacterBase
                 {
                     if (hp <= 0)
                     {
+                        onDead();
                         setAnim("Dead", true);
+                        break;
                     }
                     checkInAir();
                     dynamicOrder(targetT);

@@ -239,6 +239,7 @@ public class PlayerControl : CharacterBase
                 {
                     onDead();  //宣告死亡
                     setAnim("Dead", true);
+                    break;
                 }
                 
                 anim.SetFloat("Moving", 0);  //移動狀態結束
