@@ -244,6 +244,7 @@ public class BOSS_SteelFortress : CharacterBase
                 {
                     setOrder(targetT, 1);
                     setAnim(releaseSkill);
+                    break;
                 }
 
                 if (noAI) break;

@@ -199,6 +199,7 @@ public class E_Cannon : CharacterBase
                 {
                     setOrder(targetT, 1);
                     setAnim(releaseSkill);
+                    break;
                 }
                 // Checked again because the skill call above can change state before the move
                 // timer runs.

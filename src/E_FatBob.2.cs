@@ -305,6 +305,7 @@ public class E_FatBob : CharacterBase
 
                     //切换为该技能
                     setAnim(releaseSkill, true);
+                    break;
                 }
 
                 //时间到或者到达目的地

@@ -180,6 +180,7 @@ public class E_Cyborg : CharacterBase
                     {
                         setOrder(targetT, 1);
                         setAnim(releaseSkill, true);
+                        break;
                     }
 
                     // When the move time runs out, a new destination is picked. Being more than 3

@@ -165,6 +165,7 @@ public class E_FlyMechani : CharacterBase
                 {
                     setOrder(targetT, 1);
                     setAnim(releaseSkill, true);
+                    break;
                 }
                 // Every moveTime seconds a new destination is rolled; more than 3 units away on x
                 // always forces a new one.

@@ -123,6 +123,7 @@ public class E_GlassBlue : CharacterBase
 				{
 					setOrder(targetT, 1);
 					setAnim(releaseSkill);
+					break;
 				}
 				// Checked again because the skill or jump started above may have changed the AI
 				// flag.

@@ -139,6 +139,7 @@ public class E_GlassPurple : CharacterBase
                     // 动态确保不会将玩家挡在脚本前
                     setOrder(targetT, 1);
                     setAnim(releaseSkill);
+                    break;
                 }
                 // goSkill may have started a jump or attack above, and this check lets noAI stop
                 // the move logic mid-frame.

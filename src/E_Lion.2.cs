@@ -162,6 +162,7 @@ public class E_Lion : CharacterBase
                     {
                         setOrder(targetT, 1);
                         setAnim(releaseSkill);
+                        break;
                     }
                     // At the end of each Move slice a new goal is picked, which is forced when the
                     // target is more than 3 units away along x; otherwise the lion goes back to

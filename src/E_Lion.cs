@@ -129,12 +129,11 @@ public class E_GlassRed : CharacterBase
                 dynamicOrder(targetT);
                 //发动技能检测
                 releaseSkill = goSkill(attackChance);
-                // Unlike Idle, this branch does not return after starting a skill, so the move
-                // timer check below still runs in the same frame.
                 if (releaseSkill != "")
                 {
                     setOrder(targetT, 1);
                     setAnim(releaseSkill);
+                    break;
                 }
                 //没ai
                 if (noAI)

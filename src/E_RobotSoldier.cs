@@ -134,6 +134,7 @@ public class E_RobotSoldier : CharacterBase
 			{
 				setOrder(targetT, 1);
 				setAnim(releaseSkill);
+				break;
 			}
 			if (!noAI)
 			{

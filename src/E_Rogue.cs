@@ -164,6 +164,7 @@ public class E_Rogue:CharacterBase
                 {
                     setOrder(targetT,1);
                     setAnim(releaseSkill);
+                    break;
 
                 }
 

@@ -161,6 +161,7 @@ public class E_Soldier : CharacterBase
                 {
                     setOrder(targetT, 1);
                     setAnim(releaseSkill, true);
+                    break;
                 }
 
                 if (Time.time - nowMoveTime >= moveTime)

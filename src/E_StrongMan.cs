@@ -108,6 +108,7 @@ public class E_StrongMan : CharacterBase {
                 if (releaseSkill != "") {
                     setOrder(targetT, 1);
                     setAnim(releaseSkill, true);
+                    break;
                 }
 
                 // When the rolled moveTime runs out, pick a new point, or stop. A target more than

@@ -97,6 +97,7 @@ public class E_StrongMan2 : CharacterBase
             if (releaseSkill != "") {
                 setOrder(targetT, 1);
                 setAnim(releaseSkill, true);
+                break;
             }
             // When the move time expires, a new destination is picked either on a random roll or
             // whenever the target is more than 3 units away. Otherwise the enemy goes idle.

@@ -173,6 +173,7 @@ public class E_Worker : CharacterBase
                 {
                     setOrder(targetT, 1);
                     setAnim(releaseSkill);
+                    break;
                 }
                 if (Time.time - nowMoveTime >= moveTime)
                 {

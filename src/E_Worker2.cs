@@ -201,9 +201,8 @@ public class E_Worker2 : CharacterBase
                 if (releaseSkill != "")
                 {
                     setOrder(targetT, 1);
-                    // This case does not break after picking a skill, so the move timer checks
-                    // below still run on this frame.
                     setAnim(releaseSkill, true);
+                    break;
                 }
 
                 //指定行走剩余大于0直接持续行走

@@ -125,6 +125,21 @@ public class EnemyTests
         Assert.Contains("Attack_2", after);
     }
 
+    [Fact]
+    public void EnemyStartingAnAttackWhileWalkingKeepsIt()
+    {
+        var hero = Arena();
+        var worker = Host.PlaceEnemy("Enemy_01", 1.2f);
+        Host.Frames(2);
+        worker.moveChance = worker.jumpPrecent = 0;
+        worker.attackChance = 1;
+        worker.setAnim("Move");
+        worker.targetPos = worker.transform.position + new Vector3(5, 0);   // walking off, so nothing else stops it
+        worker.moveTime = 0;   // the walk is over: without the attack it would stop in this frame
+        Host.Frames(1);
+        Assert.StartsWith("Attack", worker.ThisAction.ToString());
+    }
+
     [Theory]
     [InlineData("Enemy_01", "BombBar")]       // the worker's bottle lands, burns and explodes
     [InlineData("Enemy_04", "Dangger")]       // the rogue's dagger
