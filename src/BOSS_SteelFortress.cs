@@ -258,8 +258,8 @@ public class BOSS_SteelFortress : CharacterBase
                         float moveToX = createMoveX(targetT, roundX.x, roundX.y, false);
                         targetPos = new Vector2(moveToX, transform.position.y);
                         lookAtTarget(targetT);
-                        // Returning keeps the Move state with a new destination, but nowMoveTime
-                        // is not reset here.
+                        nowMoveTime = Time.time;
+                        // Returning keeps the Move state with a new destination and a new stretch.
                         return;
                     }
                     else

@@ -175,6 +175,7 @@ public class E_BossBloodFox : CharacterBase
                         targetPos = new Vector2(sp, transform.position.y);
 
                         lookAtTarget(targetT);
+                        nowMoveTime = Time.time;
                     }
                     else
                     {

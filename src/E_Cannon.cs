@@ -213,6 +213,7 @@ public class E_Cannon : CharacterBase
                         float targetAtkPos = createMoveX(targetT, roundX.x, roundX.y);
                         targetPos = new Vector2(targetAtkPos, transform.position.y);
                         lookAtTarget(targetT);
+                        nowMoveTime = Time.time;
                     }
                     else
                         setAnim("Idle",

@@ -317,6 +317,7 @@ public class E_FatBob : CharacterBase
                         float tX = this.createMoveX(this.targetT, this.roundX.x, this.roundX.y);
                         this.targetPos = new Vector2(tX, transform.position.y);
                         this.lookAtTarget(this.targetT);
+                        this.nowMoveTime = Time.time;
                     }
                     else
                     {

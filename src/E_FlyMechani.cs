@@ -176,6 +176,7 @@ public class E_FlyMechani : CharacterBase
                         float xx = createMoveX(targetT, roundX.x, roundX.y, false);
                         targetPos = new Vector2(xx, targetT.transform.position.y + Random.Range(verticalPos.x, verticalPos.y));
                         lookAtTarget(targetT);
+                        nowMoveTime = Time.time;
                     }
                     else
                     {

@@ -138,6 +138,7 @@ public class E_GlassBlue : CharacterBase
 						var moveX = createMoveX(targetT, roundX.x, roundX.y);
 						targetPos = new Vector2(moveX, transform.position.y);
 						lookAtTarget(targetT);
+						nowMoveTime = Time.time;
 					}
 					else
 						setAnim("Idle", true);

@@ -154,6 +154,7 @@ public class E_GlassPurple : CharacterBase
                         float moveX = createMoveX(targetT, roundX.x, roundX.y, false);
                         targetPos = new Vector2(moveX, transform.position.y);
                         lookAtTarget(targetT);
+                        nowMoveTime = Time.time;
                     }
                     else
                     {

@@ -174,6 +174,7 @@ public class E_Lion : CharacterBase
                             float xx = createMoveX(targetT, roundX.x, roundX.y);
                             targetPos = new Vector2(xx, transform.position.y);
                             lookAtTarget(targetT);
+                            nowMoveTime = Time.time;
                         }
                         else
                         {

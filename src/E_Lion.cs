@@ -149,6 +149,7 @@ public class E_GlassRed : CharacterBase
 
                         //防止看到目标背朝自己
                         lookAtTarget(targetT);
+                        nowMoveTime = Time.time;
                         return;
                     }
 

@@ -147,6 +147,7 @@ public class E_RobotSoldier : CharacterBase
 						float _x = createMoveX(targetT, roundX.x, roundX.y, false);
 						targetPos = new Vector2(_x, transform.position.y);
 						lookAtTarget(targetT);
+						nowMoveTime = Time.time;
 					}
 					else
 					{

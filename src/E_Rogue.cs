@@ -178,6 +178,7 @@ public class E_Rogue:CharacterBase
                         targetPos = new Vector2(moveX, transform.position.y);
                      
                         lookAtTarget(targetT);
+                        nowMoveTime = Time.time;
                     }
                     
                     else

@@ -173,6 +173,7 @@ public class E_Soldier : CharacterBase
                         float thisMoveX = createMoveX(targetT, roundX.x, roundX.y, false);
                         targetPos = new Vector2(thisMoveX, transform.position.y);
                         lookAtTarget(targetT);
+                        nowMoveTime = Time.time;
                     }
                     else
                     {

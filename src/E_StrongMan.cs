@@ -119,6 +119,7 @@ public class E_StrongMan : CharacterBase {
                         float _targetX = createMoveX(targetT, roundX.x, roundX.y, false);
                         targetPos = new Vector2(_targetX, transform.position.y);
                         lookAtTarget(targetT);
+                        nowMoveTime = Time.time;
                     } else {
                         //停下
                         setAnim("Idle", true);

@@ -106,6 +106,7 @@ public class E_StrongMan2 : CharacterBase
                     float move = createMoveX(targetT, roundX.x, roundX.y, false);
                     targetPos = new Vector2(move, transform.position.y);
                     lookAtTarget(targetT);
+                    nowMoveTime = Time.time;
                 } else  {
                     setAnim("Idle",true);
                 }                

@@ -144,6 +144,7 @@ public class E_StrongMan3 : CharacterBase
                             float posX = createMoveX(targetT, roundX.x, roundX.y);
                             targetPos = new Vector2(posX, transform.position.y);
                             lookAtTarget(targetT);
+                            nowMoveTime = Time.time;
                         }
                         else
                         {

@@ -185,6 +185,7 @@ public class E_Worker : CharacterBase
                         float moveHorF = createMoveX(targetT, roundX.x, roundX.y, false);
                         targetPos = new Vector2(moveHorF, base.transform.position.y);
                         lookAtTarget(targetT);
+                        nowMoveTime = Time.time;
                     }
                     else
                     {

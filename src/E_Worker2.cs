@@ -219,6 +219,7 @@ public class E_Worker2 : CharacterBase
                     float ranX = createMoveX(targetT, roundX.x, roundX.y);
                     targetPos = new Vector2(ranX, transform.position.y);
                     lookAtTarget(targetT);
+                    nowMoveTime = Time.time;
                     break;
                 }
                 //并检测moveTimes进入行为是否大于0，若moveTimes为0，则进入idle
