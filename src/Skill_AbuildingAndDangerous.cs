@@ -820,6 +820,9 @@ public class GasTank : CharacterBase
                 if (clipTime > .2f && stName("Dash"))
                 {
                     hitCol.enabled = true;
+                }
+                else
+                {
                     break;
                 }
 
