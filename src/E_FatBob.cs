@@ -1,40 +1,33 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using System.Linq;
 using System.Reflection;
-using TMPro;
-using UnityEngine.Serialization;
 
-public class E_Cyborg : CharacterBase
+public class E_FatBob : CharacterBase
 {
-
-
-
-    #region 脚本设定
-
-    /// <summary>
-    /// 角色的技能表
-    /// </summary>
-    private Skill_Cyborg mySkList;
+    Skill_FatBob mySkList;
 
     [Header("射击点")]
     public Transform shootPos;
 
-    private bool isAirAtk;
-    private bool canCombo;
+    // 弱点暴露时间
+    [Header("弱点暴露时间")]
+    public float weakPointTime = 2f;
 
-    #endregion
-
-
-    #region 生物信息
+    // 人肉球移动速度
+    [Header("人肉球移动速度")]
+    public float rollSpeed = 10;
+    public Vector2 rollTime = new Vector2(1, 2);
+    float nowRollTime;
+    Vector2 rollDir;
+    float leftX;
+    float rightX;
 
     private void OnEnable()
     {
         GameManager.EnemyBox.Add(this);
     }
-
     private void OnDisable()
     {
         GameManager.EnemyBox.Remove(this);
@@ -43,688 +36,641 @@ public class E_Cyborg : CharacterBase
     protected override void Awake()
     {
         base.Awake();
-        ThisCamp = Camp.Enemy;
-        moveSpeed = defaultMoveSpeed;
-        ThisAction = Action.Idle;
-        hp = maxHp;
+        this.ThisCamp = Camp.Enemy;//角色分组为 敌方
 
-        hurtAnimList = new string[] { "Hurt0" };
-        hurtSoundList = new string[] { "e_hurt0", "e_hurt1" };
-        dieSoundList = new string[] { "e_die0" };
-        atkSoundList = new string[] { "e_atk0", "e_atk1" };
+        this.moveSpeed = defaultMoveSpeed;//移动速度
+        this.ThisAction = Action.Idle;//角色状态为 待机
+        this.hp = this.maxHp;//
 
-        loadSkill();
-        loadProp();
+        //受到的硬直动作
+        this.hurtAnimList = new string[] { "Hurt0" };
+        //受到的挨打音效
+        this.hurtSoundList = new string[]
+        {
+            "bob_hurt0"
+        };
+
+        //死亡音效
+        this.dieSoundList = new string[]
+        {
+            "bob_die"
+        };
+
+        //攻击音效
+        this.atkSoundList = new string[]
+        {
+            "bob_atk01",
+            "bob_atk02",
+            "bob_atk03"
+        };
+
+        //读取技能
+        this.loadSkill();
+
+        //读取道具
+        this.loadProp();
     }
-
+    
     protected override void Start()
     {
         base.Start();
 
-        targetMask = playerMask;
+        this.targetMask = this.playerMask;//寻找目标的遮罩层
 
-        if (hpbarObj != null)
+        //角色需要自己创建血条
+        if (this.hpbarObj != null)
         {
-            myHpBar = hpbarObj.GetComponent<BarSet>();
-            if (myHpBar != null)
+            this.myHpBar = this.hpbarObj.GetComponent<BarSet>();
+            if (this.myHpBar != null)
             {
-                myHpBar.initBar(hp, maxHp);
+                this.myHpBar.initBar(this.hp, this.maxHp);
             }
         }
         else
         {
-            myHpBar = transform.Find("HpBar").GetComponent<BarSet>();
-            myHpBar.initBar(hp, maxHp);
+            this.myHpBar = transform.Find("HpBar").GetComponent<BarSet>();
+            this.myHpBar.initBar(this.hp, this.maxHp);
         }
-        // This is a global Physics2D setting. It changes every 2D query in the scene, not only
-        // this enemy's.
-        Physics2D.queriesStartInColliders = false;
-        hurtBox = transform.Find("HurtBox");
-        hitBox = transform.Find("HitBox").GetComponent<HitBox>();
-        hitBox.init();
-        bodyBox = transform.Find("Body").GetComponent<BodyChecker>();
-        // Each enemy gets its own material so that HSV changes tint only this body. After the
-        // assignment, sharedMaterial refers to that same per-instance material.
-        myMat = new Material(Shader.Find("BRAROTO/SetHSV"));
-        render.material = myMat;
-        render.sharedMaterial.SetFloat("_Value", shader_Value);
 
-        lookAtTarget(targetT);
+        // This is a global Physics2D setting: it changes queries for every object in the scene,
+        // not just this enemy.
+        Physics2D.queriesStartInColliders = false;//判断构件关闭（避免自己打到自己、周围过窄的问题）
 
-        afterStart();
+        //角色受伤组件
+        this.hurtBox = transform.Find("HurtBox");
+
+        //角色手拿武器的伤害判定组件
+        this.hitBox = transform.Find("HitBox").GetComponent<HitBox>();
+        this.hitBox.init();
+
+        //角色碰撞伤害判定组件
+        this.bodyBox = transform.Find("Body").GetComponent<BodyChecker>();
+        
+        //角色自己的材质
+        this.myMat = new Material(Shader.Find("BRAROTO/SetHSV"));
+        this.render.material = this.myMat;
+        this.render.sharedMaterial.SetFloat("_Value", this.shader_Value);
+
+        //面对目标
+        this.lookAtTarget(this.targetT);
+
+        this.isSolidBody = true;
+        //开始的时候调
+        this.afterStart();
+
     }
 
+    //每帧更新
     protected override void Update()
     {
         base.Update();
 
-        // This keeps a normal enemy's bar drawn one order below its sprite. The boss bar is left
-        // on its own sorting.
-        if (myHpBar != null && myHpBar.gameObject.activeSelf && myHpBar.name != "BossHpbar" && myHpBar.canvas != null)
+        if (this.isSlope)
         {
-            myHpBar.canvas.sortingOrder = render.sortingOrder - 1;
+            if (this.rb.velocity.y > 0)
+            {
+                this.moveSpeed = this.defaultMoveSpeed * 1.5f;
+            }
+            else
+            {
+                this.moveSpeed = this.defaultMoveSpeed;
+            }
+        }else
+        {
+            this.moveSpeed = this.defaultMoveSpeed;
         }
 
-        switch (ThisAction)
+        #region 确保血条在身体后面
+        if (this.myHpBar != null)
         {
-            case Action.Idle:
-                if (noAI)
-                    return;
-                if (hp <= 0)
+            if (this.myHpBar.gameObject.activeSelf)
+            {
+                if (this.myHpBar.name != "BossHpbar")
                 {
-                    onDead();
-                    setAnim("Dead", true);
-                    break;
-                }
-                checkInAir();
-                dynamicOrder(targetT);
-
-                // The enemy blocks only when the player is inside a 3-unit box in front, is
-                // attacking and faces this enemy. The roll runs every frame, so the chance of
-                // blocking within one attack is higher than defPer.
-                if (checkLayer(LayerMask.GetMask("Player"), 3f, 1.5f) && targetTSC != null && targetTSC.isAtkStat && targetTSC.facing == -facing && UnityEngine.Random.value <= defPer)
-                {
-                    setAnim("Defence");
-                }
-
-                {
-                    //等待攻击
-                    releaseSkill = goSkill(attackChance);
-                    // An empty string means no skill this frame. goSkill may also have started a
-                    // jump itself and still return an empty string.
-                    if (releaseSkill != "")
+                    if (this.myHpBar.canvas != null)
                     {
-                        setOrder(targetT, 1);
-                        setAnim(releaseSkill);
+                        // Puts the hp bar one sorting order behind the body every frame, since
+                        // dynamicOrder changes the body's order; the boss bar is skipped.
+                        this.myHpBar.canvas.sortingOrder = this.render.sortingOrder - 1;
                     }
-                    else if (clipTime > 2f && UnityEngine.Random.value <= moveChance)
-                    {
-                        //把Move设为idle下的子状态
-                        float moveXTarget = createMoveX(targetT, roundX.x, roundX.y, false);
-                        targetPos = new Vector2(moveXTarget, transform.position.y);
+                }
+            }
+        }
 
-                        // Moves shorter than 0.5 are not started. The 0.1 arrival tolerance in
-                        // FixedUpdate would otherwise end them at once.
-                        if (Mathf.Abs(transform.position.x - moveXTarget) >= 0.5f)
+        #endregion
+
+        switch (this.ThisAction)
+        {
+            case Action.Attack_0:
+                // The state machine chains Attack_0, StandForward and StandToUp into Hurt1 once
+                // their clips finish, so every attack ends in the exposed weak state.
+                if (this.clipTime >= 1 && this._Act)
+                {
+                    setAnim("Hurt1", true);
+                }
+                break;
+            case Action.Hurt1:
+                // Hurt1 lasts until clipTime reaches 3, while the weak window lasts weakPointTime
+                // seconds; the two are timed separately.
+                if (this.clipTime >= 3 && this._Act)
+                {
+                    setAnim("Idle", true);
+                }
+                break;
+            case Action.SetPose:
+                if (this.clipTime >= 1 && this._Act)
+                {
+                    if (!this.noAI)
+                    {
+                        setAnim("GetUpRoll", true);
+                    }
+                    else
+                    {
+                        setAnim("Idle", true);
+                    }
+                }
+                break;
+            case Action.GetUpRoll:
+                
+                // The roll timer counts down every frame; only once it runs out and the body is on
+                // the ground does the roll end, with gravity returned to its default first.
+                if ((nowRollTime -= Time.deltaTime) <= 0)
+                {
+                    rb.gravityScale = this.defaultGravity;
+
+                    if (this.inAir == false)
+                    {
+                        // Each random draw is separate: SetPose has a 0.3 chance, StandForward
+                        // about 0.21 (0.7 × 0.3), and Hurt1 (the weak state) takes the rest. With
+                        // noAI set it always goes to Hurt1.
+                        if (UnityEngine.Random.value <= 0.3f && this.noAI == false)
                         {
-                            // These flags are true when the destination lies behind the facing
-                            // side. Touching the player in front then does not stop a step away
-                            // from them.
-                            bool barrierCheckLeft = (facing == -1 && transform.position.x < moveXTarget);
-                            bool barrierCheckRight = (facing == 1 && transform.position.x > moveXTarget);
-                            if (
-                                   (moveTouchTarget(targetMask, 0.9f) && barrierCheckLeft) ||
-                                   (moveTouchTarget(targetMask, 0.9f) && barrierCheckRight)
-                                   )
-                            {
-                                setAnim("Move");
-                            }
-                            else if (!moveTouchTarget(targetMask, 0.9f))
-                            {
-                                setAnim("Move");
-                            }
+                            this.lookAtTarget(this.targetT);
+                            setAnim("SetPose", true);
                         }
+                        else if (UnityEngine.Random.value <= 0.3f && this.noAI == false)
+                        {
+                            this.lookAtTarget(this.targetT);
+                            setAnim("StandForward", true);
+                        }
+                        else
+                        {
+                            setAnim("Hurt1", true);
+                        }
+                    }
+                }
+               
+                break;
+            case Action.StandForward:
+                if (this.clipTime >= 1 && this._Act)
+                {
+                    setAnim("Hurt1", true);
+                }
+                break;
+            case Action.StandToUp:
+                if (this.clipTime >= 1 && this._Act)
+                {
+                    setAnim("Hurt1", true);
+                }
+                break;
+            case Action.Idle:
+
+                // With noAI the enemy stays idle and never checks death here; death then comes
+                // only from the fall and air states.
+                if (this.noAI == true) { break; }//无AI就回
+
+                if (this.hp <= 0) { this.onDead(); this.setAnim("Dead", true); break; }
+
+                this.checkInAir();//检测是否在天上（没脚着地，并且起跳的话改为JumpUp）
+
+                this.dynamicOrder(this.targetT);//动态显示层级（排序）
+                
+                releaseSkill = this.goSkill(this.attackChance);
+
+                if (releaseSkill != "")
+                {
+                    //发动的技能如果不面向敌人 则翻身把敌人放在眼前 这样反向输出
+                    setOrder(this.targetT, 1);
+
+                    //切换为该技能
+                    setAnim(releaseSkill, true);
+                }
+                else if (this.clipTime > 1 && UnityEngine.Random.value <= this.moveChance)
+                {
+                    //计算目标位置
+                    float tX = this.createMoveX(this.targetT, this.roundX.x, this.roundX.y);
+                    this.targetPos = new Vector2(tX, transform.position.y);
+
+                    //离目标位置不到0.5码不动
+                    if (Math.Abs(this.transform.position.x - tX) < 0.5f)
+                    {
+                        // This returns from the whole Update, not just the switch; no code in this
+                        // Update runs after the switch, so the effect is the same as a break.
+                        return;
+                    }
+                    // f1 and f2 are true when the move target lies behind the current facing, so
+                    // moving away is still allowed while touching the player.
+                    bool f1 = this.facing == -1 && this.transform.position.x < tX;
+                    bool f2 = this.facing == 1 && this.transform.position.x > tX;
+                    //触碰到目标不移动
+                    if (this.moveTouchTarget(targetMask, 0.9f) && (f1 || f2))
+                    {
+                        this.setAnim("Move");
+                    }
+                    else if (this.moveTouchTarget(targetMask, 0.9f))
+                    {
+                        break;
+                    }
+                    else
+                    {
+                        this.setAnim("Move");
                     }
                 }
 
                 break;
             case Action.Move:
-                if (noAI)
-                    return;
-                checkInAir();
-                dynamicOrder(targetT);
+                
+                if (this.noAI) { break; }//无AI就回
 
-                {
-                    releaseSkill = goSkill(attackChance);
-                    if (releaseSkill != "")
-                    {
-                        setOrder(targetT, 1);
-                        setAnim(releaseSkill, true);
-                        break;
-                    }
+                this.checkInAir();//检测是否在天上（没脚着地，并且起跳的话改为JumpUp）
 
-                    // When the move time runs out, a new destination is picked. Being more than 3
-                    // units from the target forces another move instead of idling.
-                    if (Time.time - nowMoveTime >= moveTime)
+                this.dynamicOrder(this.targetT);//动态显示层级（排序）
+
+                releaseSkill = this.goSkill(this.attackChance);
+                
+                if (releaseSkill != "")
+                {
+                    //发动的技能如果不面向敌人 则翻身把敌人放在眼前 这样反向输出
+                    setOrder(this.targetT, 1);
+
+                    //切换为该技能
+                    setAnim(releaseSkill, true);
+                    break;
+                }
+
+                //时间到或者到达目的地
+                if (Time.time - this.nowMoveTime >= this.moveTime)
+                {
+                    if (UnityEngine.Random.value <= this.moveChance)
                     {
-                        if (UnityEngine.Random.value <= moveChance || Mathf.Abs(transform.position.x - targetT.transform.position.x) > 3)
-                        {
-                            float moveXTarget = createMoveX(targetT, roundX.x, roundX.y, false);
-                            targetPos = new Vector2(moveXTarget, transform.position.y);
-                            lookAtTarget(targetT);
-                            nowMoveTime = Time.time;
-                        }
-                        else
-                        {
-                            setAnim("Idle", true);
-                        }
+                        //计算目标位置
+                        float tX = this.createMoveX(this.targetT, this.roundX.x, this.roundX.y);
+                        this.targetPos = new Vector2(tX, transform.position.y);
+                        this.lookAtTarget(this.targetT);
+                        this.nowMoveTime = Time.time;
+                    }
+                    else
+                    {
+                        setAnim("Idle", true);
                     }
                 }
-                break;
-            case Action.Defence:
-                if (checkLayer(LayerMask.GetMask("Player"), 3f, 1.5f) && targetTSC != null && targetTSC.isAtkStat && targetTSC.facing == -facing)
-                {
-                    setAnim("Defence", 0.5f);
-                }
-                else if (clipTime >= 1f && _Act)
-                {
-                    setAnim("Idle");
-                }
+
                 break;
             case Action.Hurt0:
-                if (!_Act)
-                    break;
-                lookAtTarget(targetT);
-                checkHurt();
+
+                if (this._Act)
+                {
+                    this.lookAtTarget(this.targetT);
+                    this.checkHurt();
+                }
 
                 break;
-
             case Action.Stiff:
-                // The stiff timer counts down inside the condition and is clamped to 0 before
-                // leaving the state.
-                if ((myStiffTime -= Time.deltaTime) <= 0)
+                if ((this.myStiffTime -= Time.deltaTime) <= 0)
                 {
-                    myStiffTime = 0;
-                    setAnim("Idle");
+                    this.myStiffTime = 0;
+                    this.setAnim("Idle");
                 }
                 break;
-
-            case Action.HurtAir:
-                if (hp <= 0)
-                {
-                    onDead();
-                }
-                break;
-
             case Action.FallFly:
-                if (!inAir && clipTime > 2 && _Act)
+                if (!this.inAir && this.clipTime > 2 && this._Act)
                 {
-                    setAnim("Idle");
+                    this.setAnim("Idle");
                 }
-
-                if (hp <= 0)
-                {
-                    onDead();
-                }
+                if (this.hp <= 0) { this.onDead(); }
                 break;
             case Action.FallFly2:
-                if (hp <= 0)
-                {
-                    onDead();
-                }
+                if (this.hp <= 0) { this.onDead(); }
                 break;
-
+            case Action.HurtAir:
+                if (this.hp <= 0) { this.onDead(); }
+                break;
             case Action.FallDown:
-                // Death is checked before the get-up timer, so a body with no hp never stands up.
-                if (hp <= 0)
+                if (this.hp <= 0)
                 {
-                    onDead();
-                    setAnim("Dead", true);
+                    this.onDead();
+                    this.setAnim("Dead", true);
                 }
-                else if (Time.time - nowLieTime >= lieTime && !isDead)
+                else
                 {
-                    setAnim("GetUp", true);
+                    // isDead keeps a body that is already dead from starting to get up after lying
+                    // down.
+                    if (Time.time - nowLieTime >= lieTime && isDead == false)
+                    {
+                        this.setAnim("GetUp", true);
+                    }
                 }
-
                 break;
             case Action.Dead:
-
-                // This reuses nowLieTime, which switchState sets on "Dead". The body stays for
-                // lieTime before deadTask runs.
                 if (Time.time - nowLieTime >= lieTime)
                 {
-                    deadTask();
+                    this.deadTask();
                 }
                 break;
-
             case Action.GetUp:
+                if (this.clipTime >= 1 && this._Act)
                 {
-                    if (clipTime >= 1f && _Act)
+                    // Two separate draws: SetPose has a 0.1 chance and Attack_0 about 0.72 (0.9 ×
+                    // 0.8). The remaining ~0.18, and every case with noAI, returns to Idle.
+                    if (UnityEngine.Random.value <= 0.1f && this.noAI == false)
+                    {
+                        this.lookAtTarget(this.targetT);
+                        setAnim("SetPose", true);
+                    }
+                    else if (UnityEngine.Random.value <= 0.8f && this.noAI == false)
+                    {
+                        this.lookAtTarget(this.targetT);
+                        setAnim("Attack_0", true);
+                    }
+                    else
                     {
                         setAnim("Idle", true);
                     }
                 }
                 break;
             case Action.Landed:
-                if (clipTime >= 1f && _Act)
+                if (this.clipTime >= 1 && this._Act)
                 {
-                    setAnim("Idle", true);
+                    this.setAnim("Idle", true);
                 }
-                break;
-            case Action.Attack_0:
-                // The combo chains into the next punch once 85% of the clip has played, if
-                // canCombo was rolled. Without it the state returns to Idle at clip end.
-                if (clipTime >= 0.85f && _Act && canCombo)
-                {
-                    setAnim("Attack_1", 0.2f);
-                }
-                else if (clipTime >= 1f && _Act)
-                {
-                    setAnim("Idle");
-                }
-                break;
-            case Action.Attack_1:
-                if (clipTime >= 0.85f && _Act && canCombo)
-                {
-                    setAnim("Attack_2", 0.2f);
-                }
-                else if (clipTime >= 1f && _Act)
-                {
-                    setAnim("Idle");
-                }
-                break;
-            case Action.Attack_2:
-                if (clipTime >= 0.85f && _Act && canCombo)
-                {
-                    setAnim("Attack_3", 0.2f);
-                }
-                else if (clipTime >= 1f && _Act)
-                {
-                    setAnim("Idle");
-                }
-                break;
-            case Action.Attack_3:
-                // The last jab chains into the heavy hit earlier, at 60% of the clip.
-                if (clipTime >= 0.6f && _Act && canCombo)
-                {
-                    setAnim("Attack_heavy", 0.2f);
-                }
-                else if (clipTime >= 1f && _Act)
-                {
-                    setAnim("Idle");
-                }
-                break;
-            case Action.Attack_heavy:
-                if (clipTime >= 1f && _Act)
-                {
-                    setAnim("Idle");
-                }
-                break;
-            case Action.StandForward:
-            case Action.StandToUp:
-                if (clipTime >= 1f && _Act)
-                {
-                    setAnim("Idle");
-                }
-                break;
-            case Action.BlastStraightPunch:
-                if (clipTime >= 1f && _Act)
-                {
-                    setAnim("Idle");
-                }
-                break;
-            default:
                 break;
         }
     }
-
+    
+    //每帧物理更新
     protected override void FixedUpdate()
     {
         base.FixedUpdate();
 
-        switch (ThisAction)
+        switch (this.ThisAction)
         {
             case Action.Move:
-                if (noAI)
-                    return;
-                // On a slope, a stall below 1 unit/s gets five times the walking speed to push the
-                // body up the incline.
+
+                // On a slope at low horizontal speed the push is raised to 5 times the default so
+                // the body does not stall while climbing.
                 if (isSlope && Mathf.Abs(rb.velocity.x) < 1f)
                 {
-                    moveSpeed = defaultMoveSpeed * 5f;
+                    this.moveSpeed = defaultMoveSpeed * 5;
                 }
                 else
                 {
-                    moveSpeed = defaultMoveSpeed;
+                    this.moveSpeed = this.defaultMoveSpeed;
                 }
 
-                if (transform.position.x > targetPos.x)
+                #region 向目标移动
+                if (transform.position.x > this.targetPos.x)
                 {
-                    rb.velocity = new Vector2(-moveSpeed, rb.velocity.y);
+                    rb.velocity = new Vector2(-this.moveSpeed, rb.velocity.y);
                 }
                 else
                 {
-                    rb.velocity = new Vector2(moveSpeed, rb.velocity.y);
+                    rb.velocity = new Vector2(this.moveSpeed, rb.velocity.y);
                 }
-                if (Mathf.Abs(transform.position.x - targetPos.x) <= 0.1f)
+
+                //在允许攻击范围内建议停止
+                if (Mathf.Abs(this.transform.position.x - this.targetPos.x) <= 0.1f)
                 {
-                    setAnim("Idle");
+                    // Stops within 0.1 units of the target x; a smaller range would let the body
+                    // overshoot and swing back and forth each physics step.
+                    this.setAnim("Idle");
                 }
 
-                bool barrierCheckLeft = (facing == -1 && transform.position.x > targetPos.x);
-                bool barrierCheckRight = (facing == 1 && transform.position.x < targetPos.x);
-
-                if ((moveTouchTarget(targetMask, 0.9f) && barrierCheckLeft) || (moveTouchTarget(targetMask, 0.9f) && barrierCheckRight))
+                bool f1 = (this.facing == -1 && this.transform.position.x > this.targetPos.x);
+                bool f2 = (this.facing == 1 && this.transform.position.x < this.targetPos.x);
+                //触碰到目标不移动
+                if (this.moveTouchTarget(targetMask, 0.9f) && (f1 || f2) )
                 {
-                    setAnim("Idle");
+                    this.setAnim("Idle");
                 }
 
-                break;
-            case Action.Crouch:
-                break;
-            case Action.Dash:
+                #endregion
+
                 break;
             case Action.JumpUp:
-                // At the apex (falling velocity), a jump that rolled isAirAtk turns into the dive
-                // attack. Otherwise it only falls.
-                if (isAirAtk && rb.velocity.y < 0)
-                {
-                    setAnim("AirAttack_0");
-                }
-                else if (rb.velocity.y <= 0)
-                {
-                    setAnim("JumpFall");
-                }
-                checkLand();
-                break;
             case Action.JumpFall:
-                checkLand();
-                break;
-            case Action.HurtAir:
-                {
-                    checkLand();
-                }
+                this.checkLand();
                 break;
             case Action.FallFly:
+                // The upward speed of a knock-up is capped at 5; once it starts falling the state
+                // moves to FallFly2, which checks for landing.
+                if (rb.velocity.y > 5)
+                {
+                    rb.velocity = new Vector2(rb.velocity.x, 5);
+                }
                 if (rb.velocity.y < 0)
                 {
                     setAnim("FallFly2");
                 }
+                    
                 break;
             case Action.FallFly2:
-                {
-                    checkLand();
-                }
+                this.checkLand();
                 break;
-            case Action.SetPose:
-                // SetPose chases the target's current x every physics step. It fires the punch
-                // when a building is within 2 units ahead or the target is within 1 unit.
-                targetPos = new Vector2(targetT.transform.position.x, transform.position.y);
-                if (transform.position.x > targetPos.x)
-                {
-                    rb.velocity = new Vector2(-moveSpeed, rb.velocity.y);
-                }
-                else
-                {
-                    rb.velocity = new Vector2(moveSpeed, rb.velocity.y);
-                }
-                if (checkLayer(LayerMask.GetMask("Building"), 2f, 1f) || Mathf.Abs(transform.position.x - targetPos.x) <= 1f)
-                {
-                    moveSpeed = defaultMoveSpeed;
-                    setAnim("BlastStraightPunch");
-                }
+            case Action.HurtAir:
+                this.checkLand();
                 break;
-            case Action.BlastStraightPunch:
-                // The punch drives forward at 3 units/s only during the first 80% of the clip.
-                if (clipTime < 0.8f)
+            case Action.GetUpRoll:
+                // While rolling, horizontal speed is zeroed once past the left or right bound in
+                // the facing direction, so the ball cannot leave the arena; vertical speed is kept
+                // so it can still fall or bounce.
+                if ((rb.position.x <= leftX && this.facing == -1) || (rb.position.x >= rightX && this.facing == 1) )
                 {
-                    rb.velocity = new Vector2(facing * 3f, rb.velocity.y);
+                    rb.velocity = new Vector2(0, rb.velocity.y);
                 }
-                break;
-            case Action.AirAttack_0:
-                if (inAir)
-                {
-                    // The dive forces 14 units/s forward and 20 units/s down while airborne.
-                    // checkLand ends it.
-                    rb.velocity = new Vector2(facing * 14f, -20f);
-                }
-                checkLand();
-                break;
-            default:
                 break;
         }
     }
-    #endregion
 
-    #region 动画、攻击判定
+    public override void isHitTarget(Collider2D[] hitTargets, AttackInfo atkInfo)
+    {
+        //人肉球攻击到敌人就反弹（只会打到其他敌军，如果有其他人的话）
+        if (hitTargets.Length > 0 && this.ThisAction == Action.GetUpRoll)
+        {
+            // Hitting something during the roll shortens the remaining roll to 0.2 seconds and
+            // knocks the ball back opposite to its facing with a small random upward part, always
+            // at speed 10 after normalising.
+            this.nowRollTime = 0.2f;
+            // Velocity is cleared before the rebound is set, so the old roll speed does not carry
+            // into the bounce.
+            rb.velocity = Vector2.zero;
+            rb.velocity = new Vector2(-(0.1f * this.facing),
+                                UnityEngine.Random.Range(0, 0.3f)).normalized * 10;
+        }
+    }
+
     protected override void switchState(string stateName)
     {
         base.switchState(stateName);
-        // canCombo is cleared on every switch, so only the attack states below can allow a chain.
-        canCombo = false;
+
+        // Every state change turns off the afterimage effect first; GetUpRoll turns it back on for
+        // the roll.
+        this.startShadowMode(0, 0.05f, "#ff00d2",false,false);//关掉
+
+        // Reset on every state change; only GetUpRoll and Move turn it back on.
+        this.crossTarget = 0;//强制把朝向按facing决定
+
         switch (stateName)
         {
             case "Attack_0":
-                if (UnityEngine.Random.value < 1f)
-                {
-                    canCombo = true;
-                }
-                ThisAction = Action.Attack_0;
-                break;
-            case "Attack_1":
-                if (UnityEngine.Random.value < 1f)
-                {
-                    canCombo = true;
-                }
-                ThisAction = Action.Attack_1;
-                break;
-            case "Attack_2":
-                if (UnityEngine.Random.value < 1f)
-                {
-                    canCombo = true;
-                }
-                ThisAction = Action.Attack_2;
-                break;
-            case "Attack_3":
-                if (UnityEngine.Random.value < 0.5f)
-                {
-                    canCombo = true;
-                }
-                ThisAction = Action.Attack_3;
-                break;
-            case "Attack_heavy":
-                // The heavy hit launches the body forward 6 and up 5 on entry.
-                rb.velocity = new Vector2(6f * facing, 5f);
-                ThisAction = Action.Attack_heavy;
-                break;
-            case "AirAttack_0":
-                startShadowMode(0.4f, 0.05f, "#FFB000", true, false);
-                ThisAction = Action.AirAttack_0;
-                break;
-            case "StandForward":
-                ThisAction = Action.StandForward;
-                break;
-            case "StandToUp":
-                ThisAction = Action.StandToUp;
-                break;
-            case "Defence":
-                // Defence raises def to 10. The Idle reset is expected to restore it.
-                def = 10;
-                ThisAction = Action.Defence;
+                this.ThisAction = Action.Attack_0;//0号技能
                 break;
             case "SetPose":
-                // SetPose moves at double speed. BlastStraightPunch restores defaultMoveSpeed when
-                // it fires.
-                crossTarget = 1;
-                startShadowMode(1.4f, 0.05f, "#FFFF00", true, false);
-                moveSpeed = defaultMoveSpeed * 2f;
-                ThisAction = Action.SetPose;
+                this.ThisAction = Action.SetPose;
                 break;
-            case "BlastStraightPunch":
-                startShadowMode(3f, 0.05f, "#FFFF00", true, false);
-                startFlashBody(3f, Color.yellow, 0.1f);
-                ThisAction = Action.BlastStraightPunch;
+            case "GetUpRoll":
+                this.crossTarget = 1;//强制跳起来瞅一眼
+
+                // Roll time is picked from rollTime; with the default (1, 2) the roll lasts
+                // between 1 and 2 seconds.
+                nowRollTime = UnityEngine.Random.Range(rollTime.x, rollTime.y);
+                rollDir = targetT.transform.position - transform.position;
+                // If the target is within 30 degrees of straight up, a fixed forward-upward launch
+                // (0.6 facing, 0.5 up) is used instead of aiming at it, which would shoot the ball
+                // nearly vertical.
+                float v = Vector3.Angle(transform.up, rollDir);
+                // Gravity scale 1 during the roll gives the bouncing arc; it is put back to
+                // defaultGravity when the roll ends.
+                this.rb.gravityScale = 1;
+                if (v < 30)
+                {
+                    rb.velocity = new Vector2(0.6f * this.facing, 0.5f) * this.rollSpeed;
+                }
+                else
+                {
+                    rb.velocity = rollDir.normalized * this.rollSpeed;
+                }
+                
+
+                //限制自己人肉活动范围
+                GameObject camBlock = GameObject.FindWithTag("CameraBlock");
+                if (camBlock != null)
+                {
+                    leftX = camBlock.transform.position.x;
+                    rightX = leftX + camBlock.transform.localScale.x;
+                }
+                //如果没有相机障碍物就限制在视角范围分角色动的范围
+                else
+                {
+                    leftX = GameManager.Instance.getCamLRUB().x;
+                    rightX = GameManager.Instance.getCamLRUB().y;
+                }
+                startShadowMode(3, 0.2f, "#ffcc00",true,false);
+
+                this.ThisAction = Action.GetUpRoll;
+                break;
+            case "StandForward":
+                this.ThisAction = Action.StandForward;
+                break;
+            case "StandToUp":
+                this.ThisAction = Action.StandToUp;
                 break;
             case "Idle":
-                reSetVaule();
-                lookAtTarget(targetT);
-                ThisAction = Action.Idle;
+                this.reSetVaule();
+                this.lookAtTarget(this.targetT);
+                this.ThisAction = Action.Idle;
                 break;
             case "Move":
-                lookAtTarget(targetT);
-                crossTarget = 1;
-                // Each walk lasts a random time between moveRTime.x and moveRTime.y. It is
-                // measured from nowMoveTime.
-                moveTime = UnityEngine.Random.Range(moveRTime.x, moveRTime.y);
-                nowMoveTime = Time.time;
-                ThisAction = Action.Move;
+                this.lookAtTarget(this.targetT);
+                this.crossTarget = 1;//强制跳起来瞅一眼
+
+                this.moveTime = UnityEngine.Random.Range(moveRTime.x, moveRTime.y);//移动一段时间后再移动
+                this.nowMoveTime = Time.time;//移动的起始时间
+                this.ThisAction = Action.Move;
                 break;
             case "JumpUp":
-                rb.velocity = new Vector2(0f, autoJumpHigh);
-                if (UnityEngine.Random.value <= airAtkper)
-                {
-                    isAirAtk = true;
-                }
-                else
-                {
-                    isAirAtk = false;
-                }
-                ThisAction = Action.JumpUp;
+                this.rb.velocity = new Vector2(0, this.autoJumpHigh);
+                this.ThisAction = Action.JumpUp;
                 break;
             case "JumpFall":
-                ThisAction = Action.JumpFall;
+                this.ThisAction = Action.JumpFall;
                 break;
             case "Landed":
-                ThisAction = Action.Landed;
+                this.ThisAction = Action.Landed;
                 break;
             case "Hurt0":
-                setOrder(targetT, -1);
-                ThisAction = Action.Hurt0;
+                this.setOrder(this.targetT, -1);//固定翻转，看向背后
+                this.ThisAction = Action.Hurt0;
                 break;
             case "Hurt1":
-                setOrder(targetT, -1);
-                ThisAction = Action.Hurt1;
+                // Stopping before restarting means a new Hurt1 restarts the full weakPointTime
+                // window instead of running two coroutines that would turn the solid body back on
+                // early.
+                this.StopCoroutine("startWeak");
+                this.StartCoroutine("startWeak");
+                this.ThisAction = Action.Hurt1;
                 break;
             case "Stiff":
-                ThisAction = Action.Stiff;
+                this.ThisAction = Action.Stiff;
                 break;
             case "HurtAir":
-                setOrder(targetT, -1);
-                ThisAction = Action.HurtAir;
+                this.setOrder(this.targetT, -1);//固定翻转，看向背后
+                this.isSolidBody = true;
+                this.ThisAction = Action.HurtAir;
                 break;
             case "FallFly":
-                setOrder(targetT, -1);
-                ThisAction = Action.FallFly;
+                this.setOrder(this.targetT, -1);//固定翻转，看向背后
+                this.ThisAction = Action.FallFly;
                 break;
             case "FallFly2":
-                setOrder(targetT, -1);
-                ThisAction = Action.FallFly2;
+                this.setOrder(this.targetT, -1);//固定翻转，看向背后
+                this.ThisAction = Action.FallFly2;
                 break;
             case "FallDown":
-                // FallDown starts the lie timer. "FallDown_noParam" enters the same state but
-                // keeps the old timer.
-                nowLieTime = Time.time;
-                ThisAction = Action.FallDown;
+                this.isSolidBody = true;
+                this.nowLieTime = Time.time;
+                this.ThisAction = Action.FallDown;
                 break;
             case "Dead":
-                nowLieTime = Time.time;
-                ThisAction = Action.Dead;
+                this.nowLieTime = Time.time;
+                this.ThisAction = Action.Dead;
                 break;
             case "FallDown_noParam":
-                ThisAction = Action.FallDown;
+                this.ThisAction = Action.FallDown;
                 break;
             case "GetUp":
-                ThisAction = Action.GetUp;
-                break;
-            default:
+                this.ThisAction = Action.GetUp;
                 break;
         }
     }
 
-    /// <summary>
-    /// 切换技能判定的时候设置该技能参数
-    /// </summary>
-    /// <param name="_thisAction">当前动作</param>
     public override void hitBoxOnEnable(Action _thisAction)
     {
+        // Skill info is reset before the damage data for the current action is chosen; actions
+        // other than GetUpRoll and Attack_0 keep the reset values.
         reSetSkillInfo();
+
         switch (_thisAction)
         {
+            case Action.GetUpRoll:
+                this.mySK = this.mySkList.GetUpRoll;
+                break;
             case Action.Attack_0:
-                mySK = mySkList.Attack_0;
-                break;
-            case Action.Attack_1:
-                mySK = mySkList.Attack_1;
-                break;
-            case Action.Attack_2:
-                mySK = mySkList.Attack_2;
-                break;
-            case Action.Attack_3:
-                mySK = mySkList.Attack_3;
-                break;
-            case Action.Attack_heavy:
-                mySK = mySkList.Attack_heavy;
-                break;
-            case Action.AirAttack_0:
-                mySK = mySkList.AirAttack_0;
-                break;
-            case Action.BlastStraightPunch:
-                // Hits landing after 65% of the punch clip use Attack_3's info as the finisher.
-                // Earlier hits use the blast punch info.
-                if (clipTime >= 0.65f)
-                {
-                    mySK = mySkList.Attack_3;
-                }
-                else
-                {
-                    mySK = mySkList.BlastStraightPunch;
-                }
-                break;
-
-            default:
+                this.mySK = this.mySkList.Attack_0;
                 break;
         }
     }
-
-    /// <summary>
-    /// 加载技能
-    /// </summary>
-    public override void loadSkill()
-    {
-        mySkList = new Skill_Cyborg();
-        // Damage is stored as a negative hp change. Normal and Hard share values. Modes not listed
-        // keep the Skill_Cyborg defaults.
-        switch (GameManager.Instance.selectGameMode)
-        {
-            case gameMode.Easy:
-                mySkList.Attack_0.atkDamage = -10;
-                mySkList.Attack_1.atkDamage = -10;
-                mySkList.Attack_2.atkDamage = -10;
-                mySkList.Attack_3.atkDamage = -10;
-                mySkList.Attack_heavy.atkDamage = -15;
-                mySkList.AirAttack_0.atkDamage = -10;
-                mySkList.Bullet.atkDamage = -5;
-                mySkList.BlastStraightPunch.atkDamage = -3;
-                break;
-            case gameMode.Normal:
-            case gameMode.Hard:
-                mySkList.Attack_0.atkDamage = -12;
-                mySkList.Attack_1.atkDamage = -12;
-                mySkList.Attack_2.atkDamage = -12;
-                mySkList.Attack_3.atkDamage = -14;
-                mySkList.Attack_heavy.atkDamage = -16;
-                mySkList.AirAttack_0.atkDamage = -12;
-                mySkList.Bullet.atkDamage = -8;
-                mySkList.BlastStraightPunch.atkDamage = -5;
-                break;
-            case gameMode.Expert:
-                mySkList.Attack_0.atkDamage = -15;
-                mySkList.Attack_1.atkDamage = -15;
-                mySkList.Attack_2.atkDamage = -15;
-                mySkList.Attack_3.atkDamage = -16;
-                mySkList.Attack_heavy.atkDamage = -20;
-                mySkList.AirAttack_0.atkDamage = -15;
-                mySkList.Bullet.atkDamage = -10;
-                mySkList.BlastStraightPunch.atkDamage = -6;
-                break;
-        }
-        // analyzeSkill reads every public field of the skill table through reflection. Adding a
-        // public field to Skill_Cyborg adds it to the parsed skills.
-        FieldInfo[] fieldsArr = typeof(Skill_Cyborg).GetFields();
-
-        analyzeSkill(mySkList, fieldsArr);
-    }
-    #endregion
 
     protected override void onDead()
     {
-        // Several hurt states call onDead every frame while hp <= 0. isDead makes the death
-        // handling run once.
-        if (isDead)
-            return;
+        // Guard so the death logic runs only once, since several states call onDead every frame
+        // while hp is 0 or less.
+        if (isDead) { return; }
         isDead = true;
+
         base.onDead();
-        onDeadEnemy(true);
+
+        this.onDeadEnemy(true);
+
     }
 
     protected override void deadTask()
@@ -732,260 +678,143 @@ public class E_Cyborg : CharacterBase
         base.deadTask();
     }
 
-    #region 私有方法
-
-    /// <summary>
-    /// goSkill returns a skill name to play, or an empty string. With probability t it tries
-    /// skills; otherwise it returns empty. A jump check runs first and starts the JumpMove
-    /// coroutine, stopping all other coroutines.
-    /// </summary>
-    private string goSkill(float t, int[] airSkillRange = null)
+    //技能读取
+    public override void loadSkill()
     {
-        //判定是否触碰到建筑，触碰开始跳跃
-        //判定是否和玩家高度相差过高(高度超过3且距离小于5)
-        Collider2D layerPlat = moveTouchTarget(LayerMask.GetMask("Building"), 0.9f);
-        float high = targetT.transform.position.y - transform.position.y;
-        float xdis = Mathf.Abs(targetT.transform.position.x - transform.position.x);
-        // A jump is tried when a building touches the front, or when the target is more than 3
-        // higher and under 5 away horizontally.
-        if ((layerPlat && UnityEngine.Random.value < jumpPrecent) || (high > 3f && xdis < 5f && UnityEngine.Random.value < jumpPrecent))
-        {
+        this.mySkList = new Skill_FatBob();
 
-            StopAllCoroutines();
-            StartCoroutine("JumpMove");
-            setAnim("JumpUp");
-            return "";
+        // Damage values are negative because they are applied as hp changes. Normal and Hard share
+        // one set. Any mode not listed keeps the Skill_FatBob defaults.
+        switch (GameManager.Instance.selectGameMode)
+        {
+            case gameMode.Easy:
+                this.mySkList.Attack_0.atkDamage = -25;
+                this.mySkList.Bullet.atkDamage = -4;
+                this.mySkList.GetUpRoll.atkDamage = -22;
+                this.mySkList.GetUpRoll.decreaseDef = 5;
+                break;
+            case gameMode.Normal:
+            case gameMode.Hard:
+                this.mySkList.Attack_0.atkDamage = -28;
+                this.mySkList.Bullet.atkDamage = -5;
+                this.mySkList.GetUpRoll.atkDamage = -25;
+                this.mySkList.GetUpRoll.decreaseDef = 5;
+                break;
+            case gameMode.Expert:
+                this.mySkList.Attack_0.atkDamage = -35;
+                this.mySkList.Bullet.atkDamage = -8;
+                this.mySkList.GetUpRoll.atkDamage = -30;
+                this.mySkList.GetUpRoll.decreaseDef = 8;
+                break;
         }
 
-        //检测是否触碰到油桶
-        if (layerPlat && layerPlat.tag == "OilDrum" && UnityEngine.Random.value < beatPrecent)
+        // The public fields of Skill_FatBob are read by reflection, so renaming or adding a
+        // SkillInfo field changes which skills are found.
+        FieldInfo[] fsk = typeof(Skill_FatBob).GetFields();
+        this.analyzeSkill<Skill_FatBob>(this.mySkList, fsk);
+    }
+
+    //判断是否应该释放技能
+    private string goSkill(float t)
+    {
+        //冲车
+        Collider2D col = moveTouchTarget((LayerMask)LayerMask.GetMask("Building"), 0.9f);
+        // Next to an OilDrum, the first skill may be used no matter the attack chance, the
+        // target's state or whether the body is on the ground.
+        if (col && col.tag == "OilDrum" && UnityEngine.Random.value < beatPrecent)
         {
-            // Hitting an oil drum picks one of the first four skills, so skillName must hold at
-            // least four entries.
-            return skillName[UnityEngine.Random.Range(0, 4)];
+            return this.skillName[0];
         }
 
-        //攻击判定
+        //几率
         if (UnityEngine.Random.value > t)
         {
             return "";
         }
 
-        // In the air, ground skills are never chosen unless airSkillRange is given.
-        if (inAir && airSkillRange == null)
-        {
-            return "";
-        }
+        //没踩地
+        if (this.inAir) { return ""; }
 
-        // No attack is started while the target is down, getting up or reviving.
+        //敌手倒地、起身或复活时不放技能
         if (targetTSC.MyAction == Action.FallDown || targetTSC.MyAction == Action.GetUp || targetTSC.MyAction == Action.Revive)
         {
             return "";
         }
-        List<string> list = new List<string>();
-        if (airSkillRange != null)
+
+
+        //允许选的技能
+        List<string> tryList = new List<string>();
+
+        for (int i = 0; i < this.skillName.Length; i++)
         {
-            for (int i = 0; i < airSkillRange.Length; i++)
+            //计算攻击时的 范围
+            float _atkRangeCenterX = this.col.bounds.center.x + skillDis[i] * 0.5f * this.facing;
+            float _atkRangeCenterY = this.col.bounds.center.y;
+            float _atkRangeYSize = this.col.bounds.size.y;
+            Vector2 atkPos = new Vector2(_atkRangeCenterX + skillDisStart[i] * this.facing,
+                                         _atkRangeCenterY + skillDisYStart[i]);
+            Vector2 atkSize = new Vector2(skillDis[i], _atkRangeYSize * skillDisYScale[i]);
+
+            // A skill is a candidate only if the player is in its box and its own chance roll
+            // succeeds; one candidate is then picked at random.
+            if (Physics2D.OverlapBoxAll(atkPos, atkSize, 0, (int)this.targetMask).Length > 0)
             {
-                int index = airSkillRange[i];
-                // Each skill's check box is skillDis wide and centred half its width ahead,
-                // shifted by skillDisStart. For example, center x 0, facing -1, skillDis 4, start
-                // 1 gives a box centred at -3, spanning -5 to -1.
-                float targetX = col.bounds.center.x + skillDis[index] * 0.5f * facing;
-                float targetY = col.bounds.center.y;
-                float colScaleY = col.bounds.size.y;
-
-                Vector2 boxPos = new Vector2(targetX + skillDisStart[index] * facing, targetY + skillDisYStart[index]);
-                Vector2 boxSiz = new Vector2(skillDis[index], colScaleY * skillDisYScale[index]);
-
-                Collider2D[] targetInRange = Physics2D.OverlapBoxAll(boxPos, boxSiz, 0f, targetMask);
-                if ((targetInRange.Length != 0) && (UnityEngine.Random.value <= skillChance[index]))
+                if (UnityEngine.Random.value <= skillChance[i])
                 {
-                    list.Add(skillName[index]);
+                    tryList.Add(this.skillName[i]);
                 }
             }
         }
+
+        //有可放的技能就用，没有就不用
+        if (tryList.Count > 0)
+        {
+            return tryList[UnityEngine.Random.Range(0, tryList.Count)];
+        }
         else
         {
-            for (int i = 0; i < skillName.Length; i++)
-            {
-                float targetX = col.bounds.center.x + skillDis[i] * 0.5f * facing;
-                float targetY = col.bounds.center.y;
-                float colScaleY = col.bounds.size.y;
-
-                Vector2 boxPos = new Vector2(targetX + skillDisStart[i] * facing, targetY + skillDisYStart[i]);
-                Vector2 boxSiz = new Vector2(skillDis[i], colScaleY * skillDisYScale[i]);
-
-                Collider2D[] targetInRange = Physics2D.OverlapBoxAll(boxPos, boxSiz, 0f, targetMask);
-
-
-                // Every skill whose box holds the target and whose own chance roll passes joins
-                // the list. One of them is picked uniformly.
-                if ((targetInRange.Length != 0) && (UnityEngine.Random.value <= skillChance[i]) && targetTSC.MyAction != Action.FallDown)
-                {
-                    string thisSkill = skillName[i];
-                    if (thisSkill == "SetPose")
-                    {
-                        // SetPose is only offered when no building lies between this enemy and the
-                        // target inside its box.
-                        if (checkBarrier(new Vector2(targetX, targetY + skillDisYStart[i]), boxSiz, targetInRange, buildingMask) <= 0)
-                        {
-                            list.Add(skillName[i]);
-                        }
-                    }
-                    else
-                    {
-                        list.Add(skillName[i]);
-                    }
-                }
-            }
-        }
-        if (list.Count > 0)
-            return (list[UnityEngine.Random.Range(0, list.Count)]);
-        else
             return "";
-
-
+        }
     }
 
-    private void Shoot(string dirStr = "forward")
+    /// <summary>
+    /// Exposes the weak point by turning isSolidBody off for weakPointTime seconds (2 by default)
+    /// and then turning it back on.
+    /// </summary>
+    IEnumerator startWeak()
     {
-        Bullet bullet1 = PoolManager.Instance.ShowEffect("Bullet2").GetComponent<Bullet>();
+        this.isSolidBody = false;
 
-        bullet1.transform.position = shootPos.position;
-        // The bullet sprite is mirrored by facing so it points the way it travels.
-        bullet1.transform.localScale = new Vector2(facing, bullet1.transform.localScale.y);
+        yield return new WaitForSeconds(this.weakPointTime);
+
+        this.isSolidBody = true;
+    }
+
+    void Shoot(string dirStr = "forward")
+    {
+        Bullet kuji = PoolManager.Instance.ShowEffect("Bullet").GetComponent<Bullet>();
+        kuji.transform.position = this.shootPos.position;
+        // Bullet scale x follows facing so the sprite points the way it travels.
+        kuji.transform.localScale = new Vector2(this.facing, kuji.transform.localScale.y);
+
         Vector2 goDir;
         if (dirStr == "up")
         {
-            // An upward shot goes along (facing, 0.5). When normalised, that is about (0.894,
-            // 0.447), roughly 26.6 degrees above horizontal.
-            goDir = new Vector2(facing, 0.5f);
+            // An "up" shot rises at a fixed slope of 0.6 to 0.75 per unit forward; any other
+            // string fires almost level, with a slope within ±0.02.
+            goDir = new Vector2(this.facing, UnityEngine.Random.Range(0.6f, 0.75f));
         }
-
         else
         {
-            goDir = new Vector2(facing, 0);
-
+            goDir = new Vector2(this.facing, UnityEngine.Random.Range(-0.02f, 0.02f));
         }
-        bullet1.goDir = goDir.normalized;
-
-
-        bullet1.thisSK = mySkList.Bullet;
-        // The rotation turns the sprite from straight forward onto goDir. A forward shot gets no
-        // rotation.
-        bullet1.transform.rotation = Quaternion.FromToRotation(new Vector2(facing, 0), goDir);
+        kuji.goDir = goDir.normalized;
+        kuji.thisSK = this.mySkList.Bullet;
     }
-
-
-    /// <summary>
-    /// 判定指定图层触碰
-    /// </summary>
-    /// <param name="LM">指定的图层Mask</param>
-    /// <param name="xDis">判定英长度</param>
-    /// <returns></returns>
-    private Collider2D checkLayer(LayerMask LM, float xDis = 3f, float yScale = 1.5f)
-    {
-        float xOff = 0f;
-        float yOff = 0f;
-        // The box is xDis wide and starts at the collider centre, reaching forward. Its height is
-        // the collider height times yScale. For example, center x 2, facing 1, xDis 3 spans 2 to
-        // 5.
-        float targetX = col.bounds.center.x + xDis * 0.5f * facing;
-        float targetY = col.bounds.center.y;
-        float colScaleY = col.bounds.size.y;
-
-        Vector2 boxPos = new Vector2(targetX + xOff * facing, targetY + yOff);
-        Vector2 boxSiz = new Vector2(xDis, colScaleY * yScale);
-        Collider2D colInRange = Physics2D.OverlapBox(boxPos, boxSiz, 0f, LM); ;
-        return colInRange;
-    }
-
-    [Header("防御概率")]
-    public float defPer = 0.3f;
-
-    [Header("空中攻击概率")]
-    public float airAtkper = 1f;
-    #endregion
 }
 
-
-/// <summary>
-/// 记录胖肥敌人的技能
-/// </summary>
-class Skill_FatBob
+public class Skill_FlyMechani
 {
-    /// <summary>
-    /// Negative atkDamage lowers hp, as in the Cyborg table.
-    /// </summary>
-    public SkillInfo Attack_0 = new SkillInfo
-    {
-        skillName = "重拳",
-        atkDamage = -16,
-        addRepulse = new Vector2(6f, 5f),
-        shakeTime = 5f,
-        freezeTime = 0.1f,
-        decreaseDef = 5,
-        reactAnimName = "FallFly",
-        effectList = new string[] { "HitEff_1" },
-        isStrikeStuff = true,
-        atkRangeX = 3f,
-        atkChance = 1f
-    };
-
-    public SkillInfo SetPose = new SkillInfo
-    {
-        skillName = "人肉球起手",
-        atkRangeX = 8,
-        atkRangeYScale = 1.5f,
-        atkRangeYStart = 0,
-        atkChance = 0.6f
-    };
-
-    /// <summary>
-    /// atkChance 0 keeps this skill out of range-based picks.
-    /// </summary>
-    public SkillInfo GetUpRoll = new SkillInfo
-    {
-        skillName = "人肉球",
-        atkDamage = -25,
-        isStrikeStuff = true,
-        reactAnimName = "FallFly",
-        addRepulse = new Vector2(8f, 5f),
-        freezeTime = -1f,
-        effectList = new string[] { "HitEff_1", "HitEff_3" },
-        shakeTime = 5f,
-        atkChance = 0,
-    };
-
-    public SkillInfo StandForward = new SkillInfo
-    {
-        skillName = "向前射击",
-        atkRangeX = 8,
-        atkRangeYScale = 1.4f,
-        atkChance = 0.5f,
-    };
-    public SkillInfo StandToUp = new SkillInfo
-    {
-        skillName = "向上射击",
-        atkRangeX = 6,
-        atkRangeYStart = 4,
-        atkRangeYScale = 2f,
-        atkChance = 0.8f,
-    };
-
-    /// <summary>
-    /// Bullet damage here is a default. Each enemy's loadSkill overwrites it per difficulty.
-    /// </summary>
-    public SkillInfo Bullet = new SkillInfo
-    {
-        skillName = "机枪子弹",
-        atkDamage = -4,
-        weaponType = "Bullet",
-        addRepulse = new Vector2(3f, 0f),
-        effectList = new string[] { "GunHurt" },
-        soundList = new string[] { "s_bulletHurt0" },
-
-        atkChance = 0f,
-    };
+    public SkillInfo StandForward = new SkillInfo() { skillName = "向前射击", atkRangeX = 6, atkRangeXStart = 2, atkRangeYStart = -2.5f, atkRangeYScale = 4f, atkChance = 0.6f };
+    public SkillInfo Bullet = new SkillInfo() { skillName = "机枪子弹", atkDamage = -8, weaponType = "Bullet", addRepulse = new Vector2(3, 0), effectList = new string[] { "GunHurt" }, soundList = new string[] { "s_bulletHurt0" }, freezeTime = 0.1f, atkChance = 0 };
 }
