@@ -4,7 +4,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Job 1: the start boots to the title.</summary>
+/// <summary>The start boots to the title.</summary>
 public class BootTests
 {
     [Fact]

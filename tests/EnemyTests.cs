@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 10–12: every enemy, the bosses, and the projectiles and props fight the hero.</summary>
+/// <summary>Every enemy, the bosses, and the projectiles and props fight the hero.</summary>
 public class EnemyTests
 {
     /// <summary>Stage 2 (Normal), the hero standing inside its first area; randomness seeded.</summary>

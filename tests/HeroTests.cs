@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9 and 25: the hero fights a Worker in stage 2, by the keys of scheme 0 and frames.</summary>
+/// <summary>The hero fights a Worker in stage 2, by the keys of scheme 0 and frames.</summary>
 public class HeroTests : IDisposable
 {
     PlayerControl hero;

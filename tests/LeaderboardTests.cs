@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 23: the Steam leaderboard "scoreRank": submitting a score, and the board panel.</summary>
+/// <summary>The Steam leaderboard "scoreRank": submitting a score, and the board panel.</summary>
 public class LeaderboardTests
 {
     static GameManager GM => GameManager.Instance;

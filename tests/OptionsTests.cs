@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 20–22: Options, How to play and Credits, from the title and from the pause menu.</summary>
+/// <summary>Options, How to play and Credits, from the title and from the pause menu.</summary>
 public class OptionsTests
 {
     static OptionPanel Options => GameManager.Instance.optionPanel;

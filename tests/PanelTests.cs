@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 17–19: the upgrade panel, the achievements and the collection, from the mode menu.</summary>
+/// <summary>The upgrade panel, the achievements and the collection, from the mode menu.</summary>
 public class PanelTests
 {
     /// <summary>A player whose profile (Slot_0) holds the given values picks it at the title: Menu_2 is up.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 25–27: tips and alerts, key tips, numbers, the stage banner, the link and the dev parts.</summary>
+/// <summary>Tips and alerts, key tips, numbers, the stage banner, the link and the dev parts.</summary>
 public class SmallPartsTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5, 8, 13–15: the stage map, a wave stage to its clear, the pause menu, game over.</summary>
+/// <summary>The stage map, a wave stage to its clear, the pause menu, game over.</summary>
 public class StageTests
 {
     /// <summary>A fresh player makes a profile in Slot_0 (title clicks), has the progress given, and opens the story map.</summary>

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6, 7, 11 (cutscenes) and 24: the tutorial, the stories, the boss entrances, the last cutscene and the ending.</summary>
+/// <summary>The tutorial, the stories, the boss entrances, the last cutscene and the ending.</summary>
 public class StoryTests
 {
     static void Enter(string scene, gameMode mode = gameMode.Easy)

@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 16: the survival arena, from the mode menu to its report.</summary>
+/// <summary>The survival arena, from the mode menu to its report.</summary>
 public class SurvivalTests
 {
     static GameManager GM => GameManager.Instance;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>Jobs 2–4: the title menu, the save slots and the mode menu.</summary>
+/// <summary>The title menu, the save slots and the mode menu.</summary>
 public class TitleTests
 {
     const string Key = "CHANGEME";
