@@ -202,12 +202,12 @@ public class BOSS_SteelFortress : CharacterBase
                     // Targets within 0.5 units are skipped, so the boss doesn't start a walk for a
                     // negligible distance.
                     if (Mathf.Abs(transform.position.x - moveToX) < 0.5f) break;
-                    bool toLeft = facing == -1 && transform.position.x < moveToX;
-                    bool toRight = facing == 1 && transform.position.x > moveToX;
+                    bool behindL = facing == -1 && transform.position.x < moveToX;
+                    bool behindR = facing == 1 && transform.position.x > moveToX;
                     // When a target is within 0.9 ahead, walking is only allowed if the
                     // destination lies behind the facing direction, moving away from it. Otherwise
                     // the boss walks only when nothing is ahead.
-                    if ((moveTouchTarget(targetMask, 0.9f) && toLeft) || (moveTouchTarget(targetMask, 0.9f) && toRight))
+                    if ((moveTouchTarget(targetMask, 0.9f) && behindL) || (moveTouchTarget(targetMask, 0.9f) && behindR))
                     {
                         setAnim("Move");
                     }
@@ -416,10 +416,10 @@ public class BOSS_SteelFortress : CharacterBase
                 {
                     setAnim("Idle");
                 }
-                // A target within 0.9 ahead while moving away from the destination ends the walk.
-                bool passedLeft = facing == -1 && transform.position.x > targetPos.x;
-                bool passedRight = facing == 1 && transform.position.x < targetPos.x;
-                if ((moveTouchTarget(targetMask, 0.9f) && passedLeft) || (moveTouchTarget(targetMask, 0.9f) && passedRight))
+                // A target within 0.9 ahead while walking toward the destination ends the walk.
+                bool aheadL = facing == -1 && transform.position.x > targetPos.x;
+                bool aheadR = facing == 1 && transform.position.x < targetPos.x;
+                if ((moveTouchTarget(targetMask, 0.9f) && aheadL) || (moveTouchTarget(targetMask, 0.9f) && aheadR))
                 {
                     setAnim("Idle");
                     break;
@@ -713,25 +713,25 @@ public class BOSS_SteelFortress : CharacterBase
     //射击
     void Shoot()
     {
-        Bullet bl2 = PoolManager.Instance.ShowEffect("Bullet").GetComponent<Bullet>();
-        bl2.transform.position = shootPos.position;
-        bl2.transform.localScale = new Vector2(facing, bl2.transform.localScale.y);
+        Bullet bullet1 = PoolManager.Instance.ShowEffect("Bullet").GetComponent<Bullet>();
+        bullet1.transform.position = shootPos.position;
+        bullet1.transform.localScale = new Vector2(facing, bullet1.transform.localScale.y);
         // The direction is (facing, shootAngle) normalised. With facing 1 and angle -0.5 it is
         // about (0.894, -0.447), roughly 26.6° below horizontal.
         Vector2 go = new Vector2(facing, shootAngle);
-        bl2.goDir = go.normalized;
-        bl2.thisSK = mySkList.Bullet;
+        bullet1.goDir = go.normalized;
+        bullet1.thisSK = mySkList.Bullet;
         // The rotation is measured from the facing axis, because the x scale already mirrors the
         // sprite for facing -1.
-        bl2.transform.rotation = Quaternion.FromToRotation(new Vector2(facing,0), go);
+        bullet1.transform.rotation = Quaternion.FromToRotation(new Vector2(facing,0), go);
 
-        Bullet bl3 = PoolManager.Instance.ShowEffect("Bullet").GetComponent<Bullet>();
-        bl3.transform.position = shootPos2.position;
-        bl3.transform.localScale = new Vector2(facing, bl3.transform.localScale.y);
+        Bullet bullet2 = PoolManager.Instance.ShowEffect("Bullet").GetComponent<Bullet>();
+        bullet2.transform.position = shootPos2.position;
+        bullet2.transform.localScale = new Vector2(facing, bullet2.transform.localScale.y);
         Vector2 go2 = new Vector2(facing, shootAngle);
-        bl3.goDir = go2.normalized;
-        bl3.thisSK = mySkList.Bullet;
-        bl3.transform.rotation = Quaternion.FromToRotation(new Vector2(facing, 0), go2);
+        bullet2.goDir = go2.normalized;
+        bullet2.thisSK = mySkList.Bullet;
+        bullet2.transform.rotation = Quaternion.FromToRotation(new Vector2(facing, 0), go2);
 
         // Each volley raises the angle by 0.05. Starting at -0.5, the tenth volley after the first
         // is horizontal, so the pair of bullets fans upward over the attack.
@@ -762,17 +762,17 @@ public class BOSS_SteelFortress : CharacterBase
     {
         float t = -1;
         isBerserk = true;
-        float ii = 0;
+        float pulsePhase = 0;
         // The animation speed is raised 30% together with walking speed. delBerserk restores both.
         defaultAnimSpeed = 1.3f;
         moveSpeed = defaultMoveSpeed * 1.3f;
         while (t < 0)
         {
-            ii += 0.1f;
+            pulsePhase += 0.1f;
             render.color = GameManager.Instance.setColor_16("#BA6844");
-            // PingPong over 0..2 plus 0.5 keeps brightness between 0.5 and 2.5. ii grows 0.1 per
+            // PingPong over 0..2 plus 0.5 keeps brightness between 0.5 and 2.5. pulsePhase grows 0.1 per
             // frame, so one full pulse takes 40 frames.
-            float showV = Mathf.PingPong(ii, 2) + .5f;
+            float showV = Mathf.PingPong(pulsePhase, 2) + .5f;
             render.sharedMaterial.SetFloat("_Value", showV);
             yield return null;
         }

@@ -135,9 +135,9 @@ public class E_BossBloodFox : CharacterBase
                         {
                             break;
                         }
-                        bool swi = (facing == -1 && transform.position.x < sp);
-                        bool swi1 = (facing == 1 && transform.position.x > sp);
-                        if ((moveTouchTarget(targetMask, 0.9f) && swi) || (moveTouchTarget(targetMask, 0.9f) && swi1))
+                        bool behindL = (facing == -1 && transform.position.x < sp);
+                        bool behindR = (facing == 1 && transform.position.x > sp);
+                        if ((moveTouchTarget(targetMask, 0.9f) && behindL) || (moveTouchTarget(targetMask, 0.9f) && behindR))
                         {
                             setAnim("Move");
                             break;
@@ -403,16 +403,16 @@ public class E_BossBloodFox : CharacterBase
                 {
                     float targetX = Mathf.Abs(transform.position.x - targetT.transform.position.x);
 
-                    float vuele = Random.value;
-                    if (vuele <= 0.25f)
+                    float roll = Random.value;
+                    if (roll <= 0.25f)
                     {
                         setAnim("JumpUp");
                     }
-                    else if (vuele <= 0.5f && targetX < 3f)
+                    else if (roll <= 0.5f && targetX < 3f)
                     {
                         setAnim("Attack_2");
                     }
-                    else if (vuele <= 0.75f && targetX < 3f)
+                    else if (roll <= 0.75f && targetX < 3f)
                     {
                         setAnim("Attack_0");
                     }
@@ -452,12 +452,12 @@ public class E_BossBloodFox : CharacterBase
                 transform.position = Vector3.MoveTowards(transform.position, atkPos, 20 * Time.deltaTime);
                 if (Mathf.Abs(transform.position.x - atkPos.x) <= 1)
                 {
-                    float vuele = Random.value;
-                    if (vuele <= 0.35f)
+                    float roll = Random.value;
+                    if (roll <= 0.35f)
                     {
                         setAnim("JumpUp");
                     }
-                    else if (vuele <= 0.3f)
+                    else if (roll <= 0.3f)
                     {
                         setAnim("Attack_2");
                     }
@@ -570,10 +570,10 @@ public class E_BossBloodFox : CharacterBase
 
                 // Stops walking when the boss is touching the player and the target point lies on
                 // the far side, so it does not push through the player.
-                bool swi = (facing == -1 && transform.position.x > targetPos.x);
-                bool swi1 = (facing == 1 && transform.position.x < targetPos.x);
+                bool aheadL = (facing == -1 && transform.position.x > targetPos.x);
+                bool aheadR = (facing == 1 && transform.position.x < targetPos.x);
 
-                if ((moveTouchTarget(targetMask, 0.9f) && swi) || (moveTouchTarget(targetMask, 0.9f) && swi1))
+                if ((moveTouchTarget(targetMask, 0.9f) && aheadL) || (moveTouchTarget(targetMask, 0.9f) && aheadR))
                 {
                     setAnim("Idle");
                 }
@@ -1078,13 +1078,13 @@ public class E_BossBloodFox : CharacterBase
     /// </summary>
     private string goSkill(float t, int[] airSkillRange = null)
     {
-        var swie = moveTouchTarget(LayerMask.GetMask("Building"), 0.9f);
-        if (swie && Random.value < jumpPrecent)
+        var buildingAhead = moveTouchTarget(LayerMask.GetMask("Building"), 0.9f);
+        if (buildingAhead && Random.value < jumpPrecent)
         {
             setAnim("JumpUp");
             return "";
         }
-        else if (swie && swie.tag == "OilDrum" && Random.value < beatPrecent)
+        else if (buildingAhead && buildingAhead.tag == "OilDrum" && Random.value < beatPrecent)
         {
             // Random.Range with int bounds excludes the upper bound, so this picks skillName[0] or
             // skillName[1]. It skips the t roll and the target-state checks below.
@@ -1206,28 +1206,28 @@ public class E_BossBloodFox : CharacterBase
     }
 
     /// <summary>
-    /// Runs for as long as it is not stopped: quitN is never raised, so the loop only ends when
+    /// Runs for as long as it is not stopped: stopSignal is never raised, so the loop only ends when
     /// onDead calls StopCoroutine("berserkMe") or the object is disabled. Each frame it adds 0.2 to
-    /// identN and pulses the shader "_Value" between 0.8 and 2.8. For example, identN 2.4 gives
+    /// glowPhase and pulses the shader "_Value" between 0.8 and 2.8. For example, glowPhase 2.4 gives
     /// PingPong 1.6, so the value is 2.4.
     /// </summary>
     IEnumerator berserkMe()
     {
-        float quitN = -1f;
+        float stopSignal = -1f;
         isBerserk = true;
-        float identN = 0f;
+        float glowPhase = 0f;
         //给一些强化
         defaultAnimSpeed = 1.2f;
         // Move state and Awake set moveSpeed back from defaultMoveSpeed, so this 1.2x is
         // overwritten as soon as the boss walks. Only defaultAnimSpeed keeps its boost.
         moveSpeed = defaultMoveSpeed * 1.2f;
 
-        while (quitN < 0f)
+        while (stopSignal < 0f)
         {
-            identN = identN + 0.2f;
+            glowPhase = glowPhase + 0.2f;
             render.color =GameManager.Instance.setColor_16("#67F7FF");
-            var jj = Mathf.PingPong(identN, 2f) + 0.8f;
-            render.sharedMaterial.SetFloat("_Value", jj);
+            var glowValue = Mathf.PingPong(glowPhase, 2f) + 0.8f;
+            render.sharedMaterial.SetFloat("_Value", glowValue);
             yield return null;
         }
     }

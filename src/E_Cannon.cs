@@ -178,9 +178,9 @@ public class E_Cannon : CharacterBase
 
                     // These test whether the spot lies behind the robot; when touching the target
                     // it only walks if that moves it away.
-                    bool isMoveL = ((facing == -1) && transform.position.x < targetAtkPos);
-                    bool isMoveR = ((facing == 1) && transform.position.x > targetAtkPos);
-                    if (moveTouchTarget(targetMask, 0.9f) && (isMoveL || isMoveR))
+                    bool behindL = ((facing == -1) && transform.position.x < targetAtkPos);
+                    bool behindR = ((facing == 1) && transform.position.x > targetAtkPos);
+                    if (moveTouchTarget(targetMask, 0.9f) && (behindL || behindR))
                     {
                         setAnim("Move");
                     }
@@ -355,9 +355,9 @@ public class E_Cannon : CharacterBase
 
                 // Unlike the Idle check, these test walking toward the target, so the robot stops
                 // instead of pushing into it.
-                bool isMoveL = ((facing == -1) && transform.position.x > targetPos.x);
-                bool isMoveR = ((facing == 1) && transform.position.x < targetPos.x);
-                if (moveTouchTarget(targetMask, 0.9f) && (isMoveL || isMoveR))
+                bool aheadL = ((facing == -1) && transform.position.x > targetPos.x);
+                bool aheadR = ((facing == 1) && transform.position.x < targetPos.x);
+                if (moveTouchTarget(targetMask, 0.9f) && (aheadL || aheadR))
                 {
                     setAnim("Idle");
                 }

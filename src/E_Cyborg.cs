@@ -150,11 +150,11 @@ public class E_Cyborg : CharacterBase
                             // These flags are true when the destination lies behind the facing
                             // side. Touching the player in front then does not stop a step away
                             // from them.
-                            bool barrierCheckLeft = (facing == -1 && transform.position.x < moveXTarget);
-                            bool barrierCheckRight = (facing == 1 && transform.position.x > moveXTarget);
+                            bool behindL = (facing == -1 && transform.position.x < moveXTarget);
+                            bool behindR = (facing == 1 && transform.position.x > moveXTarget);
                             if (
-                                   (moveTouchTarget(targetMask, 0.9f) && barrierCheckLeft) ||
-                                   (moveTouchTarget(targetMask, 0.9f) && barrierCheckRight)
+                                   (moveTouchTarget(targetMask, 0.9f) && behindL) ||
+                                   (moveTouchTarget(targetMask, 0.9f) && behindR)
                                    )
                             {
                                 setAnim("Move");
@@ -391,10 +391,10 @@ public class E_Cyborg : CharacterBase
                     setAnim("Idle");
                 }
 
-                bool barrierCheckLeft = (facing == -1 && transform.position.x > targetPos.x);
-                bool barrierCheckRight = (facing == 1 && transform.position.x < targetPos.x);
+                bool aheadL = (facing == -1 && transform.position.x > targetPos.x);
+                bool aheadR = (facing == 1 && transform.position.x < targetPos.x);
 
-                if ((moveTouchTarget(targetMask, 0.9f) && barrierCheckLeft) || (moveTouchTarget(targetMask, 0.9f) && barrierCheckRight))
+                if ((moveTouchTarget(targetMask, 0.9f) && aheadL) || (moveTouchTarget(targetMask, 0.9f) && aheadR))
                 {
                     setAnim("Idle");
                 }
@@ -850,11 +850,11 @@ public class E_Cyborg : CharacterBase
 
     private void Shoot(string dirStr = "forward")
     {
-        Bullet bullet1 = PoolManager.Instance.ShowEffect("Bullet2").GetComponent<Bullet>();
+        Bullet bullet = PoolManager.Instance.ShowEffect("Bullet2").GetComponent<Bullet>();
 
-        bullet1.transform.position = shootPos.position;
+        bullet.transform.position = shootPos.position;
         // The bullet sprite is mirrored by facing so it points the way it travels.
-        bullet1.transform.localScale = new Vector2(facing, bullet1.transform.localScale.y);
+        bullet.transform.localScale = new Vector2(facing, bullet.transform.localScale.y);
         Vector2 goDir;
         if (dirStr == "up")
         {
@@ -868,13 +868,13 @@ public class E_Cyborg : CharacterBase
             goDir = new Vector2(facing, 0);
 
         }
-        bullet1.goDir = goDir.normalized;
+        bullet.goDir = goDir.normalized;
 
 
-        bullet1.thisSK = mySkList.Bullet;
+        bullet.thisSK = mySkList.Bullet;
         // The rotation turns the sprite from straight forward onto goDir. A forward shot gets no
         // rotation.
-        bullet1.transform.rotation = Quaternion.FromToRotation(new Vector2(facing, 0), goDir);
+        bullet.transform.rotation = Quaternion.FromToRotation(new Vector2(facing, 0), goDir);
     }
 
 

@@ -268,12 +268,12 @@ public class E_FatBob : CharacterBase
                         // Update runs after the switch, so the effect is the same as a break.
                         return;
                     }
-                    // f1 and f2 are true when the move target lies behind the current facing, so
+                    // behindL and behindR are true when the move target lies behind the current facing, so
                     // moving away is still allowed while touching the player.
-                    bool f1 = this.facing == -1 && this.transform.position.x < tX;
-                    bool f2 = this.facing == 1 && this.transform.position.x > tX;
+                    bool behindL = this.facing == -1 && this.transform.position.x < tX;
+                    bool behindR = this.facing == 1 && this.transform.position.x > tX;
                     //触碰到目标不移动
-                    if (this.moveTouchTarget(targetMask, 0.9f) && (f1 || f2))
+                    if (this.moveTouchTarget(targetMask, 0.9f) && (behindL || behindR))
                     {
                         this.setAnim("Move");
                     }
@@ -445,10 +445,10 @@ public class E_FatBob : CharacterBase
                     this.setAnim("Idle");
                 }
 
-                bool f1 = (this.facing == -1 && this.transform.position.x > this.targetPos.x);
-                bool f2 = (this.facing == 1 && this.transform.position.x < this.targetPos.x);
+                bool aheadL = (this.facing == -1 && this.transform.position.x > this.targetPos.x);
+                bool aheadR = (this.facing == 1 && this.transform.position.x < this.targetPos.x);
                 //触碰到目标不移动
-                if (this.moveTouchTarget(targetMask, 0.9f) && (f1 || f2) )
+                if (this.moveTouchTarget(targetMask, 0.9f) && (aheadL || aheadR) )
                 {
                     this.setAnim("Idle");
                 }
@@ -718,7 +718,7 @@ public class E_FatBob : CharacterBase
     private string goSkill(float t)
     {
         //冲车
-        Collider2D col = moveTouchTarget((LayerMask)LayerMask.GetMask("Building"), 0.9f);
+        Collider2D col = moveTouchTarget(LayerMask.GetMask("Building"), 0.9f);
         // Next to an OilDrum, the first skill may be used no matter the attack chance, the
         // target's state or whether the body is on the ground.
         if (col && col.tag == "OilDrum" && UnityEngine.Random.value < beatPrecent)
@@ -792,10 +792,10 @@ public class E_FatBob : CharacterBase
 
     void Shoot(string dirStr = "forward")
     {
-        Bullet kuji = PoolManager.Instance.ShowEffect("Bullet").GetComponent<Bullet>();
-        kuji.transform.position = this.shootPos.position;
+        Bullet bullet = PoolManager.Instance.ShowEffect("Bullet").GetComponent<Bullet>();
+        bullet.transform.position = this.shootPos.position;
         // Bullet scale x follows facing so the sprite points the way it travels.
-        kuji.transform.localScale = new Vector2(this.facing, kuji.transform.localScale.y);
+        bullet.transform.localScale = new Vector2(this.facing, bullet.transform.localScale.y);
 
         Vector2 goDir;
         if (dirStr == "up")
@@ -808,8 +808,8 @@ public class E_FatBob : CharacterBase
         {
             goDir = new Vector2(this.facing, UnityEngine.Random.Range(-0.02f, 0.02f));
         }
-        kuji.goDir = goDir.normalized;
-        kuji.thisSK = this.mySkList.Bullet;
+        bullet.goDir = goDir.normalized;
+        bullet.thisSK = this.mySkList.Bullet;
     }
 }
 

@@ -125,21 +125,21 @@ public class E_FlyMechani : CharacterBase
                     return;
                 if (Random.value <= moveChance)
                 {
-                    float xx;
+                    float moveX;
                     // Within 1 unit of the target on x, createMoveX is called with true, otherwise
                     // false.
                     if (transform.position.x < targetT.transform.position.x + 1f && transform.position.x > targetT.transform.position.x - 1f)
-                        xx = createMoveX(targetT, roundX.x, roundX.y, true);
+                        moveX = createMoveX(targetT, roundX.x, roundX.y, true);
                     else
-                        xx = createMoveX(targetT, roundX.x, roundX.y, false);
-                    targetPos = new Vector2(xx, targetT.transform.position.y + Random.Range(verticalPos.x, verticalPos.y));
+                        moveX = createMoveX(targetT, roundX.x, roundX.y, false);
+                    targetPos = new Vector2(moveX, targetT.transform.position.y + Random.Range(verticalPos.x, verticalPos.y));
                     // Moves shorter than 0.5 units are skipped to avoid jittering in place.
-                    if (Mathf.Abs(transform.position.x - xx) < 0.5f) return;
-                    bool LeftCross = facing == -1f && transform.position.x < xx;
-                    bool RightCross = facing == 1f && transform.position.x > xx;
-                    // Touching the target within 0.9 only allows a move that crosses to the other
-                    // side of it; a blocked move that does not cross leaves the enemy idle.
-                    if ((moveTouchTarget(targetMask, 0.9f) & LeftCross) || (moveTouchTarget(targetMask, 0.9f) & RightCross))
+                    if (Mathf.Abs(transform.position.x - moveX) < 0.5f) return;
+                    bool behindL = facing == -1f && transform.position.x < moveX;
+                    bool behindR = facing == 1f && transform.position.x > moveX;
+                    // Touching the target within 0.9 only allows a move whose destination lies behind
+                    // the facing side (backing away); a blocked move ahead leaves the enemy idle.
+                    if ((moveTouchTarget(targetMask, 0.9f) & behindL) || (moveTouchTarget(targetMask, 0.9f) & behindR))
                     {
                         setAnim(dName.Move);
                     }
@@ -173,8 +173,8 @@ public class E_FlyMechani : CharacterBase
                 {
                     if (Random.value <= moveChance || Mathf.Abs(transform.position.x - targetT.transform.position.x) > 3)
                     {
-                        float xx = createMoveX(targetT, roundX.x, roundX.y, false);
-                        targetPos = new Vector2(xx, targetT.transform.position.y + Random.Range(verticalPos.x, verticalPos.y));
+                        float moveX = createMoveX(targetT, roundX.x, roundX.y, false);
+                        targetPos = new Vector2(moveX, targetT.transform.position.y + Random.Range(verticalPos.x, verticalPos.y));
                         lookAtTarget(targetT);
                         nowMoveTime = Time.time;
                     }
@@ -436,12 +436,12 @@ public class E_FlyMechani : CharacterBase
                 // direction, shifted by skillDisStart on x and skillDisYStart on y; height is
                 // collider height times skillDisYScale. Example: centre x 0, skillDis 4, start 1,
                 // facing 1 gives box centre x 3, width 4.
-                float sizeX = col.bounds.center.x + skillDis[skillIndex] * .5f * facing;
-                float sixeY = col.bounds.center.y;
-                float YS_Size = col.bounds.size.y;
-                Vector2 size = new Vector2(sizeX + skillDisStart[skillIndex] * facing, sixeY + skillDisYStart[skillIndex]);
-                Vector2 size2 = new Vector2(skillDis[skillIndex], YS_Size * skillDisYScale[skillIndex]);
-                if (Physics2D.OverlapBoxAll(size, size2, 0, targetMask).Length != 0)
+                float centerX = col.bounds.center.x + skillDis[skillIndex] * .5f * facing;
+                float centerY = col.bounds.center.y;
+                float colHeight = col.bounds.size.y;
+                Vector2 boxCenter = new Vector2(centerX + skillDisStart[skillIndex] * facing, centerY + skillDisYStart[skillIndex]);
+                Vector2 boxSize = new Vector2(skillDis[skillIndex], colHeight * skillDisYScale[skillIndex]);
+                if (Physics2D.OverlapBoxAll(boxCenter, boxSize, 0, targetMask).Length != 0)
                 {
                     // Each in-range skill rolls its own chance, then one of the passing skills is
                     // picked uniformly.
@@ -456,12 +456,12 @@ public class E_FlyMechani : CharacterBase
         {
             for (int i = 0; i < skillName.Length; i++)
             {
-                float sizeX = col.bounds.center.x + skillDis[i] * .5f * facing;
-                float sixeY = col.bounds.center.y;
-                float YS_Size = col.bounds.size.y;
-                Vector2 size = new Vector2(sizeX + skillDisStart[i] * facing, sixeY + skillDisYStart[i]);
-                Vector2 size2 = new Vector2(skillDis[i], YS_Size * skillDisYScale[i]);
-                if (Physics2D.OverlapBoxAll(size, size2, 0, targetMask).Length != 0)
+                float centerX = col.bounds.center.x + skillDis[i] * .5f * facing;
+                float centerY = col.bounds.center.y;
+                float colHeight = col.bounds.size.y;
+                Vector2 boxCenter = new Vector2(centerX + skillDisStart[i] * facing, centerY + skillDisYStart[i]);
+                Vector2 boxSize = new Vector2(skillDis[i], colHeight * skillDisYScale[i]);
+                if (Physics2D.OverlapBoxAll(boxCenter, boxSize, 0, targetMask).Length != 0)
                 {
                     if (Random.value <= skillChance[i])
                     {

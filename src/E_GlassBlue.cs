@@ -102,11 +102,11 @@ public class E_GlassBlue : CharacterBase
 					targetPos = new Vector2(moveX, transform.position.y);
 					if (Mathf.Abs(transform.position.x - moveX) < 0.5f)
 						break;
-					var b1 = facing == -1 && transform.position.x < moveX;
-					var b2 = facing == 1 && transform.position.x > moveX;
+					var behindL = facing == -1 && transform.position.x < moveX;
+					var behindR = facing == 1 && transform.position.x > moveX;
 					// While touching the target, a move is allowed only when the target x lies
 					// behind the current facing.
-					if(moveTouchTarget(targetMask, 0.9f) && b1 || moveTouchTarget(targetMask, 0.9f) && b2)
+					if(moveTouchTarget(targetMask, 0.9f) && behindL || moveTouchTarget(targetMask, 0.9f) && behindR)
 						setAnim("Move");
 					else
 						if (!moveTouchTarget(targetMask, 0.9f))
@@ -251,10 +251,10 @@ public class E_GlassBlue : CharacterBase
 				{
 					setAnim("Idle");
 				}
-				var b1 = facing == -1 && transform.position.x > targetPos.x;
-				var b2 = facing == 1 && transform.position.x < targetPos.x;
+				var aheadL = facing == -1 && transform.position.x > targetPos.x;
+				var aheadR = facing == 1 && transform.position.x < targetPos.x;
 				// Stops moving into the target, mirroring the check used in Idle.
-				if (moveTouchTarget(targetMask, 0.9f) && b1 || moveTouchTarget(targetMask, 0.9f) && b2)
+				if (moveTouchTarget(targetMask, 0.9f) && aheadL || moveTouchTarget(targetMask, 0.9f) && aheadR)
 					setAnim("Idle");
 				break;
 			case Action.JumpUp:
@@ -438,15 +438,15 @@ public class E_GlassBlue : CharacterBase
 	{
         // A building in front first tries a jump; oil drums may instead get a melee strike from
         // skillName indices 1 or 2.
-        var n0 = moveTouchTarget(LayerMask.GetMask("Building"), 0.9f);
-		if(n0 && Random.value < jumpPrecent)
+        var buildingAhead = moveTouchTarget(LayerMask.GetMask("Building"), 0.9f);
+		if(buildingAhead && Random.value < jumpPrecent)
         {
 			StopAllCoroutines();
 			StartCoroutine("JumpMove");
 			setAnim("JumpUp");
 			return "";
         }
-		else if(n0 && n0.tag== "OilDrum" && Random.value < beatPrecent)
+		else if(buildingAhead && buildingAhead.tag== "OilDrum" && Random.value < beatPrecent)
         {
 			return skillName[Random.Range(1, 3)];
         }
@@ -458,7 +458,7 @@ public class E_GlassBlue : CharacterBase
 			return "";
 		if (targetTSC.MyAction == Action.FallDown || targetTSC.MyAction == Action.GetUp || targetTSC.MyAction == Action.Revive)
 			return "";
-		List<string> skl = new List<string>();
+		List<string> candidates = new List<string>();
 
 		for (int i = 0; i < skillName.Length; i++)
 		{
@@ -467,19 +467,19 @@ public class E_GlassBlue : CharacterBase
 			var newX = col.bounds.center.x + skillDis[i] * 0.5f * facing;
 			var newY = col.bounds.center.y;
 			var colYSize = col.bounds.size.y;
-			Vector2 newStart = new Vector2(newX + (skillDisStart[i] * facing), newY + skillDisYStart[i]);
-			Vector2 newScale = new Vector2(skillDis[i], colYSize * skillDisYScale[i]);
-			var r = Physics2D.OverlapBoxAll(newStart, newScale, 0, (int)targetMask);
+			Vector2 boxCenter = new Vector2(newX + (skillDisStart[i] * facing), newY + skillDisYStart[i]);
+			Vector2 boxSize = new Vector2(skillDis[i], colYSize * skillDisYScale[i]);
+			var r = Physics2D.OverlapBoxAll(boxCenter, boxSize, 0, (int)targetMask);
 			if (r.Length != 0)
 			{
 				// A skill in reach still passes its own chance roll; one survivor is chosen at
 				// random.
 				if (Random.value <= skillChance[i])
-					skl.Add(skillName[i]);
+					candidates.Add(skillName[i]);
 			}
 		}
-		if (skl.Count > 0)
-			return skl[Random.Range(0, skl.Count)];
+		if (candidates.Count > 0)
+			return candidates[Random.Range(0, candidates.Count)];
 		return "";
 	}
 }

@@ -118,9 +118,9 @@ public class E_GlassPurple : CharacterBase
                     if (Mathf.Abs(transform.position.x - moveX) < 0.5f) { return; }
                     // These are true when moveX lies behind the current facing. When already
                     // touching the target, the enemy only walks away from it, never into it.
-                    bool bool1 = (facing == -1f && transform.position.x < moveX);
-                    bool bool2 = (facing == 1f && transform.position.x > moveX);
-                    if (moveTouchTarget(targetMask, 0.9f) && (bool1 || bool2)) { setAnim("Move"); }
+                    bool behindL = (facing == -1f && transform.position.x < moveX);
+                    bool behindR = (facing == 1f && transform.position.x > moveX);
+                    if (moveTouchTarget(targetMask, 0.9f) && (behindL || behindR)) { setAnim("Move"); }
                     else if (!moveTouchTarget(targetMask, 0.9f)) { setAnim("Move"); }
                 }
                 break;
@@ -313,11 +313,11 @@ public class E_GlassPurple : CharacterBase
                 else { rb.velocity = new Vector2(moveSpeed, rb.velocity.y); }
                 // Within 0.1 units of targetPos the enemy stops.
                 if (Mathf.Abs(transform.position.x - targetPos.x) <= 0.1f) { setAnim("Idle"); }
-                bool bool1 = (facing == -1f && transform.position.x > targetPos.x);
-                bool bool2 = (facing == 1f && transform.position.x < targetPos.x);
+                bool aheadL = (facing == -1f && transform.position.x > targetPos.x);
+                bool aheadR = (facing == 1f && transform.position.x < targetPos.x);
                 // This stops when blocked by the target while still heading toward it. Walking
                 // away is not blocked.
-                if (moveTouchTarget(targetMask, 0.9f) && (bool1 || bool2)) { setAnim("Idle"); }
+                if (moveTouchTarget(targetMask, 0.9f) && (aheadL || aheadR)) { setAnim("Idle"); }
                 break;
             #endregion
 
@@ -570,8 +570,8 @@ public class E_GlassPurple : CharacterBase
         #endregion
         // This runs after the difficulty switch, so analyzeSkill sees the adjusted atkDamage
         // values rather than the field initialisers.
-        FieldInfo[] myftBloodOTZ = typeof(Skill_GlassPurple).GetFields();
-        analyzeSkill(mySkList, myftBloodOTZ);
+        FieldInfo[] fields = typeof(Skill_GlassPurple).GetFields();
+        analyzeSkill(mySkList, fields);
     }
 
     protected override void onDead()
@@ -638,13 +638,13 @@ public class E_GlassPurple : CharacterBase
             // The box centre is pushed half the reach ahead along facing. For example, with centre
             // x 0, skillDis 2 and facing -1, the centre is -1 and the box spans -2 to 0 before
             // skillDisStart shifts it.
-            float atkLeft_runX = col.bounds.center.x + skillDis[i] * 0.5f * facing;
-            float atkLeft_runY = col.bounds.center.y;
-            float atkLeft_runYS = col.bounds.size.y;
+            float centerX = col.bounds.center.x + skillDis[i] * 0.5f * facing;
+            float centerY = col.bounds.center.y;
+            float colHeight = col.bounds.size.y;
             // 建立一个矩形区域，检测区域内玩家
-            Vector2 v1 = new Vector2(atkLeft_runX + skillDisStart[i] * facing, atkLeft_runY + skillDisYStart[i]);
-            Vector2 v2 = new Vector2(skillDis[i], atkLeft_runYS * skillDisYScale[i]);
-            Collider2D[] dete_Targets = Physics2D.OverlapBoxAll(v1, v2, 0, targetMask);
+            Vector2 boxCenter = new Vector2(centerX + skillDisStart[i] * facing, centerY + skillDisYStart[i]);
+            Vector2 boxSize = new Vector2(skillDis[i], colHeight * skillDisYScale[i]);
+            Collider2D[] dete_Targets = Physics2D.OverlapBoxAll(boxCenter, boxSize, 0, targetMask);
             // An attack is only a candidate if the target overlaps its box. Each candidate then
             // rolls its own chance.
             if (dete_Targets.Length != 0)

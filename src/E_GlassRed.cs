@@ -305,10 +305,10 @@ public class E_GlassRed : CharacterBase
                 {
                     setAnim("Idle");
                 }
-                bool cross1 = facing == -1 && transform.position.x > targetPos.x;
-                bool cross2 = facing == 1 && transform.position.x < targetPos.x;
+                bool aheadL = facing == -1 && transform.position.x > targetPos.x;
+                bool aheadR = facing == 1 && transform.position.x < targetPos.x;
                 //撞墙走回头路了
-                if (moveTouchTarget(targetMask, 0.9f) && cross1 || moveTouchTarget(targetMask, 0.9f) && cross2)
+                if (moveTouchTarget(targetMask, 0.9f) && aheadL || moveTouchTarget(targetMask, 0.9f) && aheadR)
                 {
                     setAnim("Idle");
                 }

@@ -130,17 +130,17 @@ public class E_Lion : CharacterBase
 
                         // A spot close to the target is picked within roundX; closer than 0.5
                         // along x is too near to be worth a Move, so this frame is skipped.
-                        float xx = createMoveX(targetT, roundX.x, roundX.y);
-                        targetPos = new Vector2(xx, transform.position.y);
-                        if (Mathf.Abs(transform.position.x - xx) < 0.5f)
+                        float moveX = createMoveX(targetT, roundX.x, roundX.y);
+                        targetPos = new Vector2(moveX, transform.position.y);
+                        if (Mathf.Abs(transform.position.x - moveX) < 0.5f)
                         {
                             return;
                         }
-                        // h11 and h22 are true when the chosen spot lies behind the lion, so
+                        // behindL and behindR are true when the chosen spot lies behind the lion, so
                         // walking away is allowed even while touching the target.
-                        bool h11 = (facing == -1f && transform.position.x < xx);
-                        bool h22 = (facing == 1f && transform.position.x > xx);
-                        if (moveTouchTarget(targetMask) && (h11 || h22))
+                        bool behindL = (facing == -1f && transform.position.x < moveX);
+                        bool behindR = (facing == 1f && transform.position.x > moveX);
+                        if (moveTouchTarget(targetMask) && (behindL || behindR))
                         {
                             setAnim("Move");
                         }
@@ -171,8 +171,8 @@ public class E_Lion : CharacterBase
                     {
                         if (UnityEngine.Random.value <= moveChance || UnityEngine.Mathf.Abs(transform.position.x - targetT.transform.position.x) > 3)
                         {
-                            float xx = createMoveX(targetT, roundX.x, roundX.y);
-                            targetPos = new Vector2(xx, transform.position.y);
+                            float moveX = createMoveX(targetT, roundX.x, roundX.y);
+                            targetPos = new Vector2(moveX, transform.position.y);
                             lookAtTarget(targetT);
                             nowMoveTime = Time.time;
                         }
@@ -310,11 +310,11 @@ public class E_Lion : CharacterBase
 
 
                 //设置成idle,帧绘制了player
-                bool h1 = (facing == -1f && transform.position.x > targetPos.x);
-                bool h2 = (facing == 1f && transform.position.x < targetPos.x);
+                bool aheadL = (facing == -1f && transform.position.x > targetPos.x);
+                bool aheadR = (facing == 1f && transform.position.x < targetPos.x);
                 // Stop when touching the target and the goal lies beyond it, so the lion does not
                 // push into the player.
-                if (moveTouchTarget(targetMask) && (h1 || h2))
+                if (moveTouchTarget(targetMask) && (aheadL || aheadR))
                 {
                     setAnim("Idle");
                 }
@@ -558,12 +558,12 @@ public class E_Lion : CharacterBase
         {
             // The check box is centred half its width in front of the collider, then shifted by
             // the per-skill offsets; for example a width of 2 puts the centre 1 unit ahead.
-            float x1 = col.bounds.center.x + skillDis[i] / 2 * facing;
-            float y1 = col.bounds.center.y;
-            float y2 = col.bounds.size.y;
+            float centerX = col.bounds.center.x + skillDis[i] / 2 * facing;
+            float centerY = col.bounds.center.y;
+            float colHeight = col.bounds.size.y;
 
-            Vector2 start = new Vector2(x1 + skillDisStart[i] * facing, y1 + skillDisYStart[i]);
-            Vector2 size = new Vector2(skillDis[i], y2 * skillDisYScale[i]);
+            Vector2 start = new Vector2(centerX + skillDisStart[i] * facing, centerY + skillDisYStart[i]);
+            Vector2 size = new Vector2(skillDis[i], colHeight * skillDisYScale[i]);
             // Each skill that is in range makes its own chance roll, and one of those that pass is
             // then chosen evenly.
             if (Physics2D.OverlapBoxAll(start, size, 0f, targetMask).Length != 0 && Random.value <= skillChance[i])

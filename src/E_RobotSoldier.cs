@@ -108,10 +108,10 @@ public class E_RobotSoldier : CharacterBase
 				// Moves shorter than 0.5 units are skipped to avoid jitter in place.
 				if (Mathf.Abs(transform.position.x - _x) >= 0.5f)
 				{
-					bool flag = (facing == -1f && transform.position.x < _x) || (facing == 1f && transform.position.x > _x);
+					bool behind = (facing == -1f && transform.position.x < _x) || (facing == 1f && transform.position.x > _x);
 					// When touching the target, walking is only allowed if the new point lies away
 					// from it, so the enemy backs off instead of pushing into it.
-					if ((bool)moveTouchTarget(targetMask, 0.9f) && flag)
+					if ((bool)moveTouchTarget(targetMask, 0.9f) && behind)
 					{
 						setAnim("Move");
 					}
@@ -276,8 +276,8 @@ public class E_RobotSoldier : CharacterBase
 			{
 				setAnim("Idle");
 			}
-			bool flag = (facing == -1f && transform.position.x > targetPos.x) || (facing == 1f && transform.position.x < targetPos.x);
-			if ((bool)moveTouchTarget(targetMask, 0.9f) && flag)
+			bool ahead = (facing == -1f && transform.position.x > targetPos.x) || (facing == 1f && transform.position.x < targetPos.x);
+			if ((bool)moveTouchTarget(targetMask, 0.9f) && ahead)
 			{
 				setAnim("Idle");
 			}
@@ -327,7 +327,7 @@ public class E_RobotSoldier : CharacterBase
 			ThisAction = Action.SetPose;
 			break;
 		case "Move":
-			// Resets the crossing counter and draws a random walk duration in
+			// Sets the crossTarget flag to 1 and draws a random walk duration in
 			// moveRTime.x..moveRTime.y, measured from now.
 			crossTarget = 1;
 			moveTime = Random.Range(moveRTime.x, moveRTime.y);
@@ -459,24 +459,24 @@ public class E_RobotSoldier : CharacterBase
 	/// </summary>
 	public override void onHurt(AttackInfo atkInfo)
 	{
-		Transform transform = PoolManager.Instance.ShowEffect("RobotPart").GetComponent<Transform>();
-		transform.position = new Vector2(base.transform.position.x, base.transform.position.y + 2f);
-		transform.localScale = Vector2.one * 0.7f;
+		Transform part = PoolManager.Instance.ShowEffect("RobotPart").GetComponent<Transform>();
+		part.position = new Vector2(base.transform.position.x, base.transform.position.y + 2f);
+		part.localScale = Vector2.one * 0.7f;
 	}
 
 	private string goSkill(float t)
 	{
-		Collider2D collider2D = moveTouchTarget(LayerMask.GetMask(new string[1] { "Building" }), 0.9f);
+		Collider2D barrier = moveTouchTarget(LayerMask.GetMask(new string[1] { "Building" }), 0.9f);
 		// An obstacle 0.9 units ahead causes a jump over it with chance jumpPrecent; all running
 		// coroutines are stopped before JumpMove starts.
-		if ((bool)collider2D && Random.value < jumpPrecent)
+		if ((bool)barrier && Random.value < jumpPrecent)
 		{
 			StopAllCoroutines();
 			StartCoroutine("JumpMove");
 			setAnim("JumpUp");
 			return "";
 		}
-		if ((bool)collider2D && collider2D.tag == "OilDrum" && Random.value < beatPrecent)
+		if ((bool)barrier && barrier.tag == "OilDrum" && Random.value < beatPrecent)
 		{
 			// Attacking an oil drum picks only from the first two skill names, so skillName needs
 			// at least two entries.
@@ -501,11 +501,11 @@ public class E_RobotSoldier : CharacterBase
 			// Each skill's hit area is a box skillDis wide, centred half its width ahead of the
 			// collider centre, then shifted by skillDisStart. For example, skillDis 2 facing right
 			// puts the centre 1 unit ahead, spanning 0 to 2.
-			float num = col.bounds.center.x + skillDis[i] * 0.5f * facing;
+			float boxX = col.bounds.center.x + skillDis[i] * 0.5f * facing;
 			float y = col.bounds.center.y;
-			float y2 = col.bounds.size.y;
-			Vector2 origin = new Vector2(num + skillDisStart[i] * facing, y + skillDisYStart[i]);
-			Vector2 size = new Vector2(skillDis[i], y2 * skillDisYScale[i]);
+			float colHeight = col.bounds.size.y;
+			Vector2 origin = new Vector2(boxX + skillDisStart[i] * facing, y + skillDisYStart[i]);
+			Vector2 size = new Vector2(skillDis[i], colHeight * skillDisYScale[i]);
 			if (Physics2D.OverlapBoxAll(origin, size, 0f, (int)targetMask).Length != 0 && Random.value <= skillChance[i])
 			{
 				list.Add(skillName[i]);
@@ -525,9 +525,9 @@ public class E_RobotSoldier : CharacterBase
 		bullet.transform.localScale = new Vector2(facing, bullet.transform.localScale.y);
 		// The "up" direction (facing, 0.55) is normalized, so the bullet keeps the same speed and
 		// only tilts. The sprite is rotated from the horizontal to match it.
-		Vector2 vector = ((dirStr == "up") ? new Vector2(facing, 0.55f) : new Vector2(facing, 0f));
-		bullet.goDir = vector.normalized;
+		Vector2 goDir = ((dirStr == "up") ? new Vector2(facing, 0.55f) : new Vector2(facing, 0f));
+		bullet.goDir = goDir.normalized;
 		bullet.thisSK = mySkList.Bullet;
-		bullet.transform.rotation = Quaternion.FromToRotation(new Vector2(facing, 0f), vector);
+		bullet.transform.rotation = Quaternion.FromToRotation(new Vector2(facing, 0f), goDir);
 	}
 }

@@ -132,17 +132,17 @@ public class E_Rogue:CharacterBase
                         // Ignores destinations closer than 0.5 units to avoid starting a Move that
                         // would end at once.
                         if(Mathf.Abs(transform.position.x - moveX) < 0.5f) return;
-                        bool isLock = (facing == -1) && (transform.position.x < moveX);
-                        bool isRight = (facing == 1) && (transform.position.x > moveX);
+                        bool behindL = (facing == -1) && (transform.position.x < moveX);
+                        bool behindR = (facing == 1) && (transform.position.x > moveX);
 
                         // While touching the player, only move if the destination lies behind the
                         // facing direction; otherwise keep standing against them.
-                        if (moveTouchTarget (targetMask,0.9f)&&(isLock))
+                        if (moveTouchTarget (targetMask,0.9f)&&(behindL))
                         {
                             
                             setAnim("Move");
                         }
-                        else if (moveTouchTarget (targetMask,0.9f)&&(isRight))
+                        else if (moveTouchTarget (targetMask,0.9f)&&(behindR))
                         {
                             setAnim("Move");
                         }
@@ -316,12 +316,12 @@ public class E_Rogue:CharacterBase
            
                 // Stops when touching the player while still heading toward them, so the enemy
                 // does not push into the target.
-                bool flag1 = (facing == -1) && (transform.position.x >targetPos.x);
-                bool flag2 = (facing == 1 ) && (transform.position.x <targetPos.x);
-                if (moveTouchTarget (targetMask,0.9f)&&(flag1))
+                bool aheadL = (facing == -1) && (transform.position.x >targetPos.x);
+                bool aheadR = (facing == 1 ) && (transform.position.x <targetPos.x);
+                if (moveTouchTarget (targetMask,0.9f)&&(aheadL))
                 {
                     setAnim("Idle");
-                }else if (moveTouchTarget (targetMask,0.9f)&&(flag2))
+                }else if (moveTouchTarget (targetMask,0.9f)&&(aheadR))
                 {
                     setAnim("Idle");
                 }
@@ -503,17 +503,17 @@ public class E_Rogue:CharacterBase
     
         playSwordSound();
         if(Random.value<0.5f){ //50%概率
-            int a = Random.Range(0,atkSoundList.Length);  
-            FrameSound(atkSoundList[a]);
+            int soundIndex = Random.Range(0,atkSoundList.Length);  
+            FrameSound(atkSoundList[soundIndex]);
         }
         Vector3 pos;
-        var bomb = EffectManager.Instance.Dangger;
+        var daggerPrefab = EffectManager.Instance.Dangger;
         pos = transform.position + new Vector3(0,1,0);
        
-        CharacterBase bu = Instantiate(bomb, pos, Quaternion.identity).GetComponent<CharacterBase>();
+        CharacterBase dagger = Instantiate(daggerPrefab, pos, Quaternion.identity).GetComponent<CharacterBase>();
        
-        bu.hostObj = gameObject;
-        bu.mySK = mySkList.Hurl;
+        dagger.hostObj = gameObject;
+        dagger.mySK = mySkList.Hurl;
        
         
     }
@@ -608,20 +608,20 @@ public class E_Rogue:CharacterBase
             // centre 2 units ahead.
             float x = col.bounds.center.x +skillDis[i]*0.5f*facing;
             float y = col.bounds.center.y;
-            float front = col.bounds.size.y;
+            float colHeight = col.bounds.size.y;
            
             Vector2 center = new Vector2(x+skillDisStart[i]*facing, y + skillDisYStart[i]);
-            Vector2 size = new Vector2(skillDis[i], front * skillDisYScale[i]);
+            Vector2 size = new Vector2(skillDis[i], colHeight * skillDisYScale[i]);
             Collider2D[] hits = Physics2D.OverlapBoxAll(center, size, 0, targetMask);
             if (hits.Length > 0&& Random.value <= skillChance[i])
             {
-                string a = skillName[i];
-                if (a == "Hurl")
+                string thisSkill = skillName[i];
+                if (thisSkill == "Hurl")
                 {
                     // A thrown dagger is only chosen when no building lies between this enemy and
                     // the targets in range.
-                    int checkBu = checkBarrier(new Vector2(x, y + skillDisYStart[i]), size, hits, buildingMask);
-                    if (checkBu <= 0)
+                    int barrierCount = checkBarrier(new Vector2(x, y + skillDisYStart[i]), size, hits, buildingMask);
+                    if (barrierCount <= 0)
                     {
                         aiSkill.Add(skillName[i]);
                     }

@@ -132,10 +132,10 @@ public class E_Soldier : CharacterBase
                     // These flags are true when the unit faces away from its move point. Touching
                     // the target then still allows a move, since it walks away, while touching it
                     // head-on cancels the move.
-                    bool _faceBug = facing == -1 && transform.position.x < thisMoveX;
-                    bool _faceBug2 = facing == 1 && transform.position.x > thisMoveX;
-                    if ((moveTouchTarget(targetMask) && _faceBug) ||
-                        (moveTouchTarget(targetMask) && _faceBug2))
+                    bool behindL = facing == -1 && transform.position.x < thisMoveX;
+                    bool behindR = facing == 1 && transform.position.x > thisMoveX;
+                    if ((moveTouchTarget(targetMask) && behindL) ||
+                        (moveTouchTarget(targetMask) && behindR))
                     {
                         setAnim("Move"); return;
                     }
@@ -554,11 +554,11 @@ public class E_Soldier : CharacterBase
         //往墙跑后概率施放跳跃技能
         var hitWall = moveTouchTarget(LayerMask.GetMask("Building"));
         float yHigh = targetT.transform.position.y - transform.position.y;
-        float xHigh = Mathf.Abs(targetT.transform.position.x - transform.position.x);
+        float xDistance = Mathf.Abs(targetT.transform.position.x - transform.position.x);
         // Jumping is checked before the attack roll and the chance t, so a wall hit or a target
         // more than 3 units higher and under 5 units away can start a jump even when t is 0.
         // Returning "" here keeps the caller from also starting an attack on the same frame.
-        if ((hitWall && Random.value < jumpPrecent) || (yHigh > 3 && xHigh < 5 && Random.value < 0.01f))
+        if ((hitWall && Random.value < jumpPrecent) || (yHigh > 3 && xDistance < 5 && Random.value < 0.01f))
         {
             // Stops any running coroutine so that only one JumpMove drives the jump.
             StopAllCoroutines();
@@ -595,25 +595,25 @@ public class E_Soldier : CharacterBase
         {
             for (int i = 0; i < airSkillRange.Length; i++)
             {
-                var skDisInfo = airSkillRange[i];
+                var skillIndex = airSkillRange[i];
                 // The box centre is pushed half its width ahead in the facing direction, so the
                 // box starts at the body centre. For example, with skillDis 4 and facing -1, the
                 // centre sits 2 units to the left before skillDisStart is added.
-                var boxPosX = col.bounds.center.x + skillDis[skDisInfo] * .5f * facing;
+                var boxPosX = col.bounds.center.x + skillDis[skillIndex] * .5f * facing;
                 var boxPosY = col.bounds.center.y;
                 var boxH = col.bounds.size.y;
                 //检测盒起点和范围
                 Vector2 checkPoint = new Vector2(
-                    boxPosX + skillDisStart[skDisInfo] * facing,
-                    boxPosY + skillDisYStart[skDisInfo]);
+                    boxPosX + skillDisStart[skillIndex] * facing,
+                    boxPosY + skillDisYStart[skillIndex]);
                 Vector2 checkRange = new Vector2(
-                    skillDis[skDisInfo],
-                    boxH * skillDisYScale[skDisInfo]);
+                    skillDis[skillIndex],
+                    boxH * skillDisYScale[skillIndex]);
                 var hitTarget = Physics2D.OverlapBoxAll(checkPoint, checkRange, 0, (int)targetMask);
                 // Each skill in range rolls its own chance before it joins the candidate list, and
                 // one of the survivors is picked at random.
-                if (hitTarget.Length != 0 && UnityEngine.Random.value <= skillChance[skDisInfo])
-                    rightSkillList.Add(skillName[skDisInfo]);
+                if (hitTarget.Length != 0 && UnityEngine.Random.value <= skillChance[skillIndex])
+                    rightSkillList.Add(skillName[skillIndex]);
             }
         }
         else

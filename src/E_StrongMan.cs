@@ -86,12 +86,12 @@ public class E_StrongMan : CharacterBase {
                     // A move point within 0.5 of the current x is not worth a Move state, so Idle
                     // is kept.
                     if (Mathf.Abs(transform.position.x - _targetX) < 0.5f) return;
-                    bool TOFlip = facing == -1 && transform.position.x < _targetX;
-                    bool TFlip = facing == 1 && transform.position.x > _targetX;
+                    bool behindL = facing == -1 && transform.position.x < _targetX;
+                    bool behindR = facing == 1 && transform.position.x > _targetX;
                     // Move only when the target ahead is not blocking, or when the move target
                     // lies behind the current facing, so the enemy never walks into the player it
                     // is pressing against.
-                    if (moveTouchTarget(targetMask, 0.9f) && TOFlip || moveTouchTarget(targetMask, 0.9f) && TFlip) {
+                    if (moveTouchTarget(targetMask, 0.9f) && behindL || moveTouchTarget(targetMask, 0.9f) && behindR) {
                         setAnim("Move");
                     } else if (moveTouchTarget(targetMask, 0.9f)) {
 
@@ -245,9 +245,9 @@ public class E_StrongMan : CharacterBase {
                 }
                 // These flip tests are the reverse of the ones in Update. Here they mean the
                 // target is ahead, in the direction of travel, so touching it stops the walk.
-                bool TOFlip = facing == -1 && transform.position.x > targetPos.x;
-                bool TFlip = facing == 1 && transform.position.x < targetPos.x;
-                if (moveTouchTarget(targetMask, 0.9f) && TOFlip || moveTouchTarget(targetMask, 0.9f) && TFlip) {
+                bool aheadL = facing == -1 && transform.position.x > targetPos.x;
+                bool aheadR = facing == 1 && transform.position.x < targetPos.x;
+                if (moveTouchTarget(targetMask, 0.9f) && aheadL || moveTouchTarget(targetMask, 0.9f) && aheadR) {
                     setAnim("Idle");
                 }
                 break;
@@ -517,8 +517,8 @@ public class E_StrongMan : CharacterBase {
 }
 
 /// <summary>
-/// A second skill table with the same attacks. Loading and hit-box code use Skill_StrongMan, not
-/// this type.
+/// A second skill table with the same attacks, some with different numbers. E_StrongMan uses
+/// Skill_StrongMan; E_StrongMan2 loads its skills and hit boxes from this type.
 /// </summary>
 class Skill_StrongMan2 {
     public SkillInfo Attack_0 = new SkillInfo() {

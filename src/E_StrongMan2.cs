@@ -449,7 +449,7 @@ public class E_StrongMan2 : CharacterBase
         // drum smashes still happen in these cases.
         if (UnityEngine.Random.value > t || inAir || targetTSC.MyAction == Action.FallDown || targetTSC.MyAction == Action.GetUp || targetTSC.MyAction == Action.Revive)//写死
             return "";
-        List<string> siL = new List<string>();
+        List<string> candidates = new List<string>();
         for (int i = 0; i < skillName.Length; i++) {
             // The check box is centred half its width ahead of the collider centre, toward the
             // facing side. With a centre x of 2, skillDis 3 and facing -1, xc = 2 - 1.5 = 0.5, so
@@ -464,9 +464,9 @@ public class E_StrongMan2 : CharacterBase
             // A skill only joins the candidate list if a target overlaps its box and its own
             // chance roll also passes. Each range check is therefore gated by two separate rolls.
             if (Physics2D.OverlapBoxAll(area, box, 0, (int)targetMask).Length != 0 && UnityEngine.Random.value <= skillChance[i])
-                siL.Add(skillName[i]);
+                candidates.Add(skillName[i]);
         }
-        return siL.Count > 0 ? siL[UnityEngine.Random.Range(0, siL.Count)] : "";
+        return candidates.Count > 0 ? candidates[UnityEngine.Random.Range(0, candidates.Count)] : "";
     }
     public override void onHurt(AttackInfo atkInfo) {
         // A "superAtk" hit clears isSolidBody, so it breaks the solid body of the charge and the

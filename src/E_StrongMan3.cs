@@ -108,11 +108,11 @@ public class E_StrongMan3 : CharacterBase
                         targetPos = new Vector2(posX, transform.position.y);
                         if (Mathf.Abs(transform.position.x - posX) < 0.5f)//如果已在该位置，执行跳过
                             break;
-                        // noArrive is true when the target point lies behind the current facing,
+                        // behind is true when the target point lies behind the current facing,
                         // so the boss may turn away from a player it is touching.
-                        bool noArrive = (facing == -1 && (transform.position.x < posX));
-                        noArrive = noArrive || (facing == 1 && (transform.position.x > posX));
-                        if (moveTouchTarget(targetMask, 0.9f) && noArrive)
+                        bool behind = (facing == -1 && (transform.position.x < posX));
+                        behind = behind || (facing == 1 && (transform.position.x > posX));
+                        if (moveTouchTarget(targetMask, 0.9f) && behind)
                         {
                             setAnim("Move");
                         }
@@ -326,9 +326,9 @@ public class E_StrongMan3 : CharacterBase
                     {
                         setAnim("Idle");
                     }
-                    bool moveRay = (facing == -1 && (transform.position.x > targetPos.x));
-                    moveRay = moveRay || (facing == 1 && (transform.position.x < targetPos.x));
-                    if (moveTouchTarget(targetMask, 0.9f) && moveRay)
+                    bool ahead = (facing == -1 && (transform.position.x > targetPos.x));
+                    ahead = ahead || (facing == 1 && (transform.position.x < targetPos.x));
+                    if (moveTouchTarget(targetMask, 0.9f) && ahead)
                     {
                         setAnim("Idle");
                     }
@@ -571,21 +571,21 @@ public class E_StrongMan3 : CharacterBase
         // analyzeSkill reads every public field of Skill_StrongMan3 by reflection, so adding a
         // field adds a skill.
         FieldInfo[] fields = typeof(Skill_StrongMan3).GetFields();//这里循环使用技能结构体中的所有技能
-        analyzeSkill(mySkList, fields);//技能分析，在CA_ACT_Base类中
+        analyzeSkill(mySkList, fields);//技能分析，在CharacterBase类中
     }
 
     private string goSkill(float t)
     {
         // Returns a Building-layer collider within 0.9 units along facing, or null.
-        var groundObj = moveTouchTarget(LayerMask.GetMask("Building"), 0.9f);
-        if (groundObj && Random.value < jumpPrecent)
+        var buildingAhead = moveTouchTarget(LayerMask.GetMask("Building"), 0.9f);
+        if (buildingAhead && Random.value < jumpPrecent)
         {
             StopAllCoroutines();
             StartCoroutine("JumpMove");
             setAnim("JumpUp");
             return "";
         }
-        if (groundObj && groundObj.tag == "OilDrum" && Random.value < beatPrecent)
+        if (buildingAhead && buildingAhead.tag == "OilDrum" && Random.value < beatPrecent)
         {
             // Picks one of skillName[0] or skillName[1]; Random.Range with ints leaves out the
             // upper bound.
@@ -607,12 +607,12 @@ public class E_StrongMan3 : CharacterBase
                 // Box centre is pushed half the skill range ahead of the collider centre, then
                 // offset by skillDisStart; for example, skillDis 2 with facing -1 moves the centre
                 // 1 unit left.
-                float cSx = (col.bounds.center.x) + skillDis[i] * 0.5f * facing;
-                float csY = (col.bounds.center.y);
-                float csOy = (col.bounds.size.y);
-                Vector2 p1 = new Vector2((cSx + skillDisStart[i] * facing), (csY + skillDisYStart[i]));
-                Vector2 p2 = new Vector2(skillDis[i], csOy * skillDisYScale[i]);
-                Collider2D atTarget = Physics2D.OverlapBox(p1, p2, 0f, (int)targetMask);
+                float boxCenterX = (col.bounds.center.x) + skillDis[i] * 0.5f * facing;
+                float boxCenterY = (col.bounds.center.y);
+                float colliderHeight = (col.bounds.size.y);
+                Vector2 boxCenter = new Vector2((boxCenterX + skillDisStart[i] * facing), (boxCenterY + skillDisYStart[i]));
+                Vector2 boxSize = new Vector2(skillDis[i], colliderHeight * skillDisYScale[i]);
+                Collider2D atTarget = Physics2D.OverlapBox(boxCenter, boxSize, 0f, (int)targetMask);
                 if (atTarget != null)
                 {
                     // Each skill in range passes its own chance roll; one of the passing skills is

@@ -369,7 +369,7 @@ public class E_Worker : CharacterBase
             case "Move":
 
                 lookAtTarget(targetT);
-                // crossTarget is reset every time a Move starts.
+                // crossTarget is set to 1 every time a Move starts.
                 crossTarget = 1;
                 moveTime = Random.Range(moveRTime.x, moveRTime.y);
                 nowMoveTime = Time.time;
@@ -482,12 +482,12 @@ public class E_Worker : CharacterBase
         GameObject bomb = EffectManager.Instance.BombBar;
 
         Vector3 thisPos = transform.position + new Vector3(0, 1, 0);
-        CharacterBase thiat = GameObject.Instantiate(bomb, thisPos, Quaternion.identity).GetComponent<CharacterBase>();
-        thiat.hostObj = gameObject;
-        thiat.targetObj = targetT;
+        CharacterBase thrown = GameObject.Instantiate(bomb, thisPos, Quaternion.identity).GetComponent<CharacterBase>();
+        thrown.hostObj = gameObject;
+        thrown.targetObj = targetT;
 
         // The bomb carries the Hurl skill, so its damage follows the difficulty set in loadSkill.
-        thiat.mySK = mySkList.Hurl;
+        thrown.mySK = mySkList.Hurl;
     }
 
     public void BaseSkill()
@@ -556,8 +556,8 @@ public class E_Worker : CharacterBase
 
         // The public fields of Skill_Worker are what analyzeSkill reads, so a skill field added
         // there takes part in the skill tables.
-        System.Reflection.FieldInfo[] fip = typeof(Skill_Worker).GetFields();
-        analyzeSkill(mySkList, fip);
+        System.Reflection.FieldInfo[] fields = typeof(Skill_Worker).GetFields();
+        analyzeSkill(mySkList, fields);
     }
 
     string goSkill(float t)
@@ -565,8 +565,8 @@ public class E_Worker : CharacterBase
         // Probes 0.9 ahead for a "Building" collider; a hit may turn this tick into a jump (JumpUp
         // plus the JumpMove coroutine) instead of an attack, and the caller then gets "" so it
         // does not start a skill on top of the jump.
-        Collider2D checkBarrier = moveTouchTarget((int)LayerMask.GetMask("Building"), 0.9f);
-        if (checkBarrier && Random.value < jumpPrecent)
+        Collider2D barrier = moveTouchTarget(LayerMask.GetMask("Building"), 0.9f);
+        if (barrier && Random.value < jumpPrecent)
         {
             // Stops every coroutine on this component before starting JumpMove, so any other
             // running coroutine is cut off too.
@@ -580,7 +580,7 @@ public class E_Worker : CharacterBase
         // An "OilDrum" in the way can be struck even when the player is out of reach;
         // Random.Range(0, 3) excludes 3, so only skillName[0..2] are picked and skillName must
         // hold at least three entries.
-        if (checkBarrier && checkBarrier.tag == "OilDrum" && Random.value < beatPrecent)
+        if (barrier && barrier.tag == "OilDrum" && Random.value < beatPrecent)
         {
             return skillName[Random.Range(0, 3)];//随机攻击
         }
@@ -606,17 +606,17 @@ public class E_Worker : CharacterBase
         for (int i = 0; i < skillName.Length; i++)
         {
             //注意：此时的物体不应该ACTIVE为FALSE，否则会默认ENTITY碰不到
-            float xx = col.bounds.center.x + skillDis[i] * .5f * facing;
-            float yy = col.bounds.center.y;
+            float boxX = col.bounds.center.x + skillDis[i] * .5f * facing;
+            float boxY = col.bounds.center.y;
 
-            float hh = col.bounds.size.y;
+            float colHeight = col.bounds.size.y;
             //facing是朝向，iskill[]是技能距.5是让总长度取一半
-            Vector2 qd = new Vector2(xx + skillDisStart[i] * facing, yy + skillDisYStart[i]);
+            Vector2 boxCenter = new Vector2(boxX + skillDisStart[i] * facing, boxY + skillDisYStart[i]);
             // Box is skillDis wide and the collider height times skillDisYScale tall; skillDis,
             // skillDisStart, skillDisYStart, skillDisYScale and skillChance are indexed in step
             // with skillName and must have the same length.
-            Vector2 nmsl = new Vector2(skillDis[i], hh * skillDisYScale[i]);
-            if (Physics2D.OverlapBoxAll(qd, nmsl, 0, targetMask).Length != 0 &&
+            Vector2 boxSize = new Vector2(skillDis[i], colHeight * skillDisYScale[i]);
+            if (Physics2D.OverlapBoxAll(boxCenter, boxSize, 0, targetMask).Length != 0 &&
                 Random.value <= skillChance[i])
             {
                 posAtkSkillList.Add(skillName[i]);

@@ -157,14 +157,14 @@ public class E_Worker2 : CharacterBase
                     }
 
                     //标记 向左 和 向右
-                    var pointRight = facing == -1 && transform.position.x < ranX;
+                    var behindL = facing == -1 && transform.position.x < ranX;
                     // Facing -1 with the target to the right, or facing 1 with it to the left,
                     // means the point lies behind the enemy.
-                    var pointLeft = facing == 1 && transform.position.x > ranX;
+                    var behindR = facing == 1 && transform.position.x > ranX;
 
                     //检测上一级中写的moveTouchTarget若单位前方1米存在建筑物，进入下一级, 
                     //并检测是自己走过头了还是目标点在自己后方，
-                    if (moveTouchTarget(targetMask) && (pointRight || pointLeft))
+                    if (moveTouchTarget(targetMask) && (behindL || behindR))
                     {
                         // Walking away from a blocking target is allowed; walking forward into it
                         // is not.
@@ -398,14 +398,14 @@ public class E_Worker2 : CharacterBase
 
 
                 //标记 向左 和 向右
-                var pointRight = facing == -1 && transform.position.x > targetPos.x;
+                var aheadL = facing == -1 && transform.position.x > targetPos.x;
                 // The tests here are the mirror of those in Idle, because targetPos is now the
                 // point being walked to.
-                var pointLeft = facing == 1 && transform.position.x < targetPos.x;
+                var aheadR = facing == 1 && transform.position.x < targetPos.x;
 
                 //在行走途中检测moveTouchTarget若单位前方1米存在建筑物，进入下一级, 
                 //并检测是自己走过头了还是目标点在自己后方，
-                if (moveTouchTarget(targetMask) && (pointRight || pointLeft))
+                if (moveTouchTarget(targetMask) && (aheadL || aheadR))
                 {
                     setAnim("Idle");
                     break;
@@ -668,10 +668,10 @@ public class E_Worker2 : CharacterBase
     string goSkill(float t)
     {
         //检测脚下是否有建筑，如果有则检测是否可以进入跳跃蓄力状态
-        Collider2D target = moveTouchTarget(LayerMask.GetMask("Building"));
+        Collider2D barrier = moveTouchTarget(LayerMask.GetMask("Building"));
         // The jump check comes before the attack roll, so jumpPrecent applies even on frames when
         // no attack would happen.
-        if (target && Random.value < jumpPrecent)
+        if (barrier && Random.value < jumpPrecent)
         {
             //调动协程，跳到目标物释放技能
             StopAllCoroutines();
@@ -682,7 +682,7 @@ public class E_Worker2 : CharacterBase
         }
 
         //捡垃圾
-        if (target && target.tag == "OilDrum" && Random.value < beatPrecent)
+        if (barrier && barrier.tag == "OilDrum" && Random.value < beatPrecent)
         {
             // Takes one of the first three skills; skillName must have at least three entries.
             return skillName[Random.Range(0, 3)];
@@ -720,11 +720,11 @@ public class E_Worker2 : CharacterBase
             float y = col.bounds.center.y;
             float h = col.bounds.size.y;
             //边缘为文件架中心点 + 投射到技能长一半的距离 （偏移量）
-            Vector2 edge = new Vector2(x + (skillDisStart[i] * facing), y + skillDisYStart[i]);
+            Vector2 boxCenter = new Vector2(x + (skillDisStart[i] * facing), y + skillDisYStart[i]);
             //可触范围即为技能长 乘 y轴技能偏移量 单位偏移值修正技能Y轴
-            Vector2 range = new Vector2(skillDis[i], h * skillDisYScale[i]);
+            Vector2 boxSize = new Vector2(skillDis[i], h * skillDisYScale[i]);
             //筛选触碰到的对象个数
-            if (Physics2D.OverlapBoxAll(edge, range, 0, targetMask).Length > 0)
+            if (Physics2D.OverlapBoxAll(boxCenter, boxSize, 0, targetMask).Length > 0)
             {
                 //满足释放条件则开始添加技能到队列
                 if (Random.value <= skillChance[i])
