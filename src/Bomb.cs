@@ -110,10 +110,10 @@ public class Bomb : CacheBase
         pointA = transform.position;//获取初始坐标
         // targetObj must be assigned before Start runs.
         pointB = targetObj.transform.position;//获取目标坐标
-        float duration = Vector3.Distance(pointA, pointB);//计算两个坐标之间的距离
+        float distance = Vector3.Distance(pointA, pointB);//计算两个坐标之间的距离
         // For example, a distance of 10 gives a flight time of 10 × 0.15 = 1.5 s. Longer throws
         // take longer.
-        time = duration * shotSpeed;
+        time = distance * shotSpeed;
         float speedX = (pointB.x - pointA.x) / time;
         // The -0.5·g·t term offsets the fall caused by gravity g over time t, so that y = vy·t +
         // 0.5·g·t² equals the target's height difference exactly at time t.

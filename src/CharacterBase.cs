@@ -644,7 +644,7 @@ public class CharacterBase : MonoBehaviour, ICharacter
     }
 
     /// <summary>
-    /// 命中目标：费用回复，每次命中回复一点能量。
+    /// 命中目标：费用回复，每次命中回复 hitMpGain 点能量。
     /// </summary>
     public virtual void isHitTarget(Collider2D[] hitTargets, AttackInfo atkInfo)
     {
@@ -1300,13 +1300,13 @@ public class CharacterBase : MonoBehaviour, ICharacter
         isBerserk = true;
         isSolidBody = true;
         Color gold = GameManager.Instance.setColor_16("#FFD700");
-        float ii = 0;
+        float glowPhase = 0;
         // 死亡时 isBerserk 被清掉，金身随之结束
         while ((time -= Time.deltaTime) > 0 && isBerserk)
         {
-            ii += 0.2f;
+            glowPhase += 0.2f;
             render.color = gold;
-            render.sharedMaterial.SetFloat("_Value", Mathf.PingPong(ii, 1f) + 1.5f);
+            render.sharedMaterial.SetFloat("_Value", Mathf.PingPong(glowPhase, 1f) + 1.5f);
             yield return null;
         }
         isBerserk = false;

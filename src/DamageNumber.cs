@@ -58,8 +58,8 @@ public class DamageNumber : CacheBase
         _number = Mathf.Abs(_number);
         string _str = _number.ToString();
         int _length = _str.Length;
-        float _sum = 0;
-        float _null = -0.02f;
+        float halfDigitWidth = 0;
+        float digitGap = -0.02f;
         float _allLength = 0;
         for (int i = 0; i < _length; i++)
         {
@@ -69,16 +69,16 @@ public class DamageNumber : CacheBase
             _img.gameObject.SetActive(true);
             _img.sprite = numberList[_index];
             
-            float _num = _img.rectTransform.sizeDelta.x;
+            float digitWidth = _img.rectTransform.sizeDelta.x;
             // Each digit sits a width minus 0.02 after the last; for two digits 40 wide the row is
             // 79.96, so the parent moves to -(79.96+0.02)*0.5+20 = -19.99.
-            if (_length > 1) _sum = _num*0.5f; //width*0.5得到偏移量
-            _num += _null;
-            _allLength += _num;
-            _img.transform.localPosition = new Vector2(_num * i, _img.transform.localPosition.y);
+            if (_length > 1) halfDigitWidth = digitWidth*0.5f; //width*0.5得到偏移量
+            digitWidth += digitGap;
+            _allLength += digitWidth;
+            _img.transform.localPosition = new Vector2(digitWidth * i, _img.transform.localPosition.y);
         }
         if(_length>1)
-            numberCanvas.localPosition = new Vector2(-((_allLength - _null) * 0.5f) + _sum, numberCanvas.localPosition.y);
+            numberCanvas.localPosition = new Vector2(-((_allLength - digitGap) * 0.5f) + halfDigitWidth, numberCanvas.localPosition.y);
     }
     IEnumerator holdMe()
     {

@@ -1031,11 +1031,11 @@ public class GameManager : MonoBehaviour
         // bottom.
         float ph = cam.orthographicSize;
         float pw = ph * cam.aspect;
-        float dX = cam.transform.position.x - pw;
-        float iX = cam.transform.position.x + pw;
-        float uY = cam.transform.position.y + ph;
-        float bY = cam.transform.position.y - ph;
-        return new Vector4(dX, iX, uY, bY);
+        float left = cam.transform.position.x - pw;
+        float right = cam.transform.position.x + pw;
+        float up = cam.transform.position.y + ph;
+        float bottom = cam.transform.position.y - ph;
+        return new Vector4(left, right, up, bottom);
     }
 
     //获取屏幕四边边界值

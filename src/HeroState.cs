@@ -391,32 +391,32 @@ public class HeroState : MonoBehaviour {
 
     public void checkPDefence()
     {
-        bool flag = false;
+        bool saveFlag = false;
 
         // Each threshold is checked separately, so one call can unlock several tiers at once.
         int initId = 12;
         if (!achiveMent[initId] && PDefenceAmount >= 10)
         {
             unlockAchive(initId, false);
-            flag = true;
+            saveFlag = true;
         }
 
         initId = 13;
         if (!achiveMent[initId] && PDefenceAmount >= 100)
         {
             unlockAchive(initId, false);
-            flag = true;
+            saveFlag = true;
         }
 
         initId = 14;
         if (!achiveMent[initId] && PDefenceAmount >= 1000)
         {
             unlockAchive(initId, false);
-            flag = true;
+            saveFlag = true;
         }
 
         // Saving happens only when something unlocked and a slot is named.
-        if (flag && State.dataSlot != "")
+        if (saveFlag && State.dataSlot != "")
         {
             //本地保存覆盖
             GameManager.Instance.saveGameData();
@@ -425,30 +425,30 @@ public class HeroState : MonoBehaviour {
 
     public void checkKillEnemy()
     {
-        bool flag = false;
+        bool saveFlag = false;
 
         int initId = 15;
         if (!achiveMent[initId] && killEnemyAmount >= 500)
         {
             unlockAchive(initId, false);
-            flag = true;
+            saveFlag = true;
         }
 
         initId = 16;
         if (!achiveMent[initId] && killEnemyAmount >= 5000)
         {
             unlockAchive(initId, false);
-            flag = true;
+            saveFlag = true;
         }
 
         initId = 17;
         if (!achiveMent[initId] && killEnemyAmount >= 50000)
         {
             unlockAchive(initId, false);
-            flag = true;
+            saveFlag = true;
         }
 
-        if (flag && State.dataSlot != "")
+        if (saveFlag && State.dataSlot != "")
         {
             //本地保存覆盖
             GameManager.Instance.saveGameData();

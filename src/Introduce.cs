@@ -92,21 +92,21 @@ public class Introduce : MonoBehaviour
 
         // Any type other than "SK" or "ITEM" falls back to skillList. inID must be a valid index
         // into the chosen array.
-        DescribeThing[] 變數箱 = skillList;
+        DescribeThing[] thingList = skillList;
         switch (inType)
         {
             case "SK":
-                變數箱 = skillList;
+                thingList = skillList;
                 showBtn(learnBtn);
 
                 break;
             case "ITEM":
-                變數箱 = itemList;
+                thingList = itemList;
                 showBtn(buyBtn);
 
                 break;
         }
-        DescribeThing viewThing = 變數箱[inID];
+        DescribeThing viewThing = thingList[inID];
 
 
         exhibitionImage.sprite = viewThing.sprite;
@@ -295,7 +295,7 @@ public class Introduce : MonoBehaviour
                         }
                         break;
                     case 14:
-						if (HeroState.State.easyReport.Count < 14)
+						if (HeroState.State.easyReport.Count < GameManager.LevelMount)
 						{
                             tipTxt.text = lang.upgrade_passEasy;
                             showBtn(learnBtn, true);
@@ -303,7 +303,7 @@ public class Introduce : MonoBehaviour
                         }
                         break;
                     case 15:
-                        if (HeroState.State.normalReport.Count < 14)
+                        if (HeroState.State.normalReport.Count < GameManager.LevelMount)
                         {
                             tipTxt.text = lang.upgrade_passNormal;
                             showBtn(learnBtn, true);
@@ -554,7 +554,7 @@ public class Introduce : MonoBehaviour
         GameManager.Instance.alertMsg("<color=#ffcc00>" + lang.lang_get + ": " + inTitle + "</color>" + lvMode, 3f);
         // inNeedExp still holds the price read in showMe, which is the cost of the level before
         // this purchase.
-        HeroState.State.addExp((int)-inNeedExp);
+        HeroState.State.addExp(-inNeedExp);
         upgradePanel.showSIPanel(upgradePanel.itemArea);
 
         if (!lvData)

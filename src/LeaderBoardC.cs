@@ -245,12 +245,11 @@ public class LeaderBoardC : PanelBase
     void setPageBtn(Button btnObj,bool isActive)
     {
         CanvasGroup cg = btnObj.GetComponent<CanvasGroup>();
-        Button b = btnObj.GetComponent<Button>();
         ButtonBase bb = btnObj.GetComponent<ButtonBase>();
         cg.alpha = isActive ? 1f : 0.5f;
         // Both the Button and the ButtonBase are disabled so the half-transparent button ignores
         // clicks.
-        b.enabled = bb.enabled = isActive;
+        btnObj.enabled = bb.enabled = isActive;
     }
     public void removeList()
     {

@@ -460,31 +460,31 @@ public class Level04_BRAROTO : LevelBase {
         sc._PDefence = _PDefenceTime.ToString();
 
         //难度系数 ？！！！
-        string s_ = "";
+        string evaluate = "";
         switch (GameManager.Instance.selectGameMode)
         {
             case gameMode.Easy:
                 // The number passed in differs by difficulty, 120 for Easy and Normal, 150 for
                 // Hard and 160 for Expert.
-                s_ = reportScore(120, sc);
-                sc._evaluate = s_;
+                evaluate = reportScore(120, sc);
+                sc._evaluate = evaluate;
                 //难度提升才修改登记
-                GameManager.Instance.writeEvlauate(s_, HeroState.State.easyReport,_stageNumber);
+                GameManager.Instance.writeEvlauate(evaluate, HeroState.State.easyReport,_stageNumber);
                 break;
             case gameMode.Normal:
-                s_ = reportScore(120, sc);
-                sc._evaluate = s_;
-                GameManager.Instance.writeEvlauate(s_, HeroState.State.normalReport, _stageNumber);
+                evaluate = reportScore(120, sc);
+                sc._evaluate = evaluate;
+                GameManager.Instance.writeEvlauate(evaluate, HeroState.State.normalReport, _stageNumber);
                 break;
             case gameMode.Hard:
-                s_ = reportScore(150, sc);
-                sc._evaluate = s_;
-                GameManager.Instance.writeEvlauate(s_, HeroState.State.hardReport, _stageNumber);
+                evaluate = reportScore(150, sc);
+                sc._evaluate = evaluate;
+                GameManager.Instance.writeEvlauate(evaluate, HeroState.State.hardReport, _stageNumber);
                 break;
             case gameMode.Expert:
-                s_ = reportScore(160, sc);
-                sc._evaluate = s_;
-                GameManager.Instance.writeEvlauate(s_, HeroState.State.expertReport, _stageNumber);
+                evaluate = reportScore(160, sc);
+                sc._evaluate = evaluate;
+                GameManager.Instance.writeEvlauate(evaluate, HeroState.State.expertReport, _stageNumber);
                 break;
             default:
                 sc._evaluate = "C";
@@ -666,19 +666,19 @@ public class Level04_BRAROTO : LevelBase {
                 }
                 fatBob.setAnim("SetPose");
 
-                Dialoge d1 = addDialoge(lang.DL4_01, "fatBob", fatBob.transform.position.x, 110).GetComponent<Dialoge>();
+                Dialoge d1 = addDialoge(lang.DL4_01, "fatBob", fatBob.transform.position.x, 110);
                 d1.clickAct = () => { showStory(2); };
                 break;
             case 2:
-                Dialoge d2 = addDialoge(lang.DL4_02, "fatBob", fatBob.transform.position.x, 110).GetComponent<Dialoge>();
+                Dialoge d2 = addDialoge(lang.DL4_02, "fatBob", fatBob.transform.position.x, 110);
                 d2.clickAct = () => { showStory(3); };
                 break;
             case 3:
-                Dialoge d3 = addDialoge(lang.DL4_03, "fatBob", fatBob.transform.position.x, 110).GetComponent<Dialoge>();
+                Dialoge d3 = addDialoge(lang.DL4_03, "fatBob", fatBob.transform.position.x, 110);
                 d3.clickAct = () => { showStory(4); };
                 break;
             case 4:
-                Dialoge go4 = addDialoge(lang.DL4_04, "will").GetComponent<Dialoge>();
+                Dialoge go4 = addDialoge(lang.DL4_04, "will");
                 go4.clickAct = () => { showStory(5); };
                 break;
             case 5:

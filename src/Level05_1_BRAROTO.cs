@@ -283,31 +283,31 @@ public class Level05_1_BRAROTO : LevelBase
 		sc._maxCombo = this._totalCombo.ToString();
 		sc._comboLv = this.comboLv;
 		sc._PDefence = this._PDefenceTime.ToString();
-		string scorej = "";
+		string evaluate = "";
 		// Each difficulty passes its own value to reportScore and writes the grade into its own
 		// report for this stage. With no mode chosen, the grade shown is "C" and nothing is
 		// written.
 		switch (GameManager.Instance.selectGameMode)
 		{
 		case gameMode.Easy:
-			scorej = this.reportScore(150f, sc);
-			sc._evaluate = scorej;
-			GameManager.Instance.writeEvlauate(scorej, HeroState.State.easyReport, this._stageNumber);
+			evaluate = this.reportScore(150f, sc);
+			sc._evaluate = evaluate;
+			GameManager.Instance.writeEvlauate(evaluate, HeroState.State.easyReport, this._stageNumber);
 			break;
 		case gameMode.Normal:
-			scorej = this.reportScore(150f, sc);
-			sc._evaluate = scorej;
-			GameManager.Instance.writeEvlauate(scorej, HeroState.State.normalReport, this._stageNumber);
+			evaluate = this.reportScore(150f, sc);
+			sc._evaluate = evaluate;
+			GameManager.Instance.writeEvlauate(evaluate, HeroState.State.normalReport, this._stageNumber);
 			break;
 		case gameMode.Hard:
-			scorej = this.reportScore(180f, sc);
-			sc._evaluate = scorej;
-			GameManager.Instance.writeEvlauate(scorej, HeroState.State.hardReport, this._stageNumber);
+			evaluate = this.reportScore(180f, sc);
+			sc._evaluate = evaluate;
+			GameManager.Instance.writeEvlauate(evaluate, HeroState.State.hardReport, this._stageNumber);
 			break;
 		case gameMode.Expert:
-			scorej = this.reportScore(240f, sc);
-			sc._evaluate = scorej;
-			GameManager.Instance.writeEvlauate(scorej, HeroState.State.expertReport, this._stageNumber);
+			evaluate = this.reportScore(240f, sc);
+			sc._evaluate = evaluate;
+			GameManager.Instance.writeEvlauate(evaluate, HeroState.State.expertReport, this._stageNumber);
 			break;
 		default:
 			sc._evaluate = "C";
@@ -318,10 +318,10 @@ public class Level05_1_BRAROTO : LevelBase
 		HeroState.State.lastScore = HeroState.State.score;
 		// Gallery image 4 unlocks the first time every item counted at stage start has been
 		// destroyed.
-		int achieveIndex = 4;
-		if (!HeroState.State.illustrate[achieveIndex] && this._destroyItems >= this._totalItems)
+		int cgIndex = 4;
+		if (!HeroState.State.illustrate[cgIndex] && this._destroyItems >= this._totalItems)
 		{
-			HeroState.State.unlockCG(achieveIndex, false);
+			HeroState.State.unlockCG(cgIndex, false);
 		}
 		this.checkPassLevelAchive();
 		// Nothing is saved when dataSlot is an empty string.

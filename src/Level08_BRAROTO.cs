@@ -484,9 +484,9 @@ public class Level08_BRAROTO : LevelBase {
             //销毁Boss血条
             if (BossHpbar != null)
             {
-                BarSet BHbr = BossHpbar.GetComponent<BarSet>();
-                if (BHbr != null)
-                    BHbr.removeThis();
+                BarSet bossBar = BossHpbar.GetComponent<BarSet>();
+                if (bossBar != null)
+                    bossBar.removeThis();
                 else
                     Destroy(BossHpbar);
             }
@@ -786,8 +786,8 @@ public class Level08_BRAROTO : LevelBase {
                 break;
             case "will":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                Vector2 xiaoPos = GameManager.w2sPos(player.transform.position);
-                dialoge.startPos = xiaoPos;
+                Vector2 willPos = GameManager.w2sPos(player.transform.position);
+                dialoge.startPos = willPos;
                 dialoge.endPos = new Vector2(dialoge.endPos.x - 120, 80);
                 dialoge.showText(msg, lang.DL_name_will, who);
                 return dialoge;

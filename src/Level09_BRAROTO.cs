@@ -451,12 +451,12 @@ public class Level09_BRAROTO : LevelBase
         HeroState.State.lastScore = HeroState.State.score;
 
         //==============script of CG show====================
-        int cgLength = 8;
+        int cgIndex = 8;
         // Bonus picture 8 unlocks only if it is still locked and every item counted at stage start
         // was destroyed. The >= comparison also covers a count above the total.
-        if (HeroState.State.illustrate[cgLength] == false && _destroyItems >= _totalItems)
+        if (HeroState.State.illustrate[cgIndex] == false && _destroyItems >= _totalItems)
         {
-            HeroState.State.unlockCG(cgLength, false);
+            HeroState.State.unlockCG(cgIndex, false);
         }
         //==============script of CG show====================
 

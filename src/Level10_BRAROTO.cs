@@ -647,12 +647,12 @@ public class Level10_BRAROTO : LevelBase {
     private Dialoge addDialoge(string msg, string who = "", float vx = 10000f, float vy = 10000f) {
         // Only one dialogue box exists at a time; the previous one is destroyed first.
         if (dialoge != null) { Destroy(dialoge.gameObject); }
-        Vector2 Wpos = Vector2.zero;
+        Vector2 screenPos = Vector2.zero;
         switch (who) {
             case "drCrazy":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                Wpos = GameManager.w2sPos(drCrazy.transform.position);
-                dialoge.startPos = Wpos;
+                screenPos = GameManager.w2sPos(drCrazy.transform.position);
+                dialoge.startPos = screenPos;
                 // 10000 marks "no position given". Only when both coordinates are given do they
                 // replace the default end position.
                 if (vx != 10000f && vy != 10000f) {
@@ -666,8 +666,8 @@ public class Level10_BRAROTO : LevelBase {
                 break;
             case "will":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                Wpos = GameManager.w2sPos(player.transform.position);
-                dialoge.startPos = Wpos;
+                screenPos = GameManager.w2sPos(player.transform.position);
+                dialoge.startPos = screenPos;
                 dialoge.endPos = new Vector2(dialoge.endPos.x - 120f, 50f);
                 dialoge.showText(msg, lang.DL_name_will, who, "left");
                 break;

@@ -348,13 +348,13 @@ public class Level15_BRAROTO : LevelBase
             Destroy(dialoge.gameObject);
         }
 
-        Vector2 worldPos;
+        Vector2 screenPos;
         switch (who)
         {
             case "bloodFox":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                worldPos = GameManager.w2sPos(bloodFox.transform.position);
-                dialoge.startPos = worldPos;
+                screenPos = GameManager.w2sPos(bloodFox.transform.position);
+                dialoge.startPos = screenPos;
                 // Fox bubbles end 120 px to the right of the prefab's default x, at y = 100, and
                 // face right; Will's end 120 px to the left, at y = 80.
                 dialoge.endPos = new Vector2(dialoge.endPos.x + 120, 100);
@@ -362,8 +362,8 @@ public class Level15_BRAROTO : LevelBase
                 return dialoge;
             case "will":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                worldPos = GameManager.w2sPos(player.transform.position);
-                dialoge.startPos = worldPos;
+                screenPos = GameManager.w2sPos(player.transform.position);
+                dialoge.startPos = screenPos;
                 dialoge.endPos = new Vector2(dialoge.endPos.x - 120, 80);
                 dialoge.showText(msg, lang.DL_name_will, who, "left");
                 return dialoge;

@@ -23,10 +23,10 @@ public static class Line2DCross
         var dirNormal = new Vector2(lineD.y, -lineD.x);
         var lineAB = b - a;
         // Zero when AB is parallel to CD. Example: a(0,0) b(2,0) c(1,-1) d(1,1) gives normal
-        // (2,0), dominator 4, numerator 2, ratio 0.5.
-        float dominator = Vector2.Dot(lineAB, dirNormal);
-        if (dominator != 0)
-            return Vector2.Dot(c - a, dirNormal) / dominator;
+        // (2,0), denominator 4, numerator 2, ratio 0.5.
+        float denominator = Vector2.Dot(lineAB, dirNormal);
+        if (denominator != 0)
+            return Vector2.Dot(c - a, dirNormal) / denominator;
 
         return float.NaN;
     }

@@ -68,13 +68,13 @@ public class MainButtonEvent_2 : MainMenuBase {
 		// Index 1 is taken to be the survival button; reordering buttonList breaks the lock
 		// display.
 		_surBtn = buttonList[1];
-		var _surImg = _surBtn.GetComponent<Image>().material;
+		var _surMat = _surBtn.GetComponent<Image>().material;
 		var _BtnColorCtr = _surBtn.GetComponent<ButtonBase>();
 		// Unlocks when either difficulty has at least 8 reports; for example 8 easy and 0 normal
 		// is enough.
 		if(HeroState.State.easyReport.Count >= 8 || HeroState.State.normalReport.Count >= 8) {
 			// The shader's _Value is set to 1 when unlocked and 0.5 when locked.
-			_surImg.SetFloat("_Value", 1);
+			_surMat.SetFloat("_Value", 1);
 			_BtnColorCtr.enabled = true;
 			// Clears any hover-tip triggers added by an earlier locked check, so an unlocked
 			// button shows no tip.
@@ -82,7 +82,7 @@ public class MainButtonEvent_2 : MainMenuBase {
 			unLockSurvive = true;
 		}
 		else {
-			_surImg.SetFloat("_Value", 0.5f);
+			_surMat.SetFloat("_Value", 0.5f);
 			_BtnColorCtr.enabled = false;
 			GameManager.Instance.AddEventTriggerTo(_surBtn.gameObject, EventTriggerType.PointerEnter, delegate {
 				goTips(_surBtn);
@@ -113,12 +113,12 @@ public class MainButtonEvent_2 : MainMenuBase {
 				break;
 			case "Btn_Back":
 				var _Menu_Root = GameObject.Find("UI_Main").transform;
-				var _My = _Menu_Root.Find("Menu_1").GetComponent<MainMenuBase>();
-				var _Target = _Menu_Root.Find("Menu_2").GetComponent<MainMenuBase>();
+				var _menu1 = _Menu_Root.Find("Menu_1").GetComponent<MainMenuBase>();
+				var _menu2 = _Menu_Root.Find("Menu_2").GetComponent<MainMenuBase>();
 				// Hides Menu_2 by name under UI_Main and shows Menu_1; these names must match the
 				// scene hierarchy.
-				_Target.gameObject.SetActive(false);
-				_My.displayMenu(1);
+				_menu2.gameObject.SetActive(false);
+				_menu1.displayMenu(1);
 				break;
 			default:
 				break;

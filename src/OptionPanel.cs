@@ -251,7 +251,7 @@ public class OptionPanel : PanelBase {
             // Setting isOn again from inside its own listener is harmless, since Unity fires
             // onValueChanged only when the value changes.
             muteToggle.isOn = true;
-            float _mute = -80;
+            float _mute = minVol;
             mainSlider.value = _mute;
             audioMixer.SetFloat("MainVolume", _mute);
 

@@ -224,7 +224,7 @@ public class PlayerControl : CharacterBase
         // ** 武器冷卻降低 **
         if(HeroState.State.gunCoolNow > 0 && Time.time - gunCoolTime > 1)
         {
-            setValue("gunCool", -2);
+            setValue("gunCool", HeroState.gunStepDown);
             gunCoolTime = Time.time;
         }
         
@@ -2392,7 +2392,7 @@ public class PlayerControl : CharacterBase
         // still above 0 so the switch is allowed. Only then is the level reset to 0.
         if(atkInfo.weaponType == "Sword")
         {
-            setValue("swordDurable", 6);   //劍武器耐久消費
+            setValue("swordDurable", HeroState.swordStepDown);   //劍武器耐久消費
             if(swordDurableNow <= 0)
             {
                 switchSword();  //強制切換
@@ -2529,18 +2529,18 @@ public class PlayerControl : CharacterBase
 
     /*      reviveEffect      */
     IEnumerator reviveEffect (float _time) {
-        float ii = 0f, rMat = 0f;
+        float phase = 0f, pulseValue = 0f;
         // Counts down the given seconds once per frame. The body re-applies the green tint, solid
         // body and HP lock every frame, so a state change that clears them mid-effect is
         // overridden on the next frame.
         while((_time -= Time.deltaTime) > 0)
         {
-		    ii += 0.2f;
-            // PingPong(ii, 3) + 1 keeps the shader value between 1 and 4. ii grows 0.2 per frame,
+		    phase += 0.2f;
+            // PingPong(phase, 3) + 1 keeps the shader value between 1 and 4. phase grows 0.2 per frame,
             // so at 60 fps one full swing (1→4→1) takes 30 frames, about half a second.
-            rMat = Mathf.PingPong(ii, 3f)+1;
+            pulseValue = Mathf.PingPong(phase, 3f)+1;
             render.color = Color.green;	//生命警報上色
-            render.sharedMaterial.SetFloat("_Value", rMat);
+            render.sharedMaterial.SetFloat("_Value", pulseValue);
             isSolidBody = true;	//角色碰撞體取消
             isLockHP = true;    //生命鎖住
             yield return null;
@@ -2557,15 +2557,15 @@ public class PlayerControl : CharacterBase
     
     /*      getupEffect      */
     IEnumerator getupEffect (float _time) {
-        float ii = 0f, rMat = 0f;
+        float phase = 0f, pulseValue = 0f;
         // Same pulse as the revive effect, in white and without the HP lock. It lasts the seconds
         // given by the GetUpSuper state.
         while((_time -= Time.deltaTime) > 0)
         {
-		    ii += 0.2f;
-            rMat = Mathf.PingPong(ii, 3f)+1;
+		    phase += 0.2f;
+            pulseValue = Mathf.PingPong(phase, 3f)+1;
             render.color = Color.white;
-            render.sharedMaterial.SetFloat("_Value", rMat);
+            render.sharedMaterial.SetFloat("_Value", pulseValue);
             isSolidBody = true;	//角色碰撞體取消
             yield return null;
         }
@@ -2709,7 +2709,7 @@ public class PlayerControl : CharacterBase
                 {
                     // The bar flashes above 80% of max, the same threshold that re-enables
                     // shooting.
-                    if(gunCoolNow > HeroState.State.gunCoolMax*0.8f)
+                    if(gunCoolNow > HeroState.State.gunCoolMax*HeroState.gunCritialVal)
                     {
                         gunBarAnim.Play("coolDown_Flash");
                     }else
@@ -2722,7 +2722,7 @@ public class PlayerControl : CharacterBase
                 {
                     // With gunCoolMax 100, a locked gun stays locked at 100 and unlocks after 11
                     // one-second decays (100 - 22 = 78 < 80).
-                    if(gunCoolNow < HeroState.State.gunCoolMax*0.8f)
+                    if(gunCoolNow < HeroState.State.gunCoolMax*HeroState.gunCritialVal)
                     {
                         HeroState.State.canShoot = true;
                     }
@@ -2925,7 +2925,7 @@ public class PlayerControl : CharacterBase
         // 顯示測試用射線
         Debug.DrawRay(gunStart, dircGun * distance, Color.red);
         // Each ray that passes the canShoot check adds 5 heat, whether or not it hits.
-        setValue("gunCool", 5); //槍冷卻
+        setValue("gunCool", HeroState.gunStep); //槍冷卻
 
         if(gHitData.collider != null) {
             Debug.Log(gHitData.collider.name + ":" + LayerMask.LayerToName(gHitData.collider.gameObject.layer));
@@ -3010,18 +3010,18 @@ public class PlayerControl : CharacterBase
 
     /*      addDoomLight      */
     void addDoomLight () {
-        GameObject clockMark;
+        GameObject doomTarget;
         // Each Doom ball targets a random enemy, or none when EnemyBox is empty.
         if(GameManager.EnemyBox.Count > 0)
         {
-            clockMark = GameManager.EnemyBox[Random.Range(0, GameManager.EnemyBox.Count)].gameObject;
+            doomTarget = GameManager.EnemyBox[Random.Range(0, GameManager.EnemyBox.Count)].gameObject;
         }
         else
         {
-            clockMark = null;
+            doomTarget = null;
         }
         // 生成光球
-        PoolManager.Instance.ShowDoomball("LightBall", gameObject, clockMark, mySkList.Doom);
+        PoolManager.Instance.ShowDoomball("LightBall", gameObject, doomTarget, mySkList.Doom);
     }
 
     /*      addAidAttack      */

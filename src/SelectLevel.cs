@@ -352,7 +352,7 @@ public class SelectLevel : PanelBase
             var btn = _btn.GetComponent<ButtonBase>();
             // A tier counts as cleared once its report holds at least 14 entries; clearing normal
             // unlocks hard, and clearing hard unlocks expert.
-            if (_report.Count >= 14)
+            if (_report.Count >= GameManager.LevelMount)
             {
                 _btn.enabled = true;
                 btn.setStyle("enable");
@@ -423,7 +423,7 @@ public class SelectLevel : PanelBase
             }
             // The next uncleared stage (index equal to the count) is shown as the active point;
             // with all 14 cleared, the last point takes that role.
-            if (_report.Count == lv || (_report.Count >= 14 && lv >= leng - 1))
+            if (_report.Count == lv || (_report.Count >= GameManager.LevelMount && lv >= leng - 1))
             {
                 path.gameObject.SetActive(true);
                 path.pointAnim.Play("LevelPoint");

@@ -278,20 +278,20 @@ public class Story1_BRAROTO : StoryBase
     {
         _plotStep = plotStep;
 
-        Vector2 worldPos;
+        Vector2 screenPos;
         switch (who)
         {
             case "bloodFox":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                worldPos = GameManager.w2sPos(bloodFox.transform.position);
-                dialoge.startPos = worldPos;
+                screenPos = GameManager.w2sPos(bloodFox.transform.position);
+                dialoge.startPos = screenPos;
                 dialoge.endPos = new Vector2(dialoge.endPos.x + 120, 100);
                 dialoge.showText(msg, lang.DL_name_bloodFox, who, "right");
                 return dialoge;
             case "will":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                worldPos = GameManager.w2sPos(player.transform.position);
-                dialoge.startPos = worldPos;
+                screenPos = GameManager.w2sPos(player.transform.position);
+                dialoge.startPos = screenPos;
                 dialoge.endPos = new Vector2(dialoge.endPos.x - 120, 80);
                 dialoge.showText(msg, lang.DL_name_will, who, "left");
                 return dialoge;

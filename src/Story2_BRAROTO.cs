@@ -299,10 +299,7 @@ public class Story2_BRAROTO : StoryBase
         {
             case "bloodFox":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                {
-                    Vector2 _ = GameManager.w2sPos(bloodFox.transform.position);
-                    dialoge.startPos = _;
-                }
+                dialoge.startPos = GameManager.w2sPos(bloodFox.transform.position);
 
                 if (vx != 10000 && vy != 10000)
                     dialoge.endPos = new Vector2(vx, vy);
@@ -316,10 +313,7 @@ public class Story2_BRAROTO : StoryBase
                 break;
             case "alex":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                {
-                    Vector2 _ = GameManager.w2sPos(alex.transform.position);
-                    dialoge.startPos = _;
-                }
+                dialoge.startPos = GameManager.w2sPos(alex.transform.position);
 
                 if (vx != 10000 && vy != 10000)
                     dialoge.endPos = new Vector2(vx, vy);
@@ -331,10 +325,7 @@ public class Story2_BRAROTO : StoryBase
                 break;
             case "littleWill":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                {
-                    Vector2 _ = GameManager.w2sPos(littleWill.transform.position);
-                    dialoge.startPos = _;
-                }
+                dialoge.startPos = GameManager.w2sPos(littleWill.transform.position);
 
                 if (vx != 10000 && vy != 10000)
                     dialoge.endPos = new Vector2(vx, vy);
@@ -346,10 +337,7 @@ public class Story2_BRAROTO : StoryBase
                 break;
             case "will":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                {
-                    Vector2 _ = GameManager.w2sPos(player.transform.position);
-                    dialoge.startPos = _;
-                }
+                dialoge.startPos = GameManager.w2sPos(player.transform.position);
                 // Speaker "will" ignores vx and vy and always sits at y 80.
                 dialoge.endPos = new Vector2(dialoge.endPos.x - 120, 80);
                 dialoge.showText(msg, lang.DL_name_will, who, "left");

@@ -241,10 +241,7 @@ public class Story3_BRAROTO : StoryBase
         {
             case "will":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                {
-                    Vector2 _ = GameManager.w2sPos(player.transform.position);
-                    dialoge.startPos = _;
-                }
+                dialoge.startPos = GameManager.w2sPos(player.transform.position);
 
                 // If only one coordinate is passed, both fall back to the default position.
                 if (vx != 10000 && vy != 10000)
@@ -257,10 +254,7 @@ public class Story3_BRAROTO : StoryBase
                 break;
             case "drCrazy":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                {
-                    Vector2 _ = GameManager.w2sPos(drCrazy.transform.position);
-                    dialoge.startPos = _;
-                }
+                dialoge.startPos = GameManager.w2sPos(drCrazy.transform.position);
                 
                 if (vx != 10000 && vy != 10000)
                     dialoge.endPos = new Vector2(vx, vy);
@@ -272,10 +266,7 @@ public class Story3_BRAROTO : StoryBase
                 break;
             case "bloodFox":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                {
-                    Vector2 _ = GameManager.w2sPos(bloodFox.transform.position);
-                    dialoge.startPos = _;
-                }
+                dialoge.startPos = GameManager.w2sPos(bloodFox.transform.position);
                 
                 if (vx != 10000 && vy != 10000)
                     dialoge.endPos = new Vector2(vx, vy);
@@ -287,10 +278,7 @@ public class Story3_BRAROTO : StoryBase
                 break;
             case "glassRed":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                {
-                    Vector2 _ = GameManager.w2sPos(glassRed.transform.position);
-                    dialoge.startPos = _;
-                }
+                dialoge.startPos = GameManager.w2sPos(glassRed.transform.position);
                 
                 if (vx != 10000 && vy != 10000)
                     dialoge.endPos = new Vector2(vx, vy);
@@ -302,10 +290,7 @@ public class Story3_BRAROTO : StoryBase
                 break;
             case "glassBlue":
                 dialoge = Instantiate(EffectManager.Instance.Dialoge, anyCanvas).GetComponent<Dialoge>();
-                {
-                    Vector2 _ = GameManager.w2sPos(glassBlue.transform.position);
-                    dialoge.startPos = _;
-                }
+                dialoge.startPos = GameManager.w2sPos(glassBlue.transform.position);
                 
                 if (vx != 10000 && vy != 10000)
                     dialoge.endPos = new Vector2(vx, vy);

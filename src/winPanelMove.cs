@@ -40,16 +40,16 @@ public class winPanelMove : MonoBehaviour{
             // moving the same way; "h2" and the vertical pairs work the same way, except that "v"
             // enters and leaves on the same side.
             case "h":
-                StartCoroutine(fr(rightTargetPos));
+                StartCoroutine(flyInX(rightTargetPos));
                 break;
             case "h2":
-                StartCoroutine(fr(leftTargetPos));
+                StartCoroutine(flyInX(leftTargetPos));
                 break;
             case "v":
-                StartCoroutine(fs(bottomTargetPos));
+                StartCoroutine(flyInY(bottomTargetPos));
                 break;
             case "v2":
-                StartCoroutine(fs(topTargetPos));
+                StartCoroutine(flyInY(topTargetPos));
                 break;
         }
     }
@@ -63,21 +63,21 @@ public class winPanelMove : MonoBehaviour{
                 if (OnFlyOutOver != null) OnFlyOutOver.Invoke();
                 break;
             case "h":
-                StartCoroutine(ft(leftTargetPos));
+                StartCoroutine(flyOutX(leftTargetPos));
                 break;
             case "h2":
-                StartCoroutine(ft(rightTargetPos));
+                StartCoroutine(flyOutX(rightTargetPos));
                 break;
             case "v":
-                StartCoroutine(fu(bottomTargetPos));
+                StartCoroutine(flyOutY(bottomTargetPos));
                 break;
             case "v2":
-                StartCoroutine(fu(topTargetPos));
+                StartCoroutine(flyOutY(topTargetPos));
                 break;
         }
     }
 
-    IEnumerator fr(Vector2 fromPos) {
+    IEnumerator flyInX(Vector2 fromPos) {
         transform.localPosition = fromPos;
         float _speed = 10;
         while (Mathf.Abs(transform.localPosition.x - originalPos.x) > 2f) {
@@ -93,7 +93,7 @@ public class winPanelMove : MonoBehaviour{
         if (OnFlyInOver != null) OnFlyInOver.Invoke();
     }
 
-    IEnumerator fs(Vector2 fromPos) {
+    IEnumerator flyInY(Vector2 fromPos) {
         transform.localPosition = fromPos;
         float _speed = 10;
         while (Mathf.Abs(transform.localPosition.y - originalPos.y) > 2f) {
@@ -106,7 +106,7 @@ public class winPanelMove : MonoBehaviour{
         if (OnFlyInOver != null) OnFlyInOver.Invoke();
     }
 
-    IEnumerator ft(Vector2 targetPos) {
+    IEnumerator flyOutX(Vector2 targetPos) {
         float _speed = 10;
         while (Mathf.Abs(transform.localPosition.x - targetPos.x) > 2f) {
             float x = Mathf.Lerp(transform.localPosition.x, targetPos.x, _speed * Time.unscaledDeltaTime);
@@ -120,7 +120,7 @@ public class winPanelMove : MonoBehaviour{
         if (OnFlyOutOver != null) OnFlyOutOver.Invoke();
     }
 
-    IEnumerator fu(Vector2 targetPos) {
+    IEnumerator flyOutY(Vector2 targetPos) {
         float _speed = 10;
         while (Mathf.Abs(transform.localPosition.y - targetPos.y) > 2f) {
             float y = Mathf.Lerp(transform.localPosition.y, targetPos.y, _speed * Time.unscaledDeltaTime);
