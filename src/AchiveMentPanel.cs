@@ -47,18 +47,18 @@ public class AchiveMentPanel : PanelBase
     {
         lang = GameManager.Instance.myLangPack;
 
-        var a = transform.Find("winPanel/Title").GetComponent<TextMeshProUGUI>();
-        a.text = lang.achive_title;
-        a.font = lang.lang_Font;
+        var titleTxt = transform.Find("winPanel/Title").GetComponent<TextMeshProUGUI>();
+        titleTxt.text = lang.achive_title;
+        titleTxt.font = lang.lang_Font;
 
         // Tooltips read lang when hovered, so they follow a language switch. Item labels are set
         // only when the list is built.
         achiveNames = lang.achiveNames;
         achiveTips = lang.achiveTips;
 
-        var c = backBtn.GetComponent<Image>();
-        c.sprite = lang.backS;
-        c.SetNativeSize();
+        var backImg = backBtn.GetComponent<Image>();
+        backImg.sprite = lang.backS;
+        backImg.SetNativeSize();
     }
 
     protected override void Start()

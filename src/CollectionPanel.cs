@@ -54,15 +54,15 @@ public class CollectionPanel : PanelBase
     {
         lang = GameManager.Instance.myLangPack;
 
-        var a = transform.Find("winPanel/Title").GetComponent<TextMeshProUGUI>();
-        a.text = lang.cg_title;
-        a.font = lang.lang_Font;
+        var titleTxt = transform.Find("winPanel/Title").GetComponent<TextMeshProUGUI>();
+        titleTxt.text = lang.cg_title;
+        titleTxt.font = lang.lang_Font;
 
         collectionTips = lang.collectionTips;
 
-        var c = backBtn.GetComponent<Image>();
-        c.sprite = lang.backS;
-        c.SetNativeSize();
+        var backImg = backBtn.GetComponent<Image>();
+        backImg.sprite = lang.backS;
+        backImg.SetNativeSize();
     }
 
     protected override void Start()

@@ -691,12 +691,12 @@ public class E_Cannon : CharacterBase
         // Spawns the launch effect and the bomb at the muzzle; the bomb carries facing, target and
         // the difficulty-scaled Hurl data.
         Instantiate(EffectManager.Instance.Bomb_2).transform.position = shootPos.position;
-        GameObject Bomb = EffectManager.Instance.Bomb;
+        GameObject bombPrefab = EffectManager.Instance.Bomb;
         Vector3 pos = shootPos.position;
-        Bomb bom = Instantiate(Bomb, pos, Quaternion.identity).GetComponent<Bomb>();
-        bom.facing = facing;
-        bom.targetObj = targetT;
-        bom.thisSK = mySkList.Hurl;
+        Bomb bomb = Instantiate(bombPrefab, pos, Quaternion.identity).GetComponent<Bomb>();
+        bomb.facing = facing;
+        bomb.targetObj = targetT;
+        bomb.thisSK = mySkList.Hurl;
     }
 
     void Shoot(string dirStr = "forward")//射击

@@ -442,7 +442,7 @@ public class Introduce : MonoBehaviour
     }
     void getItem()
     {
-        string lvMode = "";
+        string levelLine = "";
         // The cap is checked again before each increment, so a second click cannot raise a level
         // past inMaxLv.
         switch (inID)
@@ -453,7 +453,7 @@ public class Introduce : MonoBehaviour
                     HeroState.State.hpGemLevel++;
                     HeroState.State.refreshHeroValue("hp");
                 }
-                lvMode = "\n" + lang.upgrade_greenUp + "[" + HeroState.State.hpGemLevel + "/" + inMaxLv + "]";
+                levelLine = "\n" + lang.upgrade_greenUp + "[" + HeroState.State.hpGemLevel + "/" + inMaxLv + "]";
                 break;
             case 1:
                 if (HeroState.State.mpGemLevel < inMaxLv)
@@ -461,7 +461,7 @@ public class Introduce : MonoBehaviour
                     HeroState.State.mpGemLevel++;
                     HeroState.State.refreshHeroValue("mp");
                 }
-                lvMode = "\n" + lang.upgrade_blueUp + "[" + HeroState.State.mpGemLevel + "/" + inMaxLv + "]";
+                levelLine = "\n" + lang.upgrade_blueUp + "[" + HeroState.State.mpGemLevel + "/" + inMaxLv + "]";
                 break;
             case 2:
                 if (HeroState.State.mpConsumeGemLevel < inMaxLv)
@@ -469,7 +469,7 @@ public class Introduce : MonoBehaviour
                     HeroState.State.mpConsumeGemLevel++;
                     HeroState.State.refreshHeroValue("mpConsume");
                 }
-                lvMode = "\n" + lang.upgrade_purpleUp + "[" + HeroState.State.mpConsumeGemLevel + "/" + inMaxLv + "]";
+                levelLine = "\n" + lang.upgrade_purpleUp + "[" + HeroState.State.mpConsumeGemLevel + "/" + inMaxLv + "]";
                 break;
             case 3:
                 HeroState.State.swordLevel = 1;
@@ -493,20 +493,20 @@ public class Introduce : MonoBehaviour
                     HeroState.State.powSlotLevel++;
                     HeroState.State.refreshHeroValue("pow");
                 }
-                lvMode = "\n" + lang.upgrade_energyUp + "[" + HeroState.State.powSlotLevel + "/" + inMaxLv + "]";
+                levelLine = "\n" + lang.upgrade_energyUp + "[" + HeroState.State.powSlotLevel + "/" + inMaxLv + "]";
                 break;
             case 8:
                 if (HeroState.State.armLevel < inMaxLv)
                     HeroState.State.armLevel++;
                 HeroState.State.refreshHeroValue("arm");
-                lvMode = "\n" + lang.upgrade_armUp + "[" + HeroState.State.armLevel + "/" + inMaxLv + "]";
+                levelLine = "\n" + lang.upgrade_armUp + "[" + HeroState.State.armLevel + "/" + inMaxLv + "]";
 
                 break;
             case 9:
                 if (HeroState.State.gunLevel < inMaxLv)
                     HeroState.State.gunLevel++;
                 HeroState.State.refreshHeroValue("gun");
-                lvMode = "\n" + lang.upgrade_gunUp + "[" + HeroState.State.gunLevel + "/" + inMaxLv + "]";
+                levelLine = "\n" + lang.upgrade_gunUp + "[" + HeroState.State.gunLevel + "/" + inMaxLv + "]";
 
                 break;
             // A dead or full hero returns before experience is spent or the price changes.
@@ -526,7 +526,7 @@ public class Introduce : MonoBehaviour
                 // Each refill raises the next refill's price by 100, for example 200 → 300. showMe
                 // reads the new price the next time the panel opens.
                 HeroState.State.buyHpExp += 100;
-                lvMode = "\n" + lang.upgrade_hpmax ?? "";
+                levelLine = "\n" + lang.upgrade_hpmax ?? "";
                 break;
             case 11:
                 if (HeroState.State.hp <= 0)
@@ -543,7 +543,7 @@ public class Introduce : MonoBehaviour
                 }
                 HeroState.State.startSetUI("mp", HeroState.State.maxMp);
                 HeroState.State.buyMpExp += 100;
-                lvMode = "\n" + lang.upgrade_mpmax ?? "";
+                levelLine = "\n" + lang.upgrade_mpmax ?? "";
                 break;
             case 12:
                 HeroState.State.isActiveNecklace = true;
@@ -551,7 +551,7 @@ public class Introduce : MonoBehaviour
                 break;
         }
         AudioManager.Instance.PlaySE("s_getSkill");
-        GameManager.Instance.alertMsg("<color=#ffcc00>" + lang.lang_get + ": " + inTitle + "</color>" + lvMode, 3f);
+        GameManager.Instance.alertMsg("<color=#ffcc00>" + lang.lang_get + ": " + inTitle + "</color>" + levelLine, 3f);
         // inNeedExp still holds the price read in showMe, which is the cost of the level before
         // this purchase.
         HeroState.State.addExp(-inNeedExp);

@@ -93,8 +93,8 @@ public class Level01_BRAROTO : LevelBase
             case 3:
                 myKey = GameManager.Instance.myKeymap;
 
-                string keyRend = "<color=#ffcc00>" + myKey.Berserk + "</color>";
-                text = keyRend + ": " + lang.actionTipsArray[18] + " (" + lang.DL_berserkMode + ")\n" + lang.DL_berserkTip;
+                string berserkKey = "<color=#ffcc00>" + myKey.Berserk + "</color>";
+                text = berserkKey + ": " + lang.actionTipsArray[18] + " (" + lang.DL_berserkMode + ")\n" + lang.DL_berserkTip;
                 tutorial.showText(text);
                 break;
             case 4:
@@ -105,8 +105,8 @@ public class Level01_BRAROTO : LevelBase
                 tutorial.showText(text);
                 break;
             case 5:
-                string uptKey = "<color=#ffff00> " + lang.upgrade_title + " </color>";
-                text = string.Format(lang.tipContant[1], uptKey);
+                string upgradeTitle = "<color=#ffff00> " + lang.upgrade_title + " </color>";
+                text = string.Format(lang.tipContant[1], upgradeTitle);
                 tutorial.showText(text);
                 break;
             case 6:

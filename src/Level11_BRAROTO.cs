@@ -407,31 +407,31 @@ public class Level11_BRAROTO : LevelBase
             _stageClear._maxCombo = _totalCombo.ToString();//连击数计算
             _stageClear._comboLv = comboLv;
             _stageClear._PDefence = _PDefenceTime.ToString();
-            string myScore = "";
+            string grade = "";
             // The number passed to reportScore rises with difficulty: 190, 200, 240 and 320. The
             // result is shown and also written into that difficulty's report for this stage
             // number.
             switch (GameManager.Instance.selectGameMode)
             {
                 case gameMode.Easy:
-                    myScore = reportScore(190, _stageClear);//计算的最终分数
-                    _stageClear._evaluate = myScore;
-                    GameManager.Instance.writeEvlauate(myScore, HeroState.State.easyReport,_stageNumber);
+                    grade = reportScore(190, _stageClear);//计算的最终分数
+                    _stageClear._evaluate = grade;
+                    GameManager.Instance.writeEvlauate(grade, HeroState.State.easyReport,_stageNumber);
                     break;
                 case gameMode.Normal:
-                    myScore = reportScore(200, _stageClear);//计算的最终分数
-                    _stageClear._evaluate = myScore;
-                    GameManager.Instance.writeEvlauate(myScore, HeroState.State.normalReport,_stageNumber);
+                    grade = reportScore(200, _stageClear);//计算的最终分数
+                    _stageClear._evaluate = grade;
+                    GameManager.Instance.writeEvlauate(grade, HeroState.State.normalReport,_stageNumber);
                     break;
                 case gameMode.Hard:
-                    myScore = reportScore(240, _stageClear);//计算的最终分数
-                    _stageClear._evaluate = myScore;
-                    GameManager.Instance.writeEvlauate(myScore, HeroState.State.hardReport,_stageNumber);
+                    grade = reportScore(240, _stageClear);//计算的最终分数
+                    _stageClear._evaluate = grade;
+                    GameManager.Instance.writeEvlauate(grade, HeroState.State.hardReport,_stageNumber);
                     break;
                 case gameMode.Expert:
-                    myScore = reportScore(320, _stageClear);//计算的最终分数
-                    _stageClear._evaluate = myScore;
-                    GameManager.Instance.writeEvlauate(myScore, HeroState.State.expertReport,_stageNumber);
+                    grade = reportScore(320, _stageClear);//计算的最终分数
+                    _stageClear._evaluate = grade;
+                    GameManager.Instance.writeEvlauate(grade, HeroState.State.expertReport,_stageNumber);
                     break;
                 // A difficulty not listed here gets a "C" shown without calling reportScore or
                 // writing a report.

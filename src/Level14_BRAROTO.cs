@@ -717,11 +717,11 @@ public class Level14_BRAROTO : LevelBase
                 bloodFox.MyAnim.speed = 0;
                 bloodFox.MyRB.velocity = Vector2.zero;
                 //顿帧
-                var one = Instantiate(EffectManager.Instance.HitEff_3, player.transform);
+                var hitEffect = Instantiate(EffectManager.Instance.HitEff_3, player.transform);
                 // inCache is set to false on this effect.
-                one.GetComponent<EffectBase>().inCache = false;
-                one.transform.localPosition = new Vector2(1, 2);
-                one.transform.localScale = Vector2.one * 3;
+                hitEffect.GetComponent<EffectBase>().inCache = false;
+                hitEffect.transform.localPosition = new Vector2(1, 2);
+                hitEffect.transform.localScale = Vector2.one * 3;
                 GameManager.Instance.startFlash("#ffffff", 0.1f, 0f, 0.05f, 1f);
                 GameManager.Instance.shakeCamera(3, 3, 0.005f);
                 AudioManager.Instance.PlaySE2(AudioManager.Instance.hit_prefactDefence);

@@ -84,9 +84,7 @@ public class Level_Survive : LevelBase
         #endregion
 
         #region 生存模式开始Logo
-        GameObject sStart = Instantiate(EffectManager.Instance.SurviveStart, anyCanvas);
-        // The banner removes itself; s1 is not used further.
-        StageStart s1 = sStart.GetComponent<StageStart>();
+        Instantiate(EffectManager.Instance.SurviveStart, anyCanvas);
         #endregion
 
         #region 出怪列表初始化
@@ -156,10 +154,10 @@ public class Level_Survive : LevelBase
     {
         List<GameObject> spawnList = spawnEnemyMap(_surWave);
 
-        foreach (GameObject list in spawnList)
+        foreach (GameObject prefab in spawnList)
         {
-            GameObject createList = Instantiate(list, new Vector2(Random.Range(-6f, 6f), 5), Quaternion.identity);
-            CharacterBase charB = createList.GetComponent<CharacterBase>();
+            GameObject enemy = Instantiate(prefab, new Vector2(Random.Range(-6f, 6f), 5), Quaternion.identity);
+            CharacterBase charB = enemy.GetComponent<CharacterBase>();
 
             // Survival enemies give no experience and use the NULL enemy type.
             charB.MyEnemyType = enemyType.NULL;

@@ -2872,7 +2872,7 @@ public class PlayerControl : CharacterBase
     }
 
     /*      IdleRan      */
-    void IdleRan (string isTrue) {
+    void IdleRan (string idleName) {
         // 檢查animtor元件
         if(!anim) {
             return;
@@ -2883,7 +2883,7 @@ public class PlayerControl : CharacterBase
         }
 
         // 隨機 
-        switch(isTrue) {
+        switch(idleName) {
             case "FistIdle":    //徒手系等待狀態
             // While in FistIdle, about 10% of calls pick the alternate idle.
             if(Random.value <= 0.1f) {    // 低機率
@@ -2900,11 +2900,11 @@ public class PlayerControl : CharacterBase
 
     /*      ShowGunFire      */
     void ShowGunFire (float rot) {
-        GameObject gun = EffectManager.Instance.AddEff("GunFire");
-        gun.transform.SetParent(transform, false);   //繼承角色影子
-        gun.transform.position = gunPoint.position;  //統一影子位置
+        GameObject gunFire = EffectManager.Instance.AddEff("GunFire");
+        gunFire.transform.SetParent(transform, false);   //繼承角色影子
+        gunFire.transform.position = gunPoint.position;  //統一影子位置
 			// 水平旋轉
-		gun.transform.localRotation = Quaternion.Euler(0f,0f,rot);
+		gunFire.transform.localRotation = Quaternion.Euler(0f,0f,rot);
     }
 
     /*      goShootRay      */

@@ -115,20 +115,20 @@ public class PlayerDataPanel : PanelBase
         {
             // Slot names run "Slot_0" to "Slot_2" for maxSlot 3. They double as the save file
             // keys, so changing this pattern orphans existing saves.
-            GameObject nowBook = Instantiate(dateSlot, slotLay);
+            GameObject slotObj = Instantiate(dateSlot, slotLay);
 
             string slotName = "Slot_" + a;
-            nowBook.name = slotName;
-            slotPool.Add(nowBook);
+            slotObj.name = slotName;
+            slotPool.Add(slotObj);
 
-            TextMeshProUGUI[] surChildTxt = nowBook.GetComponentsInChildren<TextMeshProUGUI>();
+            TextMeshProUGUI[] childTexts = slotObj.GetComponentsInChildren<TextMeshProUGUI>();
 
-            Text playName = nowBook.transform.Find("Contant/name").GetComponent<Text>();
+            Text playerNameTxt = slotObj.transform.Find("Contant/name").GetComponent<Text>();
 
-            Button delBtn = nowBook.transform.Find("Contant/delBtn").gameObject.GetComponent<Button>();
+            Button delBtn = slotObj.transform.Find("Contant/delBtn").gameObject.GetComponent<Button>();
             delBtn.onClick.AddListener(() => { deleteDate(slotName); });
 
-            Button slotBtn = nowBook.GetComponent<Button>();
+            Button slotBtn = slotObj.GetComponent<Button>();
             slotBtn.onClick.AddListener(() => {
                 // Checks the GameObject's name rather than slotName. The captured slotName is
                 // still "Slot_n", so only the renamed object tells an error slot apart.
@@ -141,12 +141,12 @@ public class PlayerDataPanel : PanelBase
                 loadSaveDatas(slotName);
             });
 
-            bool filHave = GameManager.Instance.HasGameFile(slotName);
-            if (!filHave)
+            bool hasFile = GameManager.Instance.HasGameFile(slotName);
+            if (!hasFile)
             {
                 // An empty slot hides every text except "create", which gets the new profile
                 // label, and also hides the name and delete button.
-                foreach (TextMeshProUGUI go in surChildTxt)
+                foreach (TextMeshProUGUI go in childTexts)
                 {
                     go.font = langPack.lang_Font;
                     if (go.name != "create")
@@ -154,10 +154,10 @@ public class PlayerDataPanel : PanelBase
                     else
                         go.text = langPack.playerData_newProfile;
                 }
-                playName.gameObject.SetActive(false);
+                playerNameTxt.gameObject.SetActive(false);
                 delBtn.gameObject.SetActive(false);
             }
-            else if (filHave)
+            else if (hasFile)
             {
                 string saveDataStr = GameManager.Instance.ReadGameFile(slotName);
                 saveDatas saveData = JsonUtility.FromJson<saveDatas>(saveDataStr);
@@ -167,7 +167,7 @@ public class PlayerDataPanel : PanelBase
                 // overwritten so the row reads as an error.
                 if(saveData.maxCombo == -1)
                 {
-                    nowBook.name = "errorSlot";
+                    slotObj.name = "errorSlot";
                     saveData.playerName = "<color=red>Player data Error!</color>";
                     saveData.playedTime = 0;
                     saveData.exp = -1;
@@ -175,7 +175,7 @@ public class PlayerDataPanel : PanelBase
                 }
 
 
-                foreach (TextMeshProUGUI go in surChildTxt)
+                foreach (TextMeshProUGUI go in childTexts)
                 {
                     go.font = langPack.lang_Font;
                     switch (go.name)
@@ -212,7 +212,7 @@ public class PlayerDataPanel : PanelBase
                     }
                 }
 
-                playName.text = langPack.playerData_playerName + "<color=#ffcc00>" + saveData.playerName + "</color>";
+                playerNameTxt.text = langPack.playerData_playerName + "<color=#ffcc00>" + saveData.playerName + "</color>";
 
             }
 
@@ -299,9 +299,9 @@ public class PlayerDataPanel : PanelBase
         // Copies every public field of the loaded save onto HeroState.State by name. Each
         // saveDatas field needs a same-named field on the state's type, or GetField returns null
         // and SetValue throws.
-        foreach (var UsefulofData in _saveData.GetType().GetFields())
+        foreach (var saveField in _saveData.GetType().GetFields())
         {
-            HeroState.State.GetType().GetField(UsefulofData.Name).SetValue(HeroState.State, UsefulofData.GetValue(_saveData));
+            HeroState.State.GetType().GetField(saveField.Name).SetValue(HeroState.State, saveField.GetValue(_saveData));
         }
         HeroState.State.dataSlot = _slotName;
         // This panel is hidden before initVal runs and before the main menu is shown.
