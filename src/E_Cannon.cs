@@ -147,7 +147,9 @@ public class E_Cannon : CharacterBase
                 if (noAI) return;
                 if (hp <= 0)
                 {
+                    onDead();
                     setAnim("Dead", true);
+                    break;
                 }
 
                 // Target is behind the robot, so it plays SetPose, which flips localScale once the
@@ -176,9 +178,9 @@ public class E_Cannon : CharacterBase
 
                     // These test whether the spot lies behind the robot; when touching the target
                     // it only walks if that moves it away.
-                    bool isMoveL = ((facing == -1) && transform.position.x < targetAtkPos);
-                    bool isMoveR = ((facing == 1) && transform.position.x > targetAtkPos);
-                    if (moveTouchTarget(targetMask, 0.9f) && (isMoveL || isMoveR))
+                    bool behindL = ((facing == -1) && transform.position.x < targetAtkPos);
+                    bool behindR = ((facing == 1) && transform.position.x > targetAtkPos);
+                    if (moveTouchTarget(targetMask, 0.9f) && (behindL || behindR))
                     {
                         setAnim("Move");
                     }
@@ -197,6 +199,7 @@ public class E_Cannon : CharacterBase
                 {
                     setOrder(targetT, 1);
                     setAnim(releaseSkill);
+                    break;
                 }
                 // Checked again because the skill call above can change state before the move
                 // timer runs.
@@ -210,6 +213,7 @@ public class E_Cannon : CharacterBase
                         float targetAtkPos = createMoveX(targetT, roundX.x, roundX.y);
                         targetPos = new Vector2(targetAtkPos, transform.position.y);
                         lookAtTarget(targetT);
+                        nowMoveTime = Time.time;
                     }
                     else
                         setAnim("Idle",
@@ -351,9 +355,9 @@ public class E_Cannon : CharacterBase
 
                 // Unlike the Idle check, these test walking toward the target, so the robot stops
                 // instead of pushing into it.
-                bool isMoveL = ((facing == -1) && transform.position.x > targetPos.x);
-                bool isMoveR = ((facing == 1) && transform.position.x < targetPos.x);
-                if (moveTouchTarget(targetMask, 0.9f) && (isMoveL || isMoveR))
+                bool aheadL = ((facing == -1) && transform.position.x > targetPos.x);
+                bool aheadR = ((facing == 1) && transform.position.x < targetPos.x);
+                if (moveTouchTarget(targetMask, 0.9f) && (aheadL || aheadR))
                 {
                     setAnim("Idle");
                 }
@@ -687,12 +691,12 @@ public class E_Cannon : CharacterBase
         // Spawns the launch effect and the bomb at the muzzle; the bomb carries facing, target and
         // the difficulty-scaled Hurl data.
         Instantiate(EffectManager.Instance.Bomb_2).transform.position = shootPos.position;
-        GameObject Bomb = EffectManager.Instance.Bomb;
+        GameObject bombPrefab = EffectManager.Instance.Bomb;
         Vector3 pos = shootPos.position;
-        Bomb bom = Instantiate(Bomb, pos, Quaternion.identity).GetComponent<Bomb>();
-        bom.facing = facing;
-        bom.targetObj = targetT;
-        bom.thisSK = mySkList.Hurl;
+        Bomb bomb = Instantiate(bombPrefab, pos, Quaternion.identity).GetComponent<Bomb>();
+        bomb.facing = facing;
+        bomb.targetObj = targetT;
+        bomb.thisSK = mySkList.Hurl;
     }
 
     void Shoot(string dirStr = "forward")//射击

@@ -224,7 +224,7 @@ public class PlayerControl : CharacterBase
         // ** 武器冷卻降低 **
         if(HeroState.State.gunCoolNow > 0 && Time.time - gunCoolTime > 1)
         {
-            setValue("gunCool", -2);
+            setValue("gunCool", HeroState.gunStepDown);
             gunCoolTime = Time.time;
         }
         
@@ -239,6 +239,7 @@ public class PlayerControl : CharacterBase
                 {
                     onDead();  //宣告死亡
                     setAnim("Dead", true);
+                    break;
                 }
                 
                 anim.SetFloat("Moving", 0);  //移動狀態結束
@@ -2391,7 +2392,7 @@ public class PlayerControl : CharacterBase
         // still above 0 so the switch is allowed. Only then is the level reset to 0.
         if(atkInfo.weaponType == "Sword")
         {
-            setValue("swordDurable", 6);   //劍武器耐久消費
+            setValue("swordDurable", HeroState.swordStepDown);   //劍武器耐久消費
             if(swordDurableNow <= 0)
             {
                 switchSword();  //強制切換
@@ -2447,11 +2448,11 @@ public class PlayerControl : CharacterBase
         base.onDead();
         // 心跳聲
         AudioManager.Instance.PlaySE2(AudioManager.Instance.s_heart);
-        // This line and the next use lvData without a null check, unlike the other lvData uses in
-        // this file, which test it first.
-        lvData._dieTime ++; //死亡次數_計數存檔
+        // This line and the next use lvData only when it exists, like the other lvData uses in
+        // this file.
+        if(lvData) { lvData._dieTime ++; } //死亡次數_計數存檔
         // 緩修改一次
-        lvData.setTimeScale(0f, 1f);
+        if(lvData) { lvData.setTimeScale(0f, 1f); }
         // 修改鏡頭畫面
         GameManager.Instance.shotScreenFade("#FF0000", 0.02f, 1.006f, true);
         // Moves hurt box and body to OutPlace so enemies and villagers stop colliding with the
@@ -2515,7 +2516,7 @@ public class PlayerControl : CharacterBase
                 // 碰撞體關閉 <=>
                 hurtBox.gameObject.layer = LayerMask.NameToLayer("OutPlace");
                 // GameOver
-                if(lvData._stageNumber != -1)    //非訓練場景
+                if(!lvData || lvData._stageNumber != -1)    //非訓練場景
                 {
                     GameManager.Instance.gameOverPanel.gameObject.SetActive(true);
                 }else    //訓練場景
@@ -2528,18 +2529,18 @@ public class PlayerControl : CharacterBase
 
     /*      reviveEffect      */
     IEnumerator reviveEffect (float _time) {
-        float ii = 0f, rMat = 0f;
+        float phase = 0f, pulseValue = 0f;
         // Counts down the given seconds once per frame. The body re-applies the green tint, solid
         // body and HP lock every frame, so a state change that clears them mid-effect is
         // overridden on the next frame.
         while((_time -= Time.deltaTime) > 0)
         {
-		    ii += 0.2f;
-            // PingPong(ii, 3) + 1 keeps the shader value between 1 and 4. ii grows 0.2 per frame,
+		    phase += 0.2f;
+            // PingPong(phase, 3) + 1 keeps the shader value between 1 and 4. phase grows 0.2 per frame,
             // so at 60 fps one full swing (1→4→1) takes 30 frames, about half a second.
-            rMat = Mathf.PingPong(ii, 3f)+1;
+            pulseValue = Mathf.PingPong(phase, 3f)+1;
             render.color = Color.green;	//生命警報上色
-            render.sharedMaterial.SetFloat("_Value", rMat);
+            render.sharedMaterial.SetFloat("_Value", pulseValue);
             isSolidBody = true;	//角色碰撞體取消
             isLockHP = true;    //生命鎖住
             yield return null;
@@ -2556,15 +2557,15 @@ public class PlayerControl : CharacterBase
     
     /*      getupEffect      */
     IEnumerator getupEffect (float _time) {
-        float ii = 0f, rMat = 0f;
+        float phase = 0f, pulseValue = 0f;
         // Same pulse as the revive effect, in white and without the HP lock. It lasts the seconds
         // given by the GetUpSuper state.
         while((_time -= Time.deltaTime) > 0)
         {
-		    ii += 0.2f;
-            rMat = Mathf.PingPong(ii, 3f)+1;
+		    phase += 0.2f;
+            pulseValue = Mathf.PingPong(phase, 3f)+1;
             render.color = Color.white;
-            render.sharedMaterial.SetFloat("_Value", rMat);
+            render.sharedMaterial.SetFloat("_Value", pulseValue);
             isSolidBody = true;	//角色碰撞體取消
             yield return null;
         }
@@ -2708,7 +2709,7 @@ public class PlayerControl : CharacterBase
                 {
                     // The bar flashes above 80% of max, the same threshold that re-enables
                     // shooting.
-                    if(gunCoolNow > HeroState.State.gunCoolMax*0.8f)
+                    if(gunCoolNow > HeroState.State.gunCoolMax*HeroState.gunCritialVal)
                     {
                         gunBarAnim.Play("coolDown_Flash");
                     }else
@@ -2721,7 +2722,7 @@ public class PlayerControl : CharacterBase
                 {
                     // With gunCoolMax 100, a locked gun stays locked at 100 and unlocks after 11
                     // one-second decays (100 - 22 = 78 < 80).
-                    if(gunCoolNow < HeroState.State.gunCoolMax*0.8f)
+                    if(gunCoolNow < HeroState.State.gunCoolMax*HeroState.gunCritialVal)
                     {
                         HeroState.State.canShoot = true;
                     }
@@ -2871,7 +2872,7 @@ public class PlayerControl : CharacterBase
     }
 
     /*      IdleRan      */
-    void IdleRan (string isTrue) {
+    void IdleRan (string idleName) {
         // 檢查animtor元件
         if(!anim) {
             return;
@@ -2882,7 +2883,7 @@ public class PlayerControl : CharacterBase
         }
 
         // 隨機 
-        switch(isTrue) {
+        switch(idleName) {
             case "FistIdle":    //徒手系等待狀態
             // While in FistIdle, about 10% of calls pick the alternate idle.
             if(Random.value <= 0.1f) {    // 低機率
@@ -2899,11 +2900,11 @@ public class PlayerControl : CharacterBase
 
     /*      ShowGunFire      */
     void ShowGunFire (float rot) {
-        GameObject gun = EffectManager.Instance.AddEff("GunFire");
-        gun.transform.SetParent(transform, false);   //繼承角色影子
-        gun.transform.position = gunPoint.position;  //統一影子位置
+        GameObject gunFire = EffectManager.Instance.AddEff("GunFire");
+        gunFire.transform.SetParent(transform, false);   //繼承角色影子
+        gunFire.transform.position = gunPoint.position;  //統一影子位置
 			// 水平旋轉
-		gun.transform.localRotation = Quaternion.Euler(0f,0f,rot);
+		gunFire.transform.localRotation = Quaternion.Euler(0f,0f,rot);
     }
 
     /*      goShootRay      */
@@ -2924,7 +2925,7 @@ public class PlayerControl : CharacterBase
         // 顯示測試用射線
         Debug.DrawRay(gunStart, dircGun * distance, Color.red);
         // Each ray that passes the canShoot check adds 5 heat, whether or not it hits.
-        setValue("gunCool", 5); //槍冷卻
+        setValue("gunCool", HeroState.gunStep); //槍冷卻
 
         if(gHitData.collider != null) {
             Debug.Log(gHitData.collider.name + ":" + LayerMask.LayerToName(gHitData.collider.gameObject.layer));
@@ -3009,18 +3010,18 @@ public class PlayerControl : CharacterBase
 
     /*      addDoomLight      */
     void addDoomLight () {
-        GameObject clockMark;
+        GameObject doomTarget;
         // Each Doom ball targets a random enemy, or none when EnemyBox is empty.
         if(GameManager.EnemyBox.Count > 0)
         {
-            clockMark = GameManager.EnemyBox[Random.Range(0, GameManager.EnemyBox.Count)].gameObject;
+            doomTarget = GameManager.EnemyBox[Random.Range(0, GameManager.EnemyBox.Count)].gameObject;
         }
         else
         {
-            clockMark = null;
+            doomTarget = null;
         }
         // 生成光球
-        PoolManager.Instance.ShowDoomball("LightBall", gameObject, clockMark, mySkList.Doom);
+        PoolManager.Instance.ShowDoomball("LightBall", gameObject, doomTarget, mySkList.Doom);
     }
 
     /*      addAidAttack      */

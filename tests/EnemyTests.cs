@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 10–12: every enemy, the bosses, and the projectiles and props fight the hero.</summary>
+/// <summary>Every enemy, the bosses, and the projectiles and props fight the hero.</summary>
 public class EnemyTests
 {
     /// <summary>Stage 2 (Normal), the hero standing inside its first area; randomness seeded.</summary>
@@ -125,6 +125,21 @@ public class EnemyTests
         Assert.Contains("Attack_2", after);
     }
 
+    [Fact]
+    public void EnemyStartingAnAttackWhileWalkingKeepsIt()
+    {
+        var hero = Arena();
+        var worker = Host.PlaceEnemy("Enemy_01", 1.2f);
+        Host.Frames(2);
+        worker.moveChance = worker.jumpPrecent = 0;
+        worker.attackChance = 1;
+        worker.setAnim("Move");
+        worker.targetPos = worker.transform.position + new Vector3(5, 0);   // walking off, so nothing else stops it
+        worker.moveTime = 0;   // the walk is over: without the attack it would stop in this frame
+        Host.Frames(1);
+        Assert.StartsWith("Attack", worker.ThisAction.ToString());
+    }
+
     [Theory]
     [InlineData("Enemy_01", "BombBar")]       // the worker's bottle lands, burns and explodes
     [InlineData("Enemy_04", "Dangger")]       // the rogue's dagger
@@ -166,6 +181,18 @@ public class EnemyTests
         Assert.Equal(1, Stats._destroyItems);
         Assert.Equal(2, GameManager.ItemBox.Count);
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void GasTankKickedOntoOpenFloorBlowsUpWhenItsFuseBurnsOut()
+    {
+        var hero = Arena();
+        var tank = GameManager.ItemBox.Single(g => g.name == "GasTank");
+        hero.transform.position = tank.transform.position + new Vector3(-1.5f, 1);
+        Host.Frames(2);
+        Host.Tap(Host.Keys.HeavyAtk);
+        Assert.True(Host.Until(() => tank == null, 300), "the tank rolled on to " + tank?.transform.position.x);
+        Assert.Equal(1, Stats._destroyItems);
     }
 
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6, 7, 11 (cutscenes) and 24: the tutorial, the stories, the boss entrances, the last cutscene and the ending.</summary>
+/// <summary>The tutorial, the stories, the boss entrances, the last cutscene and the ending.</summary>
 public class StoryTests
 {
     static void Enter(string scene, gameMode mode = gameMode.Easy)
@@ -173,6 +173,17 @@ public class StoryTests
         Assert.Null(Host.Get<Dialoge>());
         Assert.Equal(bgm, Host.LastBGM);
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AFortressCutsceneSkippedWhileTheHeroIsSparedLeavesHimOpenToHits()
+    {
+        var (level, _) = ToCutscene("Level_10");
+        var hurtBox = Host.Get<PlayerControl>().hurtBox.gameObject;
+        while (hurtBox.layer != LayerMask.NameToLayer("OutPlace")) { Bubble(); Host.Tap(Host.Keys.LightAtk); }
+        Host.Click(Skip(level));
+        Assert.True(Host.Until(() => Host.Find("BossHpbar") != null, 60));
+        Assert.Equal(LayerMask.NameToLayer("HurtBox"), hurtBox.layer);
     }
 
     [Fact]
