@@ -77,10 +77,10 @@ public class Dialoge : MonoBehaviour
         transform.localPosition = startPos;
         clickRemind.SetActive(false);
         canSkip = false;
+        hideFaces();
         //判断是否有头照显示
         if (faceName == "")
         {
-            hideFaces();
             // With no portrait the text gets the full 585 width; with one it narrows to 467 and
             // shifts away from the portrait side.
             txtRT.sizeDelta = new Vector2(585,txtRT.sizeDelta.y);
@@ -88,7 +88,6 @@ public class Dialoge : MonoBehaviour
         }
         else
         {
-            hideFaces();
             _faceT.gameObject.SetActive(true);
             if (align == "left")
             {

@@ -2448,11 +2448,12 @@ public class PlayerControl : CharacterBase
         base.onDead();
         // 心跳聲
         AudioManager.Instance.PlaySE2(AudioManager.Instance.s_heart);
-        // This line and the next use lvData only when it exists, like the other lvData uses in
-        // this file.
-        if(lvData) { lvData._dieTime ++; } //死亡次數_計數存檔
-        // 緩修改一次
-        if(lvData) { lvData.setTimeScale(0f, 1f); }
+        // lvData is used only when it exists, like the other lvData uses in this file.
+        if(lvData) {
+            lvData._dieTime ++; //死亡次數_計數存檔
+            // 緩修改一次
+            lvData.setTimeScale(0f, 1f);
+        }
         // 修改鏡頭畫面
         GameManager.Instance.shotScreenFade("#FF0000", 0.02f, 1.006f, true);
         // Moves hurt box and body to OutPlace so enemies and villagers stop colliding with the
